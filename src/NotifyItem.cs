@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public class NotifyItem
+{
+	public int id;
+	public NotifyType type;
+	public bool isPractise;
+	public string tip;
+	public string cancelStr;
+	public string sureStr;
+
+	public int teamId;		// if invite notify should record teamid
+}

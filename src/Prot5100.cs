@@ -1,0 +1,38 @@
+using System.Collections;
+using UnityEngine;
+using System;
+
+public class Prot5100
+{
+	public Prot5100 ()
+	{
+	}
+
+    /**
+     *   房间列表
+     */
+    static public sProt5100 doProtocol5100(JSONObject json, int code)
+    {
+        sProt5100 info;
+        info = new sProt5100();
+
+        info._currentPage = (int)json.GetField("page", JSONObject.Type.NULL).n;
+        info._allPage = (int)json.GetField("allPage", JSONObject.Type.NULL).n;
+
+        JSONObject obj = json.GetField("rooms", JSONObject.Type.NULL);
+        info._roomNum = obj.list.Count;
+        info._roomList = new System.Collections.ArrayList(info._roomNum);
+        for (int i = 0; i < info._roomNum; ++i)
+        {
+            sProt5100List info2;
+            info2 = new sProt5100List();
+            JSONObject child = (JSONObject)obj.list[i];
+            info2._roomID = (long)child.GetField("roomId", JSONObject.Type.NULL).n;
+            info2._hasPassword = (byte)child.GetField("hasPassword", JSONObject.Type.NULL).n;
+            info2._num = child.GetField("playerSize", JSONObject.Type.NULL).n;
+            info2._maxNum = child.GetField("admitSize", JSONObject.Type.NULL).n;
+            info._roomList.Add(info2);
+        }
+        return info;
+    }
+}

@@ -1,0 +1,243 @@
+using System.Collections;
+using UnityEngine;
+using System;
+
+public class sProt5106
+{
+	public int _playerCount;
+    public long _time;
+    public int _gamewinner;
+    public int _overFrame; //结束帧  只有战斗结束的时候大于0。当为0的时候，表示后端本场没有任何信息，客户端直接播放当前的最后的一个动画，然后请求结束协议，当大于0是，
+    //表示最后结束的小关键帧播放，后端播放4秒的演出效果
+    public ArrayList _playerList;
+}
+
+public class sProt5106List
+{
+	public long _playId;
+	public int _shipId;
+	public byte _shipType;
+	public int _keyNum;
+	public ArrayList _keyList;
+}
+
+
+public class sProt5106Sound
+{
+	public int _soundid;
+	public int _soundS;
+	public int _soundDelayS;
+}
+
+public class sProt5106ContinueSkill
+{
+	public int _flagId;
+	public int _skillId;
+	public byte _state;
+	public int _timeCount;
+	public int _timeLeft;
+    public long _playId;
+    public float _x;
+    public float _y;
+}
+
+public class sProt5106Attack
+{
+	public Int64 _playerId;
+	public int _distance;
+	public int _skillId;
+	public int _hp;
+	public int _op;
+    public int _otherHp;
+	public byte _baoJi;
+	public byte _heJi;
+}
+
+public class sProt5106KeyList
+{
+	public int _keyType;
+	public byte _isDie;
+	public int _soundNum;
+	public ArrayList _soundList;
+	public int _continueSkillNum;
+	public ArrayList _continueSkillList;
+	public int _hp;
+	public int _op;
+    public int _oldHp;
+    public int _oldOp;
+	public int _attackNum;
+	public ArrayList _attackList;
+	public int _findType;
+	public byte _shipstate;
+	public float _keyPointX;
+	public float _keyPointY;
+	public float _directionX;
+	public float _directionY;
+    public float _buffMoveV;
+    public int _pathPointNum;
+    public ArrayList _pathPointNumList;
+    public int _skillState;
+    public int _isRoquet;
+    public Int64 _roquetPlayerID;
+    public float _roquetX;
+    public float _roquetY;
+
+    public ArrayList _killSelfList;
+    public ArrayList _killOtherPlayerList;
+
+    public sProt5106GameWinnerInfo _gameWinnerInfo;
+
+}
+
+public class sProt5106GameWinnerInfo
+{
+    public int _cameraFeatureType = -1;
+}
+
+public class sProt5106KillInfo
+{
+    public long _playerId;
+    public int _skillId;
+    public int _hp;
+}
+
+public class Prot5106 : MonoBehaviour
+{
+
+	public Prot5106 ()
+	{
+	}
+
+    //玩家操作信息协议 返回动作关键帧数集
+    static public sProt5106 doProtocol5106(JSONObject json, int code)
+    {
+        sProt5106 info = new sProt5106();
+        info._playerCount = (int)json.GetField("playerCount", JSONObject.Type.NULL).n;
+        info._time = json.GetField("aniTime", JSONObject.Type.LONG).ln;
+        info._gamewinner = (int)json.GetField("winner", JSONObject.Type.NULL).n;
+        info._overFrame = (int)json.GetField("overFrame", JSONObject.Type.NULL).n;
+
+        JSONObject temp = json.GetField("units", JSONObject.Type.NULL);
+	    int playerCount = temp.list.Count;        
+        info._playerList = new ArrayList(playerCount);
+	    foreach (JSONObject obj in temp.list)
+	    {
+            sProt5106List list = new sProt5106List();
+		    list._playId = obj.GetField("playerId",JSONObject.Type.LONG).ln;
+            list._shipId = (int)obj.GetField("shipId",JSONObject.Type.NULL).n;
+		    list._shipType = (byte)obj.GetField("shipType",JSONObject.Type.NULL).n;
+
+            JSONObject objl = obj.GetField("results", JSONObject.Type.NULL);
+		    list._keyNum = objl.list.Count;
+            list._keyList = new ArrayList(list._keyNum);
+            foreach (JSONObject objl_tmp in objl.list)
+            {
+			    sProt5106KeyList klist = new sProt5106KeyList();
+                klist._killSelfList = new ArrayList();
+                klist._killOtherPlayerList = new ArrayList();
+                klist._gameWinnerInfo = new sProt5106GameWinnerInfo();
+                klist._keyType = (int)objl_tmp.GetField("skillId", JSONObject.Type.NULL).n;
+                klist._isDie = (byte)objl_tmp.GetField("isDie", JSONObject.Type.NULL).n;
+		        
+				// 持续技能
+				JSONObject continueSkill = objl_tmp.GetField("buoys", JSONObject.Type.NULL);
+				klist._continueSkillNum = continueSkill.list.Count;
+				klist._continueSkillList = new ArrayList(klist._continueSkillNum);
+                foreach (JSONObject csl in continueSkill.list)
+                {
+
+					sProt5106ContinueSkill cslist = new sProt5106ContinueSkill();
+					cslist._flagId = (int)csl.GetField("flagId",JSONObject.Type.NULL).n;
+					cslist._skillId = (int)csl.GetField("skillId",JSONObject.Type.NULL).n;
+					cslist._state = (byte)csl.GetField("state", JSONObject.Type.NULL).n;
+					cslist._timeCount = (int)csl.GetField("lastTime", JSONObject.Type.NULL).n;
+                    cslist._timeLeft = (int)csl.GetField("duration", JSONObject.Type.NULL).n;
+                    if (cslist._state == 2)
+                    {
+                        cslist._playId = csl.GetField("playerId", JSONObject.Type.LONG).ln;
+                    }
+                    int x;
+                    int y;
+                    x = csl.GetField("x", JSONObject.Type.NULL).n;
+                    y = csl.GetField("y", JSONObject.Type.NULL).n;
+                    cslist._x = Game.IntToFloat(x);
+                    cslist._y = Game.IntToFloat(y);
+					klist._continueSkillList.Add(cslist);
+				}
+                if (klist._keyType != -1)
+                {
+                    klist._hp = (int)objl_tmp.GetField("hp", JSONObject.Type.NULL).n;
+                    klist._op = (int)objl_tmp.GetField("op", JSONObject.Type.NULL).n;
+                    klist._oldHp = (int)objl_tmp.GetField("oldHp", JSONObject.Type.NULL).n;
+                    klist._oldOp = (int)objl_tmp.GetField("oldOp", JSONObject.Type.NULL).n;
+                    JSONObject temp2 = objl_tmp.GetField("wasHit", JSONObject.Type.NULL);
+                    klist._attackNum = temp2.list.Count;
+                    klist._attackList = new ArrayList(klist._attackNum);
+                    foreach (JSONObject obj2 in temp2.list)
+                    {
+                        sProt5106Attack tlist = new sProt5106Attack();
+                        tlist._playerId = obj2.GetField("playerId", JSONObject.Type.LONG).ln;
+                        tlist._distance = (int)obj2.GetField("distance", JSONObject.Type.NULL).n;
+                        tlist._skillId = (int)obj2.GetField("skillId", JSONObject.Type.NULL).n;
+                        tlist._hp = (int)obj2.GetField("hp", JSONObject.Type.NULL).n;
+                        tlist._op = (int)obj2.GetField("oxygen", JSONObject.Type.NULL).n;
+                        tlist._otherHp = (int)obj2.GetField("otherHp", JSONObject.Type.NULL).n;
+                        tlist._baoJi = (byte)obj2.GetField("baoJi", JSONObject.Type.NULL).n;
+                        tlist._heJi = (byte)obj2.GetField("heJi", JSONObject.Type.NULL).n;
+                        klist._attackList.Add(tlist);
+                    }
+                    klist._findType = (int)objl_tmp.GetField("findType", JSONObject.Type.NULL).n;
+                    klist._shipstate = (byte)objl_tmp.GetField("curshipState", JSONObject.Type.NULL).n;
+                    int tempX;
+                    int tempY;
+                    tempX = objl_tmp.GetField("pointX", JSONObject.Type.NULL).n;
+                    tempY = objl_tmp.GetField("pointY", JSONObject.Type.NULL).n;
+                    klist._keyPointX = Game.IntToFloat(tempX);
+                    klist._keyPointY = Game.IntToFloat(tempY);
+                    klist._directionX = Game.IntToFloat(objl_tmp.GetField("directionX", JSONObject.Type.NULL).n);
+                    klist._directionY = Game.IntToFloat(objl_tmp.GetField("directionY", JSONObject.Type.NULL).n);
+                    sProt5110SkillItem skCfg = Game.getGame().getSkillInfo(klist._keyType);
+                    if (skCfg._skillWay == 0 || skCfg._skillWay == 12)//水炸弹，机雷
+                    {
+                        klist._buffMoveV = Game.IntToFloat(objl_tmp.GetField("speed", JSONObject.Type.NULL).n);
+                        JSONObject moveJOSN = objl_tmp.GetField("moveArray", JSONObject.Type.NULL);
+                        klist._pathPointNum = moveJOSN.list.Count;
+                        klist._pathPointNumList = new ArrayList(klist._pathPointNum);
+                        foreach (JSONObject pointjson in moveJOSN.list)
+                        {
+                            int x2 = (int)pointjson.GetField("x", JSONObject.Type.NULL).n;
+                            int y2 = (int)pointjson.GetField("y", JSONObject.Type.NULL).n;
+                            Vector2 tempPoint;
+                            tempPoint.x = Game.IntToFloat100(x2);
+                            tempPoint.y = Game.IntToFloat100(y2);
+                            klist._pathPointNumList.Add(tempPoint);
+                        }
+                    }
+                    else if(klist._keyType!=-1)
+                    {
+                        // 火箭炮/鱼雷
+                        {
+                            klist._skillState = (int)objl_tmp.GetField("state", JSONObject.Type.NULL).n;
+                            if (klist._skillState == 1)
+                            {
+                                klist._isRoquet = (int)objl_tmp.GetField("isHit", JSONObject.Type.NULL).n;
+                                if (klist._isRoquet == 1)
+                                {
+                                    klist._roquetPlayerID = objl_tmp.GetField("playerId", JSONObject.Type.LONG).ln;
+                                }
+                                klist._roquetX = Game.IntToFloat(objl_tmp.GetField("x", JSONObject.Type.NULL).n);
+                                klist._roquetY = Game.IntToFloat(objl_tmp.GetField("y", JSONObject.Type.NULL).n);
+                            }
+                            
+                        }
+                    }
+                }
+
+                list._keyList.Add(klist);
+		    }
+		    info._playerList.Add(list);
+	    }
+        print("doProtocol5106 finish!");
+        return info;
+    }
+}
