@@ -71,7 +71,7 @@ public class AniMoveCenterToUp : MonoBehaviour {
 	private void InitPosition()
 	{
 		float scale = 0;
-		if (Game.getGame().currentDevice == Device.IPhoneOS)  //ios 宽视图
+		if (Game.getGame().currentDevice == DeviceType.phone)  //ios 宽视图
 		{
 			scale = 266.0f / Game.ScreenSize().x;
 			scale = -scale/2;

@@ -15,7 +15,7 @@ public class DragPanelManage : MonoBehaviour {
 		
 		//创建Help
 		UIPopupButtonItem helpBt = new UIPopupButtonItem();
-		i = (int)DragPanelFunction.Help;
+		i = (int)DragPanelFunction.DRAGPANEL_FUNCTION_HELP;
 		helpBt._id = i.ToString();
 		helpBt._name = Localization.instance.Get("Help_Title");
 		helpBt._spriteName = "Button_Help1";
@@ -24,7 +24,7 @@ public class DragPanelManage : MonoBehaviour {
 		
 		//Feedback
 		UIPopupButtonItem feedbackBt = new UIPopupButtonItem();
-		i = (int)DragPanelFunction.Feedback;
+		i = (int)DragPanelFunction.DRAGPANEL_FUNCTION_FEEDBACK;
 		feedbackBt._id = i.ToString();
 		feedbackBt._name = Localization.instance.Get("Feedback_Title");
 		feedbackBt._spriteName = "Button_FeedBack1";
@@ -33,7 +33,7 @@ public class DragPanelManage : MonoBehaviour {
 		
 		//toturial
 		UIPopupButtonItem toturialBt = new UIPopupButtonItem();
-		i = (int)DragPanelFunction.Toturial;
+		i = (int)DragPanelFunction.DRAGPANEL_FUNCTION_TOTURIAL;
 		toturialBt._id = i.ToString();
 		toturialBt._name = Localization.instance.Get("Toturial_Title");
 		toturialBt._spriteName = "Button_toturial";
@@ -42,7 +42,7 @@ public class DragPanelManage : MonoBehaviour {
 		
 		//小队排行
 		UIPopupButtonItem squadRankBt = new UIPopupButtonItem();
-		i = (int)DragPanelFunction.None;
+		i = (int)DragPanelFunction.DRAGPANEL_FUNCTION_SQUADRANK;
 		squadRankBt._id = i.ToString();
 		squadRankBt._name = Localization.instance.Get("SquadRank_Btn");
 		squadRankBt._spriteName = "Button_SquadRank1";
@@ -51,7 +51,7 @@ public class DragPanelManage : MonoBehaviour {
 		
 		//创建排行榜
 		UIPopupButtonItem rankBt = new UIPopupButtonItem();
-		i = (int)DragPanelFunction.Rank;
+		i = (int)DragPanelFunction.DRAGPANEL_FUNCTION_RANK;
 		rankBt._id = i.ToString();
 		rankBt._name = Localization.instance.Get("Rank_Title");
 		rankBt._spriteName = "Button_Rank1";
@@ -65,7 +65,7 @@ public class DragPanelManage : MonoBehaviour {
 		
 		//创建军团
 		UIPopupButtonItem squadBt = new UIPopupButtonItem();
-		i = (int)DragPanelFunction.Squad;
+		i = (int)DragPanelFunction.DRAGPANEL_FUNCTION_SQUAD;
 		squadBt._id = i.ToString();
 		squadBt._name = Localization.instance.Get("Squad_Title");
 		squadBt._spriteName = "Button_Squad1";
@@ -74,7 +74,7 @@ public class DragPanelManage : MonoBehaviour {
 		
 		//玩家库
 		UIPopupButtonItem depotBt = new UIPopupButtonItem();
-		i = (int)DragPanelFunction.Depot;
+		i = (int)DragPanelFunction.DRAGPANEL_FUNCTION_DEPOT;
 		depotBt._id = i.ToString();
 		depotBt._name = Localization.instance.Get("Depot_Title");
 		depotBt._spriteName = "Button_Treasure1";

@@ -207,7 +207,8 @@ public enum enumChannelId{
 	cVoicePrivate = 11,	// 语音私聊
 	cVoiceTeam = 12,	// 语音队伍消息
 	cVoiceRoom = 13,	// 语音房间
-	cVoiceWorld = 14	// 语音世界
+	cVoiceWorld = 14,	// 语音世界
+	cSystemBoard = 0	// 系统公告 (网络系统消息)
 }
 public enum enumFindType {
 	FINDTYPE_EYE = 0,
@@ -333,7 +334,9 @@ public enum enumSound{
 	repairSet = 47,
 	repairDrop=48,
 	repairActive=49,
-	coverSet=50
+	coverSet=50,
+	submarineBreakInWater=51,
+	submarineBreakInSeafloor=52
 };
 
 public enum QuitFlag // 电台指挥结束条件
@@ -352,7 +355,9 @@ public enum Prot5892Result  // 5892结束类型
 {
 	AllConfirmed,  //全部确认  
 	BackToPool,    //返回匹配池
-	Stopped        //停止匹配
+	Stopped,       //停止匹配
+	Accepted = BackToPool,  //自己已确认，他人拒绝：返回匹配池
+	Rejected = Stopped      //自己拒绝：停止匹配
 }
 
 public enum PlayerGameState //战斗界面 玩家状态

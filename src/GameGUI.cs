@@ -19,7 +19,7 @@ public class GameGUI : MonoBehaviour
     GameObject currentShip;
     ShipController currentShipController;
     Vector3 lastDirection;
-    ShipController.State originalShipState;
+    State originalShipState;
     public FrameManager frameMgr;
     public CameraController cameraCtr;
     public Cam_45Controller cam45Ctr;
@@ -248,7 +248,7 @@ public class GameGUI : MonoBehaviour
         }
         yield return new WaitForSeconds(time);
 
-        if (currentShipController.shipState == ShipController.State.ss_normal)
+        if (currentShipController.shipState == State.onWater)
         {
             Game.getGame().playSound(this.audio, enumSound.onWater);
         }

@@ -72,7 +72,7 @@ public class WSPlayerInfo{
 		return count;
 	}
 	
-	public int FristShipId(enumShipType type = enumShipType.War) {
+	public int FristShipId(enumShipType type = enumShipType.SHIPTYPE_WARSHIP) {
 		foreach(WSShipInfo shipInfo in _shipList) {
 			sProt5109List shipbase = Game.getGame().getShipInfoBase(shipInfo._shipId);
 
@@ -403,12 +403,12 @@ public class WSQueueHall{
 	public int GetQueueHallWarCount(){
 		int num = 0;
 		foreach(QueuePlayerInfo item in _presonalList){
-			if(item._shipType==(int)enumShipType.War){
+			if(item._shipType==(int)enumShipType.SHIPTYPE_WARSHIP){
 				num++;
 			}
 		}
 		foreach(QueueTeamInfo item in _teamList){
-			if(item._shipType==(int)enumShipType.War){
+			if(item._shipType==(int)enumShipType.SHIPTYPE_WARSHIP){
 				num+=item._playerList.Count;
 			}
 		}
@@ -417,12 +417,12 @@ public class WSQueueHall{
 	public int GetQueueHallSubCount(){
 		int num = 0;
 		foreach(QueuePlayerInfo item in _presonalList){
-			if(item._shipType==(int)enumShipType.Sub){
+			if(item._shipType==(int)enumShipType.SHIPTYPE_SUBMARINE){
 				num++;
 			}
 		}
 		foreach(QueueTeamInfo item in _teamList){
-			if(item._shipType==(int)enumShipType.Sub){
+			if(item._shipType==(int)enumShipType.SHIPTYPE_SUBMARINE){
 				num+=item._playerList.Count;
 			}
 		}

@@ -82,7 +82,7 @@ public class LoginSDKUI : MonoBehaviour
 			loginSDK._dranenexUser._dranenex_service							= LoginSDKUI.URL_MY_Seivice;
 			loginSDK._dranenexUser._dranenex_sourceArea						= LoginSDKUI.SOURCEAREA;
 			loginSDK._dranenexUser._dranenex_version 							= "1.0.2";
-			loginSDK._dranenexUser._wisonte_source 							= LoginSDKUI.SOURCE;
+			loginSDK._dranenexUser._fenlenor_source 							= LoginSDKUI.SOURCE;
 			
 			loginSDK._dranenexUser._dranenex_androidID 						= Game.getGame()._AndroidID;
 			loginSDK._dranenexUser._dranenex_IMEI 							= Game.getGame()._AndroidIMEI;

@@ -409,7 +409,7 @@ public class RankView : UIViewBase, OWTableViewDelegate {
 	private void hideOthers (int index)
 	{
 		currentIndex = index;
-		RankCell[] cells = rankTable.getCells ();
+		var cells = rankTable.getCells ();
 		foreach (RankCell cell in cells) {
 			if (cell.index != index) {
 				cell.setChoose (false);

@@ -37,7 +37,7 @@ public class ShipDiveFloatComponent : MonoBehaviour
 
 		u_boat.renderer.material.color = lv1Color;
 
-		if (curShipCtl.shipState == State.aboveWater) {
+		if (curShipCtl.shipState == State.onWater) {
 			LV1Effect.GetComponent<ParticleRenderer> ().enabled = true;
 			LV2Effect.GetComponent<FoamController> ().active = false;
 		} else if (curShipCtl.shipState == State.underWater) {
@@ -76,7 +76,7 @@ public class ShipDiveFloatComponent : MonoBehaviour
 				actionDir = -1;
 			}
 
-			if (st == State.aboveWater) {
+			if (st == State.onWater) {
 				LV1Effect.GetComponent<ParticleRenderer> ().enabled = true;
 
 				LV2Effect.GetComponent<FoamController> ().active = false;
@@ -119,8 +119,8 @@ public class ShipDiveFloatComponent : MonoBehaviour
 				lsw.switchLather (false);
 			}
 
-			if (curShipCtl.shipState == State.aboveWater && st== State.underWater
-				|| curShipCtl.shipState == State.underWater && st == State.aboveWater) {
+			if (curShipCtl.shipState == State.onWater && st== State.underWater
+				|| curShipCtl.shipState == State.underWater && st == State.onWater) {
 
 				lsw = effect_2_1.GetComponent<LatherSwitcher> ();
 				lsw.switchLather (true);
@@ -148,7 +148,7 @@ public class ShipDiveFloatComponent : MonoBehaviour
 			Color c=lv1Color;
 			float y=0;
 			
-			if (st == State.aboveWater) {
+			if (st == State.onWater) {
 				curShipCtl.showSmoke ();
 				y = 0;
 				myTransform.localScale = new Vector3(1, 1, 1);

@@ -120,7 +120,7 @@ public class SquadManager : MonoBehaviour
 	public void Chat(long playerId)
 	{
 		WSSquadPlayerInfo info = this._wsSquadInfo.GetPlayerInfo(playerId);
-		if (info == null || info._state == PlayerGameState.PlayerGameState_Offline)
+		if (info == null || info._state == PlayerGameState.PLAYER_GAME_STATE_NOT_ONLINE)
 		{
 			return;
 		}

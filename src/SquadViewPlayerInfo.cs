@@ -100,7 +100,7 @@ public class SquadViewPlayerInfo : MonoBehaviour, OWTableViewDelegate {
 
             switch (_info._state)
             {
-                case WSSquadPlayerInfo.State.OutLine:
+                case PlayerGameState.PLAYER_GAME_STATE_NOT_ONLINE:
                     cell._label0.color = Game._cGray;
                     cell._label1.color = Game._cGray;
                     cell._label2.color = Game._cGray;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-public delegate void OnTipViewSliderBack(int number);
 
 public class TipViewSlider : UIViewBase
 {

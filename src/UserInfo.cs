@@ -521,7 +521,7 @@ public class UserInfo: MonoBehaviour
 		Send5204();
 		Send5200();
 		
-		WSMessageBox.DoModal(null,(int)WSMessageBoxTag.WSMessageBox_Tag_NULL,Localization.instance.Get("Public_Tip"),Game.getGame().info6005._message,Localization.instance.Get("Public_Sure"),null,false);
+		WSMessageBox.DoModal(null,(int)WSMessageBoxTag.WSMessageBox_Tag_Null,Localization.instance.Get("Public_Tip"),Game.getGame().info6005._message,Localization.instance.Get("Public_Sure"),null,false);
 	}
 	
 	//游戏开始服务器应答
@@ -659,7 +659,7 @@ public class UserInfo: MonoBehaviour
     {
         switch(index) 
         {
-            case BattleType.BATTLE_TYPE_PERSONAL:
+            case BattleType.BATTLE_TYPE_SINGLE:
                 chooseBattle("Personal");
                 break;
             case BattleType.BATTLE_TYPE_TEAM:
@@ -855,7 +855,7 @@ public class UserInfo: MonoBehaviour
         WSShipInfo shipInfor = Game.getGame()._wsPlayerInfo.GetShipInfo(_curChooseShipId);
         if(shipInfor == null)
         {
-            WSMessageBox.DoModal(null,(int)WSMessageBoxTag.WSMessageBox_Tag_NULL,Localization.instance.Get("Login_1005"),
+            WSMessageBox.DoModal(null,(int)WSMessageBoxTag.WSMessageBox_Tag_Null,Localization.instance.Get("Login_1005"),
                 Localization.instance.Get("Battle_Room_ShipNumLess"),Localization.instance.Get("Sure"),null,false);
             return;
         }
@@ -873,12 +873,12 @@ public class UserInfo: MonoBehaviour
             case "Squad":
                 if(!Game.getGame()._wsPlayerInfo._isHaveSquad)
                 {
-                    WSMessageBox.DoModal(null,(int)WSMessageBoxTag.WSMessageBox_Tag_NULL,Localization.instance.Get("Login_1005"),Localization.instance.Get("SquadWar_NotInSquad"),Localization.instance.Get("Sure"),null,false);
+                    WSMessageBox.DoModal(null,(int)WSMessageBoxTag.WSMessageBox_Tag_Null,Localization.instance.Get("Login_1005"),Localization.instance.Get("SquadWar_NotInSquad"),Localization.instance.Get("Sure"),null,false);
                 return ;
                 }
                 if(Game.getGame()._wsSquadInfo._isDisbanding)
                 {
-                    WSMessageBox.DoModal(null,(int)WSMessageBoxTag.WSMessageBox_Tag_NULL,Localization.instance.Get("Login_1005"),Localization.instance.Get("SquadWar_SquadDismissing"),Localization.instance.Get("Sure"),null,false);
+                    WSMessageBox.DoModal(null,(int)WSMessageBoxTag.WSMessageBox_Tag_Null,Localization.instance.Get("Login_1005"),Localization.instance.Get("SquadWar_SquadDismissing"),Localization.instance.Get("Sure"),null,false);
                     return ;
                 }
                 _squadBattleRoom.send5852();
@@ -1032,7 +1032,7 @@ public class UserInfo: MonoBehaviour
 	{
 		if(_curChooseShipId < 0)
 		{
-			WSMessageBox.DoModal(null,(int)WSMessageBoxTag.WSMessageBox_Tag_NULL,Localization.instance.Get("Login_1005"),"not find ship id=="+_curChooseShipId,Localization.instance.Get("Sure"),null,false);
+			WSMessageBox.DoModal(null,(int)WSMessageBoxTag.WSMessageBox_Tag_Null,Localization.instance.Get("Login_1005"),"not find ship id=="+_curChooseShipId,Localization.instance.Get("Sure"),null,false);
 			return ;
 		}
 		

@@ -15,7 +15,6 @@ using System.Collections.Generic;
 //
 // 将控制显示和回调的部分，单独抽出来，便于以后其他要对话框复用本功能
 
-public delegate void WSMessageBoxDelegate(int userData,int btnIndex);
 
 public class WSMessageBox : UIViewBase {
 

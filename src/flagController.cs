@@ -31,7 +31,7 @@ public partial class flagController : OperateComponent {
 	List<sProtFlag> flagList = new List<sProtFlag>();
 	
 	void Start () {
-		if (Game.getGame().currentDevice == AppDevice.KindleFire)
+		if (Game.getGame().currentDevice == DeviceType.phone)
 		{
 			_rect = new Rect(0,80, Game.ScreenSize().x-266,Game.ScreenSize().y - 80);
 		}
