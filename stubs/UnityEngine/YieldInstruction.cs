@@ -13,9 +13,7 @@ namespace UnityEngine
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal float seconds;
-		internal float until = -1f;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-		protected internal override bool keepWaiting { get { return Time.time < until; } }
 	}
 
 	public sealed class WaitForEndOfFrame : YieldInstruction
@@ -31,6 +29,7 @@ namespace UnityEngine
 		Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		object waitFor;
 		int waitFrame;
+		float waitUntil;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
@@ -56,6 +55,7 @@ namespace UnityEngine
 			if (waitFor is WaitForEndOfFrame) return endOfFrame;
 			if (endOfFrame) return false;
 			if (Time.frameCount <= waitFrame) return false;
+			if (waitFor is WaitForSeconds) return Time.time >= waitUntil;
 			YieldInstruction y = waitFor as YieldInstruction;
 			return y == null || !y.keepWaiting;
 		}
@@ -79,7 +79,7 @@ namespace UnityEngine
 				object y = top.Current;
 				if (y is IEnumerator) { stack.Push((IEnumerator)y); continue; }
 				WaitForSeconds w = y as WaitForSeconds;
-				if (w != null) w.until = Time.time + w.seconds;
+				if (w != null) waitUntil = Time.time + w.seconds;
 				waitFor = y;
 				waitFrame = Time.frameCount;
 				return;
