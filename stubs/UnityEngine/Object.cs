@@ -34,6 +34,8 @@ namespace UnityEngine
 
 		public int GetInstanceID() { return base.GetHashCode(); }
 
+		internal Object CloneAsset() { return (Object)MemberwiseClone(); }
+
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		public static Object Instantiate(Object original) { return Lifecycle.Instantiate(original, null, null); }

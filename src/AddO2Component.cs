@@ -1,0 +1,14 @@
+using UnityEngine;
+
+//补充氧气: 选中即成为关键帧
+public class AddO2Component : OperateComponent
+{
+	public void startSetting()
+	{
+		noIDont();
+		GameObject sign = spawnSign(aimPath, centerPos);
+		FrameInf fi = makeFrame(centerPos);
+		signs.Add(sign);
+		frameMgr.insertAFrame(fi);
+	}
+}

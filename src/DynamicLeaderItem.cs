@@ -1,0 +1,5 @@
+//SplineTool的一段航线箭头
+public class DynamicLeaderItem
+{
+	public DynamicLeader dynamicLeader;
+}

@@ -1,0 +1,4 @@
+// Reply 5205: carries no data beyond its code.
+public class sProt5205
+{
+}
