@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-//一个回合里玩家的关键帧(最多4个), 关键帧栏上的技能标志, 以及随关键帧变化的临时技能CD/限量次数
+//一个回合里玩家的关键帧(最多4个), 关键帧栏上的技能标志, 以及计划时随关键帧临时变化的技能CD/限量次数
 public class FrameManager : MonoBehaviour
 {
 	public const int MAX_KEYFRAMES = 4;
@@ -105,14 +105,10 @@ public class FrameManager : MonoBehaviour
 		refreshSigns();
 	}
 
-	//提交后: 没用的关键帧时间也在走, CD继续累积; 本回合的CD成为定局
+	//提交后: 计划中临时改的CD/次数恢复到回合开始时, 由服务器的回放(5106)正式推进
 	public void updataTempCDSkill()
 	{
-		for (int i = keyFrames.Count; i < MAX_KEYFRAMES; i++)
-		{
-			applySkillKey(-1);
-		}
-		undo.Clear();
+		restoreTurnStart();
 	}
 
 	//回放中失去了一个关键帧(船被击沉/技能失效)
@@ -128,6 +124,7 @@ public class FrameManager : MonoBehaviour
 
 	public void cleanUp()
 	{
+		restoreTurnStart();
 		keyFrames.Clear();
 		signIds.Clear();
 		undo.Clear();
@@ -137,7 +134,7 @@ public class FrameManager : MonoBehaviour
 		refreshSigns();
 	}
 
-	//一个关键帧过去: 用掉的技能CD清零、限量次数加一, 其余技能CD加一
+	//计划中的一个关键帧: 用掉的技能CD清零、限量次数加一, 其余技能CD加一(与Game处理5106的规则相同)
 	List<SkillSnapshot> applySkillKey(int usedSkillId)
 	{
 		List<SkillSnapshot> snap = new List<SkillSnapshot>();
@@ -174,6 +171,15 @@ public class FrameManager : MonoBehaviour
 			}
 		}
 		return snap;
+	}
+
+	void restoreTurnStart()
+	{
+		if (undo.Count > 0)
+		{
+			restore(undo[0]);
+		}
+		undo.Clear();
 	}
 
 	void restore(List<SkillSnapshot> snap)

@@ -15,7 +15,8 @@ public class PlayerInforView : UIViewBase
 	public UILabel warLabel;		//战舰场次与胜率
 	public UILabel subLabel;		//潜艇场次与胜率
 	public UILabel accountLabel;	//帐号（邮箱）
-	public GameObject accountPart;	//帐号管理按钮组
+	public GameObject changeAccountBtn;	//切换帐号
+	public GameObject logoutBtn;	//注销
 	public GameObject registBtn;	//未绑定：注册/绑定
 	public GameObject modifyPWBtn;	//已绑定：改密码
 	public GameObject clearPWBtn;	//已绑定：清除保存的密码
@@ -77,16 +78,14 @@ public class PlayerInforView : UIViewBase
 		warLabel.text = record(info._warBattleCount, info._warWinBattleCount);
 		subLabel.text = record(info._subBattleCount, info._subWinBattleCount);
 
-		NGUITools.SetActive(accountPart, showAccount);
 		DranenexUser user = Game.getGame().dranenexUser;
 		bool bound = user != null && user._dranenex_isbind == 1;
 		accountLabel.text = bound ? user._dranenex_wsmail : string.Empty;
-		if (showAccount)
-		{
-			NGUITools.SetActive(registBtn, !bound);
-			NGUITools.SetActive(modifyPWBtn, bound);
-			NGUITools.SetActive(clearPWBtn, bound);
-		}
+		NGUITools.SetActive(changeAccountBtn, showAccount);
+		NGUITools.SetActive(logoutBtn, showAccount);
+		NGUITools.SetActive(registBtn, showAccount && !bound);
+		NGUITools.SetActive(modifyPWBtn, showAccount && bound);
+		NGUITools.SetActive(clearPWBtn, showAccount && bound);
 	}
 
 	private string record(int total, int win)
@@ -101,14 +100,14 @@ public class PlayerInforView : UIViewBase
 	}
 
 	public void modifyName() { raise(modifyNameEvent); }
-	public void modifyPW() { raise(modifyPWEvent); }
-	public void changeAccount() { raise(changeAccountEvent); }
-	public void logout() { raise(logoutEvent); }
-	public void regist() { raise(registEvent); }
+	public void modifyPW() { if (showAccount) raise(modifyPWEvent); }
+	public void changeAccount() { if (showAccount) raise(changeAccountEvent); }
+	public void logout() { if (showAccount) raise(logoutEvent); }
+	public void regist() { if (showAccount) raise(registEvent); }
 	public void expUp() { raise(expUpEvent); }
 	public void moneyUp() { raise(moneyUpEvent); }
 	public void dimondUp() { raise(dimondUpEvent); }
-	public void clearPW() { raise(clearPWEvent); }
+	public void clearPW() { if (showAccount) raise(clearPWEvent); }
 
 	private void raise(OnEventWithNoArgs e)
 	{

@@ -38,6 +38,7 @@ public class ShopView : UIViewBase
 	//取商城中的商品（kinds 为空则取全部大厅商品），按 order 排序
 	protected void loadGoods(int[] kinds)
 	{
+		titleLabel.text = Localization.instance.Get("Shop_Title");
 		goods.Clear();
 		sProt6001 shop = Game.getGame().info6001;
 		if (shop != null && shop._goods != null)

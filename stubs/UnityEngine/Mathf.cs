@@ -137,11 +137,5 @@ namespace UnityEngine
 			return d;
 		}
 		public static bool IsPowerOfTwo(int value) { return value > 0 && (value & (value - 1)) == 0; }
-		public static int ClosestPowerOfTwo(int value)
-		{
-			int p = 1;
-			while (p * 2 <= value) p *= 2;
-			return (value - p > p * 2 - value) ? p * 2 : p;
-		}
 	}
 }
