@@ -49,6 +49,8 @@ public class ChatCell : OWTableViewCell
 
 		bool isVoice = chat._messageType == 1;
 		NGUITools.SetActive(voiceBtn, isVoice);
+		NGUITools.SetActive(voicePeriodLabel.gameObject, isVoice);
+		NGUITools.SetActive(voiceAni.gameObject, isVoice);
 		if (isVoice)
 		{
 			contentLabel.text = head + Localization.instance.Get("Chat_Say") + ": [" + Localization.instance.Get("Chat_Voice") + "]";

@@ -1,11 +1,9 @@
 using UnityEngine;
 
-// The second half of flagController: the camera it lays flags through, and the flag buttons of the map
-// (one per flag of 5120, named by its flag id, as GetFlagButton looks them up).
+// The second half of flagController: the flag buttons of the map (one per flag of 5120, named by its flag id,
+// as GetFlagButton looks them up). Its camera, opCam, is OperateComponent's.
 public partial class flagController
 {
-	public Camera opCam;
-
 	void InitFlagButton()
 	{
 		isInit = true;
@@ -33,15 +31,10 @@ public partial class flagController
 		}
 		foreach(UIButtonMessage button in flags.GetComponentsInChildren<UIButtonMessage>()) {
 			button.target = gameObject;
-			button.functionName = "OnClickFlagButton";
+			button.functionName = "OnClickFlag";
+			button.message = button.gameObject.name;
 		}
 		if(Resources.Load("UI/CDProgressBar") != null)
 			InitCDProgressBar();
-	}
-
-	// A flag button was clicked: its name is the flag id.
-	void OnClickFlagButton(GameObject button)
-	{
-		OnClickFlag(button.name);
 	}
 }
