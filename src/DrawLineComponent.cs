@@ -8,7 +8,7 @@ public class DrawLineComponent : OperateComponent
 	public GameObject controlPoint;
 	public bool isON = false;
 	public float pickRange = 12f;	//手指离控制点多近才能开始画
-	public float stepLength = 1f;	//航线点间距
+	public float stepLength = 2f;	//航线点间距
 
 	Vector3 originalDir = Vector3.forward;
 	Vector3 originalPos;

@@ -319,15 +319,16 @@ public class Game : SocketClassListener
 		bool squad = cmd >= 6200 && cmd < 6300;
 		if (code == -1 && !squad)
 		{
+			// 出错的回复：回调都按成功处理，故不分发；关闭等待框并显示 errInfo（同 SquadManager 对 62xx 的处理）
 			JSONObject err = json.GetField("errInfo");
-			if (err != null && !string.IsNullOrEmpty(err.str))
-			{
-				WSMessageBox.DoModal(null, -1, Localization.instance.Get("Login_1005"), err.str, Localization.instance.Get("Sure"), null, false);
-			}
+			WSLoadWaiting.Close();
+			WSMessageBox.DoModal(null, -1, Localization.instance.Get("Login_1005"), err != null ? err.str : string.Empty, Localization.instance.Get("Sure"), null, false);
+			_request.TakeCallback(cmd);
+			return;
 		}
 
 		MethodInfo parser = GetParser(cmd);
-		if (parser != null)
+		if (parser != null && code != -1)
 		{
 			try
 			{
@@ -344,15 +345,7 @@ public class Game : SocketClassListener
 			}
 			catch (Exception e)
 			{
-				Exception inner = e.InnerException != null ? e.InnerException : e;
-				if (code == -1)
-				{
-					DebugLog("[net] error reply " + cmd + " carries no payload");
-				}
-				else
-				{
-					Debug.LogError("[net] parse " + cmd + " failed: " + inner);
-				}
+				Debug.LogError("[net] parse " + cmd + " failed: " + (e.InnerException != null ? e.InnerException : e));
 			}
 		}
 		if (squad && mDelegateSquadModule != null)
