@@ -341,7 +341,7 @@ public class Game : SocketClassListener
 						field.SetValue(this, result);
 					}
 				}
-				AfterParse(cmd, code);
+				AfterParse(cmd);
 			}
 			catch (Exception e)
 			{
@@ -421,7 +421,7 @@ public class Game : SocketClassListener
 	}
 
 	// 解析后更新玩家数据等
-	private void AfterParse(int cmd, int code)
+	private void AfterParse(int cmd)
 	{
 		switch (cmd)
 		{
@@ -453,10 +453,7 @@ public class Game : SocketClassListener
 			break;
 		case 5403:
 		case 5404:
-			if (code != -1)
-			{
-				updateSocialList();
-			}
+			updateSocialList();
 			break;
 		case 5400:
 			if (!_wsPlayerInfo.IsMyBlack(info5400._playerId))

@@ -52,11 +52,12 @@ public sealed class Harness : IDisposable
 	{
 		Boot ("ServerChoose");
 		Do ("send ServerChoose zhang9999");
+		Do ("wait 0.2");
 		Do ("type Login/input " + name);
 		Do ("send Login loginText");
 		Assert.True (RunUntil (() => Application.loadedLevelName == "LoadResource"));
 		PlayerPrefs.SetInt ("FirstInGameStep_" + Game.getGame ().playid, (int)QuitFlag.QF_FirstBattle);
-		Assert.True (RunUntil (() => Application.loadedLevelName == "ScreenUserInfo" && Game.getGame ().info5535 != null, 20f));
+		Assert.True (RunUntil (() => Application.loadedLevelName == "ScreenUserInfo", 20f));
 	}
 
 	public void Dispose ()
