@@ -39,6 +39,7 @@ namespace GameServer
 
 		public void Close()
 		{
+			try { Client.Client.Shutdown(SocketShutdown.Both); } catch(Exception) { }
 			Client.Close();
 		}
 	}
