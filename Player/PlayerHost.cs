@@ -13,6 +13,7 @@ public static class PlayerHost
 	public static void Boot (string firstScene)
 	{
 		Engine.Reset ();
+		GooglePlayBilling.Register ();
 		RuntimeHelpers_Load ();
 		Engine.RegisterScenes (ScenesText ());
 		Engine.LoadFirstScene (firstScene);

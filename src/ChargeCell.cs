@@ -18,7 +18,7 @@ public class ChargeCell : OWTableViewCell
 		chargeId = id;
 		buyEvent = buyCallback;
 		diamondLabel.text = diamondCount.ToString();
-		priceLabel.text = string.IsNullOrEmpty(priceLocale) ? price.ToString("0.00") : priceLocale;
+		priceLabel.text = priceLocale + price.ToString("0.00");	//货币符号 + 价格
 		if (savePercent > 0)
 		{
 			NGUITools.SetActive(saveLabel.gameObject, true);

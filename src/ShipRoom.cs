@@ -944,6 +944,7 @@ public class ShipRoom : MonoBehaviour ,OWTableViewDelegate{
 			
 			shipInfor.Show(item._shipId, false, lableText, false, gameObject,"OnClickFinished"
 			               , medalId);
+			shipInfor.gameObject.name = "Ship" + item._shipId;
 
 			//寻找需要中心点在这个位置的船
 			if(_forcePositionShipId > 0 && _curChooseShipId == item._shipId)

@@ -76,10 +76,21 @@ public class ShopView : UIViewBase
 		}
 	}
 
+	//sellType 0 金钱, 1 钻石, 2 两者皆可
 	private string priceText(sProt6001Item item)
 	{
+		if (item._sellType == 2)
+			return item._truePrice + " " + Localization.instance.Get("ShipRoom_Money") + " / " + Localization.instance.Get("ShipRoom_Dimond");
 		string unit = Localization.instance.Get(item._sellType == 0 ? "ShipRoom_Money" : "ShipRoom_Dimond");
 		return item._truePrice + " " + unit;
+	}
+
+	//付款方式：两者皆可时金钱够就用金钱
+	private int currency(sProt6001Item item)
+	{
+		if (item._sellType != 2)
+			return item._sellType;
+		return Game.getGame()._wsPlayerInfo._money >= item._truePrice ? 0 : 1;
 	}
 
 	private void reloadList()
@@ -110,9 +121,10 @@ public class ShopView : UIViewBase
 			return;
 		sProt6001Item cur = goods[selected];
 		WSPlayerInfo info = Game.getGame()._wsPlayerInfo;
-		if ((cur._sellType == 0 && info._money < cur._truePrice) || (cur._sellType == 1 && info._diamond < cur._truePrice))
+		int pay = currency(cur);
+		if ((pay == 0 && info._money < cur._truePrice) || (pay == 1 && info._diamond < cur._truePrice))
 		{
-			notEnough(cur._sellType);
+			notEnough(pay);
 			return;
 		}
 		isBuying = true;
@@ -122,6 +134,7 @@ public class ShopView : UIViewBase
 		obj.AddField("goodsId", cur._goodsId);
 		obj.AddField("count", 1);
 		obj.AddField("type", 0);
+		obj.AddField("sellType", pay);
 		Game.getGame().getRequest().SendGet(obj, null);
 	}
 
@@ -150,7 +163,7 @@ public class ShopView : UIViewBase
 		}
 		else if (info._result == 1)
 		{
-			notEnough(selected >= 0 ? goods[selected]._sellType : 1);
+			notEnough(selected >= 0 ? currency(goods[selected]) : 1);
 		}
 		else
 		{

@@ -70,6 +70,9 @@ public class SocialView : UIViewBase
 		reloadList();
 	}
 
+	public void showFriends() { chooseTab("0"); }
+	public void showBlacks() { chooseTab("1"); }
+
 	//选中第 index 行（从 0 起）
 	public void select(string index)
 	{
@@ -96,7 +99,7 @@ public class SocialView : UIViewBase
 			{
 				string state = p._state == PlayerGameState.PLAYER_GAME_STATE_NOT_ONLINE ? "[808080]"
 					: (p._state == PlayerGameState.PLAYER_GAME_STATE_COMBATING ? "[FC5353]" : "[80ff00]");
-				rows.Add(state + p._nickName + "[-]  " + string.Format(Localization.instance.Get("PlayerInf_LV"), p._LV));
+				rows.Add(state + p._nickName + "[-]");
 			}
 		}
 		if (selected >= rows.Count)

@@ -24,6 +24,10 @@ public class StageView : UIViewBase
 		close();
 	}
 
+	public void chooseTutorial1() { chooseTutorial("0"); }	//港区
+	public void chooseTutorial2() { chooseTutorial("1"); }	//潜艇
+	public void chooseTutorial3() { chooseTutorial("2"); }	//战舰
+
 	public void close()
 	{
 		Destroy(gameObject);

@@ -33,14 +33,15 @@ namespace GameServer
 			handlers[5402] = Relations5402;
 			handlers[6001] = Shop6001;
 			handlers[6003] = ShipShop6003;
-			handlers[5535] = EnterLobby5535;
-			handlers[5530] = EnterLobby5535;
+			handlers[5535] = EnterLobbyWithNotices;
+			handlers[5530] = EnterLobbyWithNotices;
 			handlers[5209] = Ack;
 			handlers[5510] = Exit5510;
 			handlers[5205] = Rename5205;
 			handlers[5403] = AddRelation5403;
 			handlers[5404] = RemoveRelation5404;
 			handlers[5503] = Feedback5503;
+			handlers[5420] = SquadRank5420;
 			handlers[6002] = BuyGoods6002;
 			handlers[6004] = BuyShip6004;
 			handlers[6100] = ChargeItems6100;
@@ -66,6 +67,10 @@ namespace GameServer
 			}
 			bool known = World.ByName.ContainsKey(user);
 			Player p = World.Login(user);
+			if(!known) {
+				p.Money += Json.Int(World.Data["welcomeGift"], "money");	// the new account's welcome gift, told by 6005 in the lobby
+				p.Gem += Json.Int(World.Data["welcomeGift"], "gem");
+			}
 			if(p.Conn != null && p.Conn != c) {
 				JsonObject kick = Msg(5510);
 				kick["codeState"] = 1;
@@ -275,7 +280,7 @@ namespace GameServer
 			reply["shipShop"] = shop;
 		}
 
-		// Entering the lobby (5530 after a reconnection): a new player's welcome gift comes as a 6005 notice.
+		// Entering the lobby (5530 after a reconnection): a new player's welcome gift (credited at 5500) is told by a 6005 notice.
 		void EnterLobby5535(Connection c, JsonObject req, JsonObject reply)
 		{
 			Player p = c.Player;
@@ -283,8 +288,6 @@ namespace GameServer
 				return;
 			p.Welcomed = true;
 			JsonNode gift = World.Data["welcomeGift"];
-			p.Money += Json.Int(gift, "money");
-			p.Gem += Json.Int(gift, "gem");
 			JsonObject notice = Msg(6005);
 			notice["msg"] = string.Format(Json.Str(gift, "msg"), p.NickName, Json.Int(gift, "money"), Json.Int(gift, "gem"));
 			Push(p, notice);
@@ -488,14 +491,15 @@ namespace GameServer
 			reply["items"] = ShapeAll("charge", ChargeFields);
 		}
 
-		// Billing is not served. A Google Play purchase is taken as paid only when the request carries an order
-		// and a token with purchaseState 0 (what the billing stand-in reports for a purchase it completed); each
-		// order is acknowledged (6102) and credited (6101) once. Anything else (an App Store receipt included,
-		// which nothing here can verify) is answered unpaid.
-		static bool MarkedPaid(JsonObject req)
+		// Billing is not served. A Google Play purchase is taken as paid only when its token is Google's signature
+		// of it (the billing stand-in signs only a purchase that a test paid), purchaseState 0, of the item named;
+		// each order is acknowledged (6102), then credited (6101) once. Anything else (an App Store receipt
+		// included, which nothing here can verify) is answered unpaid.
+		bool MarkedPaid(JsonObject req)
 		{
-			return Json.Str(req, "orderId").Length > 0 && Json.Str(req, "token").Length > 0
-				&& Json.Has(req, "purchaseState") && Json.Int(req, "purchaseState") == 0;
+			JsonObject item = World.Find("charge", "itemId", Json.Int(req, "itemId"));
+			return item != null && Json.Str(item, "itemName") == Json.Str(req, "productId") && Json.Has(req, "purchaseState")
+				&& Json.Int(req, "purchaseState") == 0 && SignedByGooglePlay(req);
 		}
 
 		void Pay6102(Connection c, JsonObject req, JsonObject reply)
@@ -515,7 +519,7 @@ namespace GameServer
 			string msg;
 			if(item == null)
 				msg = "There is no charge item " + Json.Int(req, "itemId") + ".";
-			else if(!MarkedPaid(req))
+			else if(!MarkedPaid(req) || !World.AcknowledgedOrders.Contains(order))
 				msg = "The purchase is not paid; no diamonds were credited.";
 			else if(World.CreditedOrders.Contains(order))
 				msg = "The order " + order + " was credited already.";
