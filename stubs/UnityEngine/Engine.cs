@@ -267,6 +267,8 @@ namespace UnityEngine
 			asyncFrame.Clear();
 			QuitRequested = false;
 			quitSent = false;
+			runDir = null;
+			PlayerPrefs.Reload();
 			Time.Reset();
 			Input.Reset();
 			Resources.Reset();
