@@ -66,7 +66,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 
 	private void Start()
 	{
-
+		initChatView();
 	}
 	
 	private void Update()
@@ -320,7 +320,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	{
 		viewTween.Play(false);
 		
-		if(channelId == 1 && targetId == 0)
+		if(channelId == 1 && targetId == 0 && targetName.Length == 0)
 			return;
 		
 		//战斗中禁止悄悄话给敌人，你可能瞎but你绝对不傻
@@ -431,6 +431,8 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 			backToOriginalChannel();
 			return;
 		}
+		targetId = 0;	//按名字私聊，由服务器查找
+		targetName = name;
 		
 		if(name.Length <= 8)
 		{
@@ -491,6 +493,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 			obj.AddField("cmd",5400);
 			obj.AddField("channelId",channelId);
 			obj.AddField("targetId",targetId);
+			obj.AddField("targetName",targetName);
 			obj.AddField("messageType", messType);
 			obj.AddField("message", text);
 			Game.getGame().getRequest().SendGet(obj,null);

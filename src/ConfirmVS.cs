@@ -30,7 +30,8 @@ public class ConfirmVS : UIViewBase
 
 	private void ShowConfirmDialg()
 	{
-		send5891(1);
+		_msgBox = WSMessageBox.DoModal(ConfirmBoxDeleg, -1, Localization.instance.Get("Public_Tip"), Localization.instance.Get("ConfirmVS_Sure"),
+			Localization.instance.Get("Public_Yes"), Localization.instance.Get("Public_No"), false);
 	}
 
 	private void ConfirmBoxDeleg(int userData, int btIndex)

@@ -19,6 +19,7 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 	bool	isCB5839 = false;
 	bool 	isCB5812 = false;
 	bool	isCB5840 = false;
+	sProt6206 squadInvite;	//军团邀请（6206，经 mDelegateSquadModule 到达）
 
 	// prefab
 	GameObject notifyViewPrefab;
@@ -79,6 +80,18 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 				agreeInvitingEvent(true);
 		}
 
+		if ( squadInvite != null )
+		{
+			NotifyItem n = new NotifyItem();
+			n.type = NotifyType.Invite;
+			n.tip = squadInvite._leaderName + " invite you to join his squad " + squadInvite._squadName + ".\n Agree?";
+			n.cancelStr = "No";
+			n.sureStr = "Yes";
+			n.teamId = squadInvite._squadId;
+			n.squadLeaderId = squadInvite._leaderId;
+			squadInvite = null;
+			addANotify(n);
+		}
 		if ( isCB5839 )
 		{
 			isCB5839 = false;
@@ -103,12 +116,14 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 	{
 		Game.getGame().setDelegate(5809, new OnEventWithNoArgs(callBack5809));
 		Game.getGame().setDelegate(5839, new OnEventWithNoArgs(callBack5839));
+		Game.getGame().mDelegateSquadModule += callBack6206;
 	}
 
 	void OnDisable()
 	{
 		Game.getGame().cancelDelegate(5809, new OnEventWithNoArgs(callBack5809));
 		Game.getGame().cancelDelegate(5839, new OnEventWithNoArgs(callBack5839));
+		Game.getGame().mDelegateSquadModule -= callBack6206;
 	}
 
 	public void addANotify(NotifyItem notifyItem)
@@ -243,7 +258,13 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 	// handle cell
 	void cellAgreeInviting(int index, bool isPra)
 	{
+		NotifyItem item = notifys[index];
 		handleCellNotify(index, isPra);
+		if ( item.squadLeaderId != 0 )
+		{
+			send6207(1, item);
+			return;
+		}
 
 		if ( Game.getGame().inTeam )
 		{
@@ -260,7 +281,13 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 	
 	void cellRefuseInviting(int index, bool isPra)
 	{
+		NotifyItem item = notifys[index];
 		handleCellNotify(index, isPra);
+		if ( item.squadLeaderId != 0 )
+		{
+			send6207(0, item);
+			return;
+		}
 
 		if ( !isPra )
 			send5808(0);
@@ -271,7 +298,13 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 	// handle view
 	void viewAgreeInviting(int id, bool isPra)
 	{
+		NotifyItem item = findNotify(id);
 		handleViewNotify(id, isPra);
+		if ( item != null && item.squadLeaderId != 0 )
+		{
+			send6207(1, item);
+			return;
+		}
 
 		if ( Game.getGame().inTeam )
 		{
@@ -286,9 +319,23 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 			send5836(1);
 	}
 	
+	NotifyItem findNotify(int id)
+	{
+		foreach ( NotifyItem ni in notifys )
+			if ( ni.id == id )
+				return ni;
+		return null;
+	}
+
 	void viewRefuseInviting(int id, bool isPra)
 	{
+		NotifyItem item = findNotify(id);
 		handleViewNotify(id, isPra);
+		if ( item != null && item.squadLeaderId != 0 )
+		{
+			send6207(0, item);
+			return;
+		}
 		
 		if ( !isPra )
 			send5808(0);
@@ -338,12 +385,12 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 		Game.getGame().getRequest().SendGet(root, null);
 	}
 
-	void send6207(int sure)
+	void send6207(int sure, NotifyItem item)
 	{
 		JSONObject root = new JSONObject();
 		root.AddField("cmd", 6207);
-		root.AddField("playerId", Game.getGame().info5839._playerId);
-		root.AddField("roomId", Game.getGame().info5839._teamId);
+		root.AddField("playerId", item.squadLeaderId);
+		root.AddField("roomId", item.teamId);
 		root.AddField("sure", sure);
 		
 		Game.getGame().getRequest().SendGet(root, null);
@@ -367,6 +414,12 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 	void callBack5839()
 	{
 		isCB5839 = true;
+	}
+
+	void callBack6206(JSONObject json)
+	{
+		if ( json.GetField("cmd").n == 6206 && json.GetField("codeState").n == 1 )
+			squadInvite = Prot6206.doProtocol6206(json, 1);
 	}
 
 	#region interface

@@ -10,4 +10,5 @@ public class NotifyItem
 	public string sureStr;
 
 	public int teamId;		// if invite notify should record teamid
+	public long squadLeaderId;	// a squad invitation (6206): its leader; teamId is the squad
 }

@@ -501,6 +501,17 @@ public class SquadManager : MonoBehaviour
 		case 6205:
 			WSMessageBox.DoModal( null, -1, Localization.instance.Get("Login_1005"), Localization.instance.Get("Squad_View_Invitation_Message"), Localization.instance.Get("Sure"), null, false );
 			break;
+		case 6207:	//接受军团邀请（NotificationView 发出）的结果
+			int joinedId = json.GetField("squadId").n;
+			if (joinedId > 0)
+			{
+				Game.getGame()._wsPlayerInfo._isHaveSquad = true;
+				Game.getGame()._wsPlayerInfo._squadId = joinedId;
+				Send6201(joinedId);
+				Game.getGame().updateUserInformation();
+				WSMessageBox.DoModal( null, -1, Localization.instance.Get("Login_1005"), json.GetField("msg").str, Localization.instance.Get("Sure"), null, false );
+			}
+			break;
 		case 6208:
 			WSMessageBox.DoModal( null, -1, Localization.instance.Get("Login_1005"), Localization.instance.Get("Squad_View_KickOutPlayer_message"), Localization.instance.Get("Sure"), null, false );
 			Send6201(this._wsSquadInfo._squadId);

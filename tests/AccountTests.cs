@@ -24,17 +24,6 @@ public class AccountTests
 		Assert.True (h.RunUntil (() => Application.loadedLevelName == "Login", 1f));
 	}
 
-	// A phone that never ran the game (the engine keeps one run folder for the whole test process).
-	static Harness NewPhone ()
-	{
-		Harness h = new Harness ();
-		File.Delete (Path.Combine (Application.persistentDataPath, "PlayerPrefs.txt"));
-		if (Directory.Exists (Path.Combine (Application.dataPath, "Dranenex")))
-			Directory.Delete (Path.Combine (Application.dataPath, "Dranenex"), true);
-		PlayerPrefs.Reload ();
-		return h;
-	}
-
 	// The player quits and starts again on the same phone (its PlayerPrefs gone too if reinstalled).
 	static void Restart (Harness h, bool reinstalled)
 	{
@@ -42,7 +31,6 @@ public class AccountTests
 		typeof(Game).GetField ("_game", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue (null, null);
 		if (reinstalled)
 			File.Delete (Path.Combine (Application.persistentDataPath, "PlayerPrefs.txt"));
-		PlayerPrefs.Reload ();
 		Start (h);
 	}
 
@@ -95,7 +83,7 @@ public class AccountTests
 	[Fact]
 	public void NormalStartSignsInWithTheDeviceAccountAndLaterStartsKeepIt ()
 	{
-		using (Harness h = NewPhone ()) {
+		using (Harness h = new Harness ()) {
 			Start (h);
 			Assert.True (h.RunUntil (() => Application.loadedLevelName == "LoadResource"));
 			string id = Game.getGame ().dranenexUser._dranenex_id;
@@ -117,7 +105,7 @@ public class AccountTests
 	[Fact]
 	public void LobbyBindsClearsAndChangesThePasswordLogsOutAndSwitchesAccount ()
 	{
-		using (Harness h = NewPhone ()) {
+		using (Harness h = new Harness ()) {
 			Start (h);
 			Assert.True (h.RunUntil (() => Application.loadedLevelName == "LoadResource"));
 			ToLobby (h);
@@ -172,7 +160,7 @@ public class AccountTests
 	[Fact]
 	public void BindingAndPasswordChangeRefuseWhatTheRulesForbid ()
 	{
-		using (Harness h = NewPhone ()) {
+		using (Harness h = new Harness ()) {
 			h.LoginToLobby ("Rex");
 			Settle (h);
 			h.Do ("send UserInfo showPlayerDetail");
@@ -214,7 +202,7 @@ public class AccountTests
 	[InlineData ("1.0.6", "1.0.6", 0)]
 	public void DirectoryAsksForAnUpdateWhenTheClientIsBehind (string latest, string least, int button)
 	{
-		using (Harness h = NewPhone ()) {
+		using (Harness h = new Harness ()) {
 			h.Server.World.Data ["client"] ["version"] = latest;
 			h.Server.World.Data ["client"] ["minVersion"] = least;
 			Start (h);

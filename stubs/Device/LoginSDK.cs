@@ -248,11 +248,10 @@ public class LoginSDK : MonoBehaviour
 			_httpCallbackEvent(cmd, result, result.ToString(), message);
 	}
 
+	// An 8-digit id drawn at random, as the service would give one: phones of different runs do not share ids.
 	static string NewAccountId()
 	{
-		int next = PlayerPrefs.GetInt(KEY + "lastId", 10000000) + 1;
-		PlayerPrefs.SetInt(KEY + "lastId", next);
-		return next.ToString();
+		return (10000000 + BitConverter.ToUInt32(Guid.NewGuid().ToByteArray(), 0) % 90000000).ToString();
 	}
 
 	// This device: an id made once and kept in its PlayerPrefs.

@@ -47,6 +47,9 @@ namespace GameServer
 			handlers[6100] = ChargeItems6100;
 			handlers[6101] = Pay6101;
 			handlers[6102] = Pay6102;
+			RegisterSocial();
+			RegisterBattle();
+			RegisterMatching();
 		}
 
 		void Ack(Connection c, JsonObject req, JsonObject reply)

@@ -26,21 +26,34 @@ namespace GameServer
 			}
 		}
 
-		// A page of the squads (the "squads" table of the world) by their wins of the kind asked: 200 all, 201 warship, 202 submarine.
+		// A page of the squads (those of world.json and those the players made) by their wins of the kind asked: 200 all, 201 warship, 202 submarine.
 		void SquadRank5420(Connection c, JsonObject req, JsonObject reply)
 		{
 			int type = Json.Int(req, "rankType");
 			string kind = type == 201 ? "war" : (type == 202 ? "sub" : "");
-			List<JsonNode> squads = new List<JsonNode>(World.Table("squads"));
-			squads.Sort(delegate(JsonNode a, JsonNode b) { return Json.Int(b, kind + "win").CompareTo(Json.Int(a, kind + "win")); });
+			List<JsonObject> squads = new List<JsonObject>();
+			foreach(JsonNode n in World.Table("squads"))
+				squads.Add(new JsonObject { ["id"] = Json.Int(n, "id"), ["name"] = Json.Str(n, "name"), ["level"] = Json.Int(n, "level"),
+					["win"] = Json.Int(n, kind + "win"), ["lose"] = Json.Int(n, kind + "lose") });
+			foreach(Squad q in Squads) {
+				if(q.DisbandAt <= DateTime.Now)
+					continue;
+				int win = 0, battles = 0;
+				foreach(long id in q.Members) {
+					Player p = World.ById[id];
+					win += (type != 202 ? p.DestroyerWinCount : 0) + (type != 201 ? p.SubmarineWinCount : 0);
+					battles += (type != 202 ? p.DestroyerBattleCount : 0) + (type != 201 ? p.SubmarineBattleCount : 0);
+				}
+				squads.Add(new JsonObject { ["id"] = q.Id, ["name"] = q.Name, ["level"] = 1 + win / 10, ["win"] = win, ["lose"] = battles - win });
+			}
+			squads.Sort(delegate(JsonObject a, JsonObject b) { return Json.Int(b, "win").CompareTo(Json.Int(a, "win")); });
 			int perPage = Math.Max(1, Json.Int(req, "itemCount"));
 			int total = Math.Max(1, (squads.Count + perPage - 1) / perPage);
 			int page = Math.Min(Math.Max(1, Json.Int(req, "currPage")), total);
 			JsonArray list = new JsonArray();
 			for(int i = (page - 1) * perPage; i < squads.Count && i < page * perPage; i++) {
-				JsonNode s = squads[i];
-				list.Add(new JsonObject { ["id"] = Json.Int(s, "id"), ["rank"] = i + 1, ["name"] = Json.Str(s, "name"), ["level"] = Json.Int(s, "level"),
-					["win"] = Json.Int(s, kind + "win"), ["lose"] = Json.Int(s, kind + "lose") });
+				squads[i]["rank"] = i + 1;
+				list.Add(squads[i]);
 			}
 			reply["currPage"] = page;
 			reply["totalPage"] = total;

@@ -160,7 +160,8 @@ namespace GameServer
 				after = new List<KeyValuePair<Connection, JsonObject>>(pushes);
 				pushes.Clear();
 			}
-			c.Send(reply);
+			if(reply.ContainsKey("cmd"))	// a handler that answers by pushes only removes it
+				c.Send(reply);
 			foreach(KeyValuePair<Connection, JsonObject> p in after)
 				p.Key.Send(p.Value);
 		}

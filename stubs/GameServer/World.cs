@@ -28,6 +28,8 @@ namespace GameServer
 		public int DestroyerBattleCount, DestroyerWinCount, SubmarineBattleCount, SubmarineWinCount;
 		public long BattleId;	// the battle it is in (0: none); a login during one is a reconnection
 		public bool Welcomed;
+		public bool Bot;	// a stand-in opponent the server plays
+		public int BattleShip;	// the ship it sails in its next battle (match-making sets it; 0: its first ship)
 		public Dictionary<int, int> Props = new Dictionary<int, int>();
 		public List<OwnedShip> Ships = new List<OwnedShip>();
 		public List<long> Friends = new List<long>();

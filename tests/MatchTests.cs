@@ -1,0 +1,269 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using Xunit;
+
+// Match-making: the single queue, the team, squad and practice rooms, the confirmation, through the player's scenes
+// and the server stand-in; a second player is a plain client of the server (JSON lines).
+public class MatchTests
+{
+	const string Views = "UserInfo/motherAnchor/";
+	const string Box = "UIRoot/WSMessageBoxPrefab(Clone)";
+
+	// A second player: a plain client of the server stand-in, logged in by name, keeping what the server sends.
+	sealed class Client : System.IDisposable
+	{
+		TcpClient tcp;
+		StreamWriter writer;
+		List<JsonObject> got = new List<JsonObject> ();
+		public long Id;
+
+		public Client (Harness h, string name)
+		{
+			tcp = new TcpClient ("127.0.0.1", h.Server.Port);
+			writer = new StreamWriter (tcp.GetStream (), new UTF8Encoding (false));
+			StreamReader reader = new StreamReader (tcp.GetStream (), Encoding.UTF8);
+			System.Threading.Thread t = new System.Threading.Thread (() => {
+				try {
+					string line;
+					while ((line = reader.ReadLine ()) != null)
+						lock (got)
+							got.Add (JsonNode.Parse (line).AsObject ());
+				} catch (System.Exception) {
+				}
+			});
+			t.IsBackground = true;
+			t.Start ();
+			Id = Send (h, new JsonObject { ["cmd"] = 5500, ["username"] = name }) ["playerId"].GetValue<long> ();
+		}
+
+		// Sends the request and answers its reply.
+		public JsonObject Send (Harness h, JsonObject req)
+		{
+			int cmd = req ["cmd"].GetValue<int> ();
+			int seen = Count (cmd);
+			writer.Write (req.ToJsonString () + "\n");
+			writer.Flush ();
+			return Next (h, cmd, seen);
+		}
+
+		public int Count (int cmd)
+		{
+			lock (got)
+				return got.FindAll (m => m ["cmd"].GetValue<int> () == cmd).Count;
+		}
+
+		// The message of that cmd after the first `seen` ones, the player's frames running meanwhile.
+		public JsonObject Next (Harness h, int cmd, int seen)
+		{
+			Assert.True (h.RunUntil (() => Count (cmd) > seen), "no " + cmd);
+			lock (got)
+				return got.FindAll (m => m ["cmd"].GetValue<int> () == cmd) [seen];
+		}
+
+		public void Dispose ()
+		{
+			tcp.Close ();
+		}
+	}
+
+	// The test login up to the lobby, its welcome notice dismissed; the server's bots come quickly.
+	static Harness Enter (string name)
+	{
+		Harness h = new Harness ();
+		h.Server.BotWait = 500;
+		h.Server.CombatDelay = 500;
+		h.LoginToLobby (name);
+		Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
+		h.Do ("send " + Box + "/_btn1 OnClick");
+		Assert.True (h.RunUntil (() => Engine.Find (Box) == null, 2f));
+		return h;
+	}
+
+	// The lobby's mode button (0: 2v2, 1: 4v4, 2: team, 3: practice, 4: squad), then start.
+	static void Mode (Harness h, int button)
+	{
+		h.Do ("send UserInfo/_chooseButtonController/Mode" + button + " OnClick");
+		h.Do ("send UserInfo/_chooseButtonController/_startButton OnClick");
+	}
+
+	// The confirmation shows; Yes (or No) on its box.
+	static void Confirm (Harness h, bool yes)
+	{
+		Assert.True (h.RunUntil (() => Engine.Find (Views + "ConfirmVS(Clone)") != null && Engine.Find (Box) != null));
+		h.Do ("send " + Box + (yes ? "/_btn1" : "/_btn2") + " OnClick");
+	}
+
+	[Fact]
+	public void SingleQueueShowsTheHallThenBotsFillTheMatchAndTheBattleStarts ()
+	{
+		using (Harness h = Enter ("Ann")) {
+			h.Server.BotWait = 2000;
+			Mode (h, 0);
+			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") != null));
+			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)/_warCountLabel").GetComponent<UILabel> ().text == "1"));
+			Assert.Contains ("Ann[-] (W)", h.Do ("tree"));
+			Confirm (h, true);
+			Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
+			Assert.Equal (2, Game.getGame ().info5900._submarineList.Count);
+			Assert.True (h.Server.World.ByName ["Ann"].BattleId != 0);
+		}
+	}
+
+	static string Text (string path)
+	{
+		return Engine.Find (path).GetComponent<UILabel> ().text;
+	}
+
+	// The lobby's social view, opened by the room to invite: its first friend invited.
+	static void InviteFirstFriend (Harness h, string room)
+	{
+		h.Do ("send " + room + " onInvite -1");
+		Assert.True (h.RunUntil (() => Engine.Find (Views + "SocialView(Clone)") != null && Text (Views + "SocialView(Clone)/listLabel").Contains ("Bob")));
+		h.Do ("send " + Views + "SocialView(Clone) select 0");
+		h.Do ("send " + Views + "SocialView(Clone) invite");
+	}
+
+	static Client Friend (Harness h, string name)
+	{
+		Client c = new Client (h, name);
+		lock (h.Server.World)
+			h.Server.World.ByName ["Ann"].Friends.Add (c.Id);
+		return c;
+	}
+
+	[Fact]
+	public void CancellingTheQueueClosesTheHall ()
+	{
+		using (Harness h = Enter ("Ann")) {
+			h.Server.BotWait = 60000;
+			Mode (h, 1);
+			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") != null));
+			h.Do ("send " + Views + "QueueHallUI(Clone)/_exitButton OnClick");
+			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") == null));
+			Mode (h, 1);
+			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") != null));
+		}
+	}
+
+	[Fact]
+	public void TeamRoomTakesAnInvitedPlayerWhoChangesShipIsKickedThenTheTeamIsMatched ()
+	{
+		using (Harness h = Enter ("Ann"))
+		using (Client bob = Friend (h, "Bob")) {
+			string team = Views + "TeamView(Clone)";
+			TeamBattleRoom room = Engine.Find ("UserInfo").GetComponent<TeamBattleRoom> ();
+			Mode (h, 2);
+			Assert.True (h.RunUntil (() => Engine.Find (team) != null));
+			InviteFirstFriend (h, team);
+			JsonObject invited = bob.Next (h, 5809, 0);
+			Assert.Equal ("Ann", invited ["nickName"].GetValue<string> ());
+			bob.Send (h, new JsonObject { ["cmd"] = 5808, ["playerId"] = invited ["playerId"].GetValue<long> (), ["teamId"] = invited ["teamId"].GetValue<int> (), ["sure"] = 1 });
+			Assert.Equal (2, bob.Next (h, 5812, 0) ["playerList"].AsArray ().Count);
+			Assert.True (h.RunUntil (() => h.Do ("tree").Contains ("label \"Bob\"")));
+			bob.Send (h, new JsonObject { ["cmd"] = 5804, ["teamId"] = room._roomId, ["armId"] = 1001 });
+			Assert.True (h.RunUntil (() => room.GetPlayer (bob.Id)._shipId == 1001));
+			h.Do ("send " + team + " onClickContent " + bob.Id);
+			Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
+			h.Do ("send " + Box + "/_btn1 OnClick");
+			Assert.Equal (bob.Id, bob.Next (h, 5811, 1) ["playerId"].GetValue<long> ());
+			Assert.True (h.RunUntil (() => room.GetPlayer (bob.Id) == null && !h.Do ("tree").Contains ("label \"Bob\"")));
+			h.Do ("send " + team + "/startBtn OnClick");
+			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") != null));
+			Confirm (h, true);
+			Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
+			Assert.Equal (4, Game.getGame ().info5900._warShipList.Count);
+		}
+	}
+
+	[Fact]
+	public void PracticeRoomWithAnInvitedSubmarineStartsItsMatch ()
+	{
+		using (Harness h = Enter ("Ann"))
+		using (Client bob = Friend (h, "Bob")) {
+			string view = Views + "PractiseView(Clone)";
+			PracticeBattleRoom room = Engine.Find ("UserInfo").GetComponent<PracticeBattleRoom> ();
+			Mode (h, 3);
+			Assert.True (h.RunUntil (() => Engine.Find (view) != null));
+			InviteFirstFriend (h, view);
+			JsonObject invited = bob.Next (h, 5839, 0);
+			bob.Send (h, new JsonObject { ["cmd"] = 5836, ["playerId"] = invited ["playerId"].GetValue<long> (), ["roomId"] = invited ["roomId"].GetValue<int> (), ["sure"] = 1 });
+			bob.Send (h, new JsonObject { ["cmd"] = 5833, ["armId"] = 2001 });
+			bob.Send (h, new JsonObject { ["cmd"] = 5835, ["teamId"] = room._roomId });
+			Assert.True (h.RunUntil (() => room.GetPlayer (bob.Id) != null && room.GetPlayer (bob.Id)._isReady == 1));
+			Assert.Equal (Localization.instance.Get ("PractiseWar_Start"), Text (view + "/startBtn/startLabel"));
+			h.Do ("send " + view + "/startBtn OnClick");
+			bob.Next (h, 5890, 0);
+			bob.Send (h, new JsonObject { ["cmd"] = 5891, ["confirm"] = 1 });
+			Confirm (h, true);
+			Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
+			Assert.Equal (bob.Next (h, 5900, 0) ["battleId"].GetValue<long> (), Game.getGame ().info5900._battleId);
+			Assert.Single (Game.getGame ().info5900._submarineList);
+		}
+	}
+
+	[Fact]
+	public void SquadRoomWaitsForAnEnemySquadThenBotsComeAndTheBattleStarts ()
+	{
+		Harness h = new Harness ();
+		using (h) {
+			GameServer.Squad squad = new GameServer.Squad { Id = 7, Name = "Wolves" };
+			h.Server.Squads.Add (squad);
+			h.Server.World.Login ("Ann");
+			squad.LeaderId = h.Server.World.ByName ["Ann"].Id;
+			squad.Members.Add (squad.LeaderId);
+			h.Server.BotWait = 1500;
+			h.Server.CombatDelay = 500;
+			h.LoginToLobby ("Ann");
+			Assert.True (h.RunUntil (() => Game.getGame ()._wsSquadInfo != null && Game.getGame ()._wsPlayerInfo._isHaveSquad));
+			Mode (h, 4);
+			string team = Views + "TeamView(Clone)";
+			Assert.True (h.RunUntil (() => Engine.Find (team) != null));
+			h.Do ("send " + team + "/startBtn OnClick");
+			Assert.True (h.RunUntil (() => Engine.Find (Views + "MatchingWaitUI(Clone)") != null && Game.getGame ().info5899 != null));
+			Assert.Equal ("4", Text (Views + "MatchingWaitUI(Clone)/_warWaitNum"));
+			Confirm (h, true);
+			Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
+			Assert.Equal (4, Game.getGame ().info5900._submarineList.Count);
+		}
+	}
+
+	[Fact]
+	public void OnlyTheLeaderKicksAndAMemberGetsReadyOnlyWithAShip ()
+	{
+		using (Harness h = new Harness ())
+		using (Client ann = new Client (h, "Ann"))
+		using (Client bob = new Client (h, "Bob")) {
+			int teamId = ann.Send (h, new JsonObject { ["cmd"] = 5802, ["armId"] = 1001 }) ["teamId"].GetValue<int> ();
+			ann.Send (h, new JsonObject { ["cmd"] = 5807, ["teamId"] = teamId, ["targetId"] = bob.Id });
+			bob.Next (h, 5809, 0);
+			bob.Send (h, new JsonObject { ["cmd"] = 5808, ["playerId"] = ann.Id, ["teamId"] = teamId, ["sure"] = 1 });
+			Assert.Equal (-1, bob.Send (h, new JsonObject { ["cmd"] = 5811, ["teamId"] = teamId, ["targetId"] = ann.Id }) ["codeState"].GetValue<int> ());
+			Assert.Equal (-1, bob.Send (h, new JsonObject { ["cmd"] = 5806, ["teamId"] = teamId }) ["codeState"].GetValue<int> ());
+			Assert.Equal (-1, ann.Send (h, new JsonObject { ["cmd"] = 5806, ["teamId"] = teamId }) ["codeState"].GetValue<int> ());
+			bob.Send (h, new JsonObject { ["cmd"] = 5804, ["teamId"] = teamId, ["armId"] = 1001 });
+			JsonObject ready = bob.Send (h, new JsonObject { ["cmd"] = 5806, ["teamId"] = teamId });
+			Assert.Equal (1, ready ["prepare"].GetValue<int> ());
+			Assert.Equal (1, ann.Next (h, 5806, 1) ["playerList"].AsArray () [1] ["prepare"].GetValue<int> ());
+			Assert.Equal (1, ann.Send (h, new JsonObject { ["cmd"] = 5811, ["teamId"] = teamId, ["targetId"] = bob.Id }) ["codeState"].GetValue<int> ());
+			Assert.Equal (bob.Id, bob.Next (h, 5811, 1) ["playerId"].GetValue<long> ());
+		}
+	}
+
+	[Fact]
+	public void DecliningTheConfirmationReturnsToTheLobby ()
+	{
+		using (Harness h = Enter ("Ann")) {
+			Mode (h, 0);
+			Confirm (h, false);
+			Assert.True (h.RunUntil (() => Engine.Find (Views + "ConfirmVS(Clone)") == null && Engine.Find (Views + "QueueHallUI(Clone)") == null));
+			Assert.Equal (Prot5892Result.Stopped, Game.getGame ().info5892._result);
+			Assert.Equal ("ScreenUserInfo", Application.loadedLevelName);
+			lock (h.Server.World)
+				Assert.Equal (0, h.Server.World.ByName ["Ann"].BattleId);
+		}
+	}
+}
