@@ -112,6 +112,8 @@ public class ConfirmVS : UIViewBase
 	private void callBack5891()
 	{
 		sProt5891 info = Game.getGame().info5891;
+		if (_cards == null)		//卡片尚未建立（Start 之前）：下一个 5891 带全部状态
+			return;
 		foreach (object data in info._shipList)
 		{
 			ShowCard((sProt5891Item)data);

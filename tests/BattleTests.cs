@@ -58,7 +58,7 @@ public class BattleTests
 	{
 		Touch (h, "began", from);
 		for (int i = 1; i <= steps; i++)
-			Touch (h, "moved", from + step * i);
+			{ Touch (h, "moved", from + step * i); System.Console.WriteLine ("DBG " + i + " " + Game.getGame ().gameGUI.frameMgr.keyFrameCount () + " " + Game.getGame ().gameGUI.drawLineCom.IsSurplusMoveKey () + " " + Input.touchCount); }
 		Touch (h, "ended", from + step * steps);
 	}
 
@@ -93,11 +93,12 @@ public class BattleTests
 			Start (h, "Cap", 1001, 2001);
 			GameObject ship = Ship (h, "Cap");
 			Vector3 start = ship.transform.position;
-			DrawPath (h, start, new Vector3 (0, 0, 3), 3);
+			System.Console.WriteLine ("DBG ship " + start + " cam " + Camera.main.transform.position + " " + Camera.main.transform.eulerAngles + " cp " + Game.getGame ().gameGUI.drawLineCom.controlPoint.transform.position + " scr " + Camera.main.WorldToScreenPoint (start));
+			DrawPath (h, start, new Vector3 (0, 0, 2), 4);
 			Assert.Equal (1, Game.getGame ().gameGUI.frameMgr.keyFrameCount ());
 			SubmitAndReplay (h);
-			Assert.Equal (start.z + 9, Unit (h, "Cap").Y, 1);
-			Assert.True (h.RunUntil (() => Vector3.Distance (ship.transform.position, start + new Vector3 (0, 0, 9)) < 0.5f, 5f));
+			Assert.Equal (start.z + 8, Unit (h, "Cap").Y, 1);
+			Assert.True (h.RunUntil (() => Vector3.Distance (ship.transform.position, start + new Vector3 (0, 0, 8)) < 0.5f, 5f));
 		}
 	}
 

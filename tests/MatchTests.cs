@@ -71,11 +71,13 @@ public class MatchTests
 	}
 
 	// The test login up to the lobby, its welcome notice dismissed; the server's bots come quickly.
-	static Harness Enter (string name)
+	static Harness Enter (string name, System.Action<GameServer.Server> setup = null)
 	{
 		Harness h = new Harness ();
 		h.Server.BotWait = 500;
 		h.Server.CombatDelay = 500;
+		if (setup != null)
+			setup (h.Server);
 		h.LoginToLobby (name);
 		Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
 		h.Do ("send " + Box + "/_btn1 OnClick");
@@ -169,7 +171,7 @@ public class MatchTests
 			h.Do ("send " + team + " onClickContent " + bob.Id);
 			Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
 			h.Do ("send " + Box + "/_btn1 OnClick");
-			Assert.Equal (bob.Id, bob.Next (h, 5811, 1) ["playerId"].GetValue<long> ());
+			Assert.Equal (bob.Id, bob.Next (h, 5811, 0) ["playerId"].GetValue<long> ());
 			Assert.True (h.RunUntil (() => room.GetPlayer (bob.Id) == null && !h.Do ("tree").Contains ("label \"Bob\"")));
 			h.Do ("send " + team + "/startBtn OnClick");
 			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") != null));
@@ -208,17 +210,11 @@ public class MatchTests
 	[Fact]
 	public void SquadRoomWaitsForAnEnemySquadThenBotsComeAndTheBattleStarts ()
 	{
-		Harness h = new Harness ();
-		using (h) {
-			GameServer.Squad squad = new GameServer.Squad { Id = 7, Name = "Wolves" };
-			h.Server.Squads.Add (squad);
-			h.Server.World.Login ("Ann");
-			squad.LeaderId = h.Server.World.ByName ["Ann"].Id;
-			squad.Members.Add (squad.LeaderId);
-			h.Server.BotWait = 1500;
-			h.Server.CombatDelay = 500;
-			h.LoginToLobby ("Ann");
-			Assert.True (h.RunUntil (() => Game.getGame ()._wsSquadInfo != null && Game.getGame ()._wsPlayerInfo._isHaveSquad));
+		using (Harness h = Enter ("Ann", delegate(GameServer.Server server) {
+			long ann = server.World.Login ("Ann").Id;
+			server.Squads.Add (new GameServer.Squad { Id = 7, Name = "Wolves", LeaderId = ann, Members = { ann } });
+		})) {
+			Assert.True (Game.getGame ()._wsPlayerInfo._isHaveSquad);
 			Mode (h, 4);
 			string team = Views + "TeamView(Clone)";
 			Assert.True (h.RunUntil (() => Engine.Find (team) != null));

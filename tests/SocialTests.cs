@@ -73,7 +73,19 @@ public class SocialTests
 		Harness h = new Harness ();
 		h.LoginToLobby (name);
 		Assert.True (h.RunUntil (() => Engine.Find (Chat) != null));
+		Assert.StartsWith ("Welcome", Box (h));
 		return h;
+	}
+
+	// The text of the message box that shows, after pressing its first button.
+	static string Box (Harness h)
+	{
+		const string box = "UIRoot/WSMessageBoxPrefab(Clone)";
+		Assert.True (h.RunUntil (() => Engine.Find (box) != null));
+		string text = Engine.Find (box + "/_lbMsg").GetComponent<UILabel> ().text;
+		h.Do ("send " + box + "/_btn1 OnClick");
+		Assert.True (h.RunUntil (() => Engine.Find (box) == null, 2f));
+		return text;
 	}
 
 	[Fact]
@@ -128,13 +140,13 @@ public class SocialTests
 			vb._speakerIcon = Part<UISprite> (v, "_speakerIcon");
 			h.RunUntil (() => false, 0.1f);
 			h.Do ("send Voice OnPressRecord");
-			h.Do ("wait 1.5");
+			h.Do ("wait 2");
 			h.Do ("send Voice OnReleaseRecord");
 			JsonObject voice = bob.Wait (h, 5409);
 			Assert.Equal ("Ann", (string)voice ["nickName"]);
 			Assert.Equal ("2", (string)voice ["len"]);
 			byte[] clip = CompressionHelper.DeCompress (new System.Net.Http.HttpClient ().GetByteArrayAsync ((string)voice ["voice"]).Result);
-			Assert.InRange (clip.Length, 44 + AudioTool.SAMPLE_RATE * 1.4, 44 + AudioTool.SAMPLE_RATE * 2);
+			Assert.InRange (clip.Length, 44 + AudioTool.SAMPLE_RATE * 1.9, 44 + AudioTool.SAMPLE_RATE * 2.2);
 			// Bob sends it back: Ann's bubble shows it, plays it (auto-play is on) and hides when it has played
 			PlayerPrefs.SetInt ("BFVOICE_AUTOPLAY", 1);
 			bob.Send (new JsonObject { ["cmd"] = 5409, ["battleId"] = 1, ["channelId"] = 12, ["messageType"] = 1, ["len"] = "2", ["voice"] = voice ["voice"].DeepClone () });
@@ -214,6 +226,84 @@ public class SocialTests
 			Assert.True (h.RunUntil (() => h.Do ("tree").Contains ("No one holds rank 21 in this list.")));
 			Assert.EndsWith (":1/2", view.pageLabel.text);
 			Assert.Equal ("Cap20", Names (view) [0]);
+		}
+	}
+
+	const string Squad = "UserInfo/motherAnchor/SquadView(Clone)";
+	const string Input = "UserInfo/motherAnchor/TipViewInput(Clone)";
+
+	static string SquadLabel ()
+	{
+		return Engine.Find ("UserInfo/_playerInfor/_suqadName").GetComponent<UILabel> ().text;
+	}
+
+	static string Members ()
+	{
+		return Engine.Find (Squad + "/_playerNum").GetComponent<UILabel> ().text;
+	}
+
+	[Fact]
+	public void ASquadIsCreatedViewedJoinedByInvitationAndLeft ()
+	{
+		using (Harness h = Lobby ("Ann"))
+		using (Peer bob = new Peer (h, "Bob")) {
+			h.Do ("send UserInfo/_leftPopupButtonController/Squad OnClick");
+			h.Do ("type " + Input + "/input Sea Dogs");
+			h.Do ("send " + Input + " sure");
+			Assert.Equal (Localization.instance.Get ("Squad_Create_Input_Error"), Box (h));
+			Assert.Empty (h.Server.Squads);
+			h.Do ("send UserInfo/_leftPopupButtonController/Squad OnClick");
+			h.Do ("type " + Input + "/input Sea_Dogs");
+			h.Do ("send " + Input + " sure");
+			Assert.Equal (Localization.instance.Get ("Squad_Create_Success_Message"), Box (h));
+			Assert.True (h.RunUntil (() => SquadLabel () == "Sea_Dogs"));
+			h.Do ("send UserInfo/_leftPopupButtonController/Squad OnClick");
+			Assert.True (h.RunUntil (() => Engine.Find (Squad) != null));
+			Assert.Contains ("1/6", Members ());
+			h.Do ("type " + Squad + "/_input Bob");
+			h.Do ("send " + Squad + " OnClickInvitation");
+			JsonObject invite = bob.Wait (h, 6206);
+			Assert.Equal ("Sea_Dogs", (string)invite ["squadName"]);
+			Assert.Equal (Localization.instance.Get ("Squad_View_Invitation_Message"), Box (h));
+			bob.Send (new JsonObject { ["cmd"] = 6207, ["playerId"] = invite ["leaderId"].DeepClone (), ["roomId"] = invite ["squadId"].DeepClone (), ["sure"] = 1 });
+			Assert.Equal ((int)invite ["squadId"], (int)bob.Wait (h, 6207) ["squadId"]);
+			Assert.True (h.RunUntil (() => Members ().Contains ("2/6")));
+			bob.Send (new JsonObject { ["cmd"] = 6210 });
+			Assert.True (h.RunUntil (() => Members ().Contains ("1/6")));
+			Assert.Single (h.Server.Squads [0].Members);
+		}
+	}
+
+	[Fact]
+	public void TeamAndSquadInvitationsShowInTheNotificationsAndASquadOneIsAccepted ()
+	{
+		using (Harness h = Lobby ("Ann"))
+		using (Peer bob = new Peer (h, "Bob")) {
+			const string pop = "Notification/notifyViewContainer/NotifyView(Clone)";
+			// a squad invitation
+			bob.Send (new JsonObject { ["cmd"] = 6200, ["squadName"] = "Wolf_Pack" });
+			bob.Send (new JsonObject { ["cmd"] = 6205, ["nickName"] = "Ann" });
+			Assert.True (h.RunUntil (() => Engine.Find (pop) != null));
+			Assert.Contains ("join his squad Wolf_Pack", Engine.Find (pop + "/tipLabel").GetComponent<UILabel> ().text);
+			h.Do ("send " + pop + " ok");
+			Assert.Equal ("You joined the squad Wolf_Pack.", Box (h));
+			Assert.True (h.RunUntil (() => SquadLabel () == "Wolf_Pack"));
+			Assert.Equal ("Ann", (string)bob.Wait (h, 6211) ["nickName"]);
+			// and left
+			h.Do ("send UserInfo/_leftPopupButtonController/Squad OnClick");
+			Assert.True (h.RunUntil (() => Engine.Find (Squad) != null));
+			h.Do ("send " + Squad + " OnClickDisbanding");
+			Assert.Equal (Localization.instance.Get ("Squad_View_ExitSquad_Prompt"), Box (h));
+			Assert.Equal (Localization.instance.Get ("Squad_View_ExitSquad_Success_Prompt"), Box (h));
+			Assert.Equal (Game.getGame ().playid, (long)bob.Wait (h, 6209) ["playerId"]);
+			Assert.False (Game.getGame ()._wsPlayerInfo._isHaveSquad);
+			// a team invitation as match-making pushes it, refused (5808 with sure 0)
+			h.Server.World.ByName ["Ann"].Conn.Send (new JsonObject { ["cmd"] = 5809, ["codeState"] = 1, ["playerId"] = bob.Id, ["nickName"] = "Bob", ["time"] = "12:00", ["teamId"] = 3, ["mapId"] = 1 });
+			Assert.True (h.RunUntil (() => Engine.Find (pop) != null));
+			Assert.StartsWith ("Bob invite you to join his team.", Engine.Find (pop + "/tipLabel").GetComponent<UILabel> ().text);
+			Assert.Contains ("Bob invite you to join his team.", h.Do ("tree"));
+			h.Do ("send " + pop + " cancel");
+			Assert.True (h.RunUntil (() => Engine.Find (pop) == null));
 		}
 	}
 }

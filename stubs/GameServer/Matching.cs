@@ -212,6 +212,14 @@ namespace GameServer
 			return m;
 		}
 
+		// Matching started or stopped (5815/5816, 5865/5866): both kinds name the room teamId.
+		static JsonObject MatchingMsg(Room r, int cmd)
+		{
+			JsonObject m = Msg(cmd);
+			m["teamId"] = r.Id;
+			return m;
+		}
+
 		// ---- rooms ----
 
 		// The room of that kind the player is in (and the request names, when it names one).
@@ -330,7 +338,7 @@ namespace GameServer
 					e.Since = DateTime.Now;
 					r.Entry = e;
 					queue.Add(e);
-					PushSeats(r.Seats, RoomMsg(r, kind.MatchOn), null);
+					PushSeats(r.Seats, MatchingMsg(r, kind.MatchOn), null);
 					Broadcast(e.Type);
 				}
 			} else if(r.Entry != null) {
@@ -372,7 +380,7 @@ namespace GameServer
 			queue.Remove(r.Entry);
 			int type = r.Entry.Type;
 			r.Entry = null;
-			PushSeats(r.Seats, RoomMsg(r, r.Kind.MatchOff), null);
+			PushSeats(r.Seats, MatchingMsg(r, r.Kind.MatchOff), null);
 			Broadcast(type);
 		}
 
@@ -828,7 +836,7 @@ namespace GameServer
 					queue.Remove(e);
 					if(e.Room != null) {
 						e.Room.Entry = null;
-						PushSeats(e.Room.Seats, RoomMsg(e.Room, e.Room.Kind.MatchOff), null);
+						PushSeats(e.Room.Seats, MatchingMsg(e.Room, e.Room.Kind.MatchOff), null);
 					}
 				}
 			}
