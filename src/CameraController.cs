@@ -16,6 +16,16 @@ public class CameraController : MonoBehaviour
 		_lookAt = transform.position - offset;
 	}
 
+	//操作用的相机就是主相机
+	void Start()
+	{
+		GameGUI gui = (GameGUI)FindObjectOfType(typeof(GameGUI));
+		if (gui != null)
+		{
+			gui.setOpCam(camera);
+		}
+	}
+
 	public void follow(Transform t)
 	{
 		follow(t, false);

@@ -527,6 +527,7 @@ public class SquadManager : MonoBehaviour
 				Game.getGame()._wsSquadInfo.Clear();
 				Game.getGame()._wsPlayerInfo._isHaveSquad = false;
 				Game.getGame()._wsPlayerInfo._squadId = 0;
+				Game.getGame().updateUserInformation();	//大厅的军团名
 				if (this._squadView != null)
 				{
 					this._squadView.Close();
@@ -542,6 +543,7 @@ public class SquadManager : MonoBehaviour
 			Game.getGame()._wsSquadInfo.Clear();
 			Game.getGame()._wsPlayerInfo._isHaveSquad = false;
 			Game.getGame()._wsPlayerInfo._squadId = 0;
+			Game.getGame().updateUserInformation();	//大厅的军团名
 			if (this._squadView != null)
 			{
 				this._squadView.Close();

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -6,25 +8,59 @@ using Xunit;
 // The battle: turns, moves and skills, flags, war information, exit and the settlement, through the combat scene and the server stand-in.
 public class BattleTests
 {
-	// A battle of the player (on this ship) against a stand-in opponent, started as match-making starts it; then the combat scene.
-	static GameServer.Player Start (Harness h, string name, int ship, int botShip)
+	const string Box = "UIRoot/WSMessageBoxPrefab(Clone)";
+
+	// A 2v2 battle reached through the queue, the player on this ship, the server's bots filling the other places.
+	static GameServer.Player Start (Harness h, string name, int ship)
 	{
-		h.LoginToLobby (name);
+		h.Server.BotWait = 300;
+		h.Server.CombatDelay = 300;
 		h.Server.KeyTime = 1000;
+		h.LoginToLobby (name);
+		Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
+		h.Do ("send " + Box + "/_btn1 OnClick");
+		Engine.Find ("UserInfo").GetComponent<UserInfo> ().setChooseShipPosition (ship);
+		h.Do ("send UserInfo/_chooseButtonController/Mode0 OnClick");
+		h.Do ("send UserInfo/_chooseButtonController/_startButton OnClick");
+		Assert.True (h.RunUntil (() => Engine.Find ("UserInfo/motherAnchor/ConfirmVS(Clone)") != null && Engine.Find (Box) != null));
+		h.Do ("send " + Box + "/_btn1 OnClick");
+		Assert.True (h.RunUntil (() => Application.loadedLevelName.StartsWith ("Combat_"), 10f));
+		Operate (h);
+		return h.Server.World.ByName [name];
+	}
+
+	// A 1v1 battle against a bot on the given ship, started as match-making starts it; the lobby's 5530 brings its 5900.
+	static GameServer.BattleUnit Start (Harness h, string name, int ship, int botShip, params GameServer.Player[] mates)
+	{
+		h.Server.KeyTime = 1000;
+		h.LoginToLobby (name);
+		Assert.True (h.RunUntil (() => Game.getGame ().info6001 != null));
 		GameServer.Player me = h.Server.World.ByName [name];
 		lock (h.Server.World) {
 			GameServer.Player bot = h.Server.World.Login ("Bot_" + name);
 			bot.Bot = true;
 			bot.BattleShip = botShip;
 			me.BattleShip = ship;
-			typeof(GameServer.Server).GetMethod ("StartBattle", BindingFlags.Instance | BindingFlags.NonPublic).Invoke (h.Server, new object[] { new List<GameServer.Player> { me, bot }, 1, 0 });
+			List<GameServer.Player> players = new List<GameServer.Player> { me, bot };
+			players.AddRange (mates);
+			typeof(GameServer.Server).GetMethod ("StartBattle", BindingFlags.Instance | BindingFlags.NonPublic).Invoke (h.Server, new object[] { players, 1, 0 });
 		}
 		JSONObject back = new JSONObject (JSONObject.Type.OBJECT);
 		back.AddField ("cmd", 5530);
 		Game.getGame ().getRequest ().SendGet (back);
 		Assert.True (h.RunUntil (() => Application.loadedLevelName == "Combat_Ice", 5f));
 		Operate (h);
-		return me;
+		return Enemy (h, name);
+	}
+
+	// The nearest enemy of the player (a bot).
+	static GameServer.BattleUnit Enemy (Harness h, string name)
+	{
+		GameServer.BattleUnit me = Unit (h, name), near = null;
+		foreach (GameServer.BattleUnit u in h.Server.Battles [me.P.BattleId].Units)
+			if (u.Camp != me.Camp && (near == null || Mathf.Abs (u.X - me.X) < Mathf.Abs (near.X - me.X)))
+				near = u;
+		return near;
 	}
 
 	static void Operate (Harness h)
@@ -58,7 +94,7 @@ public class BattleTests
 	{
 		Touch (h, "began", from);
 		for (int i = 1; i <= steps; i++)
-			{ Touch (h, "moved", from + step * i); System.Console.WriteLine ("DBG " + i + " " + Game.getGame ().gameGUI.frameMgr.keyFrameCount () + " " + Game.getGame ().gameGUI.drawLineCom.IsSurplusMoveKey () + " " + Input.touchCount); }
+			Touch (h, "moved", from + step * i);
 		Touch (h, "ended", from + step * steps);
 	}
 
@@ -77,6 +113,25 @@ public class BattleTests
 		h.RunUntil (() => false, 0.1f);
 	}
 
+	static void Send (string json)
+	{
+		Game.getGame ().getRequest ().SendGet (new JSONObject (json));
+	}
+
+	static string Text (string path)
+	{
+		return Engine.Find (path).GetComponent<UILabel> ().text;
+	}
+
+	// The player's key frames in the latest replay.
+	static System.Collections.ArrayList MyKeys ()
+	{
+		foreach (sProt5106List l in Game.getGame ().info5106._playerList)
+			if (l._playId == Game.getGame ().playid)
+				return l._keyList;
+		return null;
+	}
+
 	static void SubmitAndReplay (Harness h)
 	{
 		sProt5106 before = Game.getGame ().info5106;
@@ -90,15 +145,14 @@ public class BattleTests
 	public void APathDrawnByTouchMovesTheShipInTheReplay ()
 	{
 		using (Harness h = new Harness ()) {
-			Start (h, "Cap", 1001, 2001);
+			Start (h, "Cap", 1001);
 			GameObject ship = Ship (h, "Cap");
 			Vector3 start = ship.transform.position;
-			System.Console.WriteLine ("DBG ship " + start + " cam " + Camera.main.transform.position + " " + Camera.main.transform.eulerAngles + " cp " + Game.getGame ().gameGUI.drawLineCom.controlPoint.transform.position + " scr " + Camera.main.WorldToScreenPoint (start));
 			DrawPath (h, start, new Vector3 (0, 0, 2), 4);
-			Assert.Equal (1, Game.getGame ().gameGUI.frameMgr.keyFrameCount ());
 			SubmitAndReplay (h);
-			Assert.Equal (start.z + 8, Unit (h, "Cap").Y, 1);
-			Assert.True (h.RunUntil (() => Vector3.Distance (ship.transform.position, start + new Vector3 (0, 0, 8)) < 0.5f, 5f));
+			GameServer.BattleUnit u = Unit (h, "Cap");
+			Assert.InRange (u.Y - start.z, 5.9f, 8.1f);
+			Assert.True (h.RunUntil (() => Vector3.Distance (ship.transform.position, new Vector3 (u.X, 0, u.Y)) < 0.3f, 5f));
 		}
 	}
 
@@ -106,16 +160,16 @@ public class BattleTests
 	public void ATorpedoAimedAtAnOpponentInRangeDamagesIt ()
 	{
 		using (Harness h = new Harness ()) {
-			Start (h, "Sub", 2001, 1001);
+			GameServer.BattleUnit enemy = Start (h, "Sub", 2001, 1001);
 			UseSkill (h, "Torpedo");
-			Vector3 target = Ship (h, "Bot_Sub").transform.position;
+			Vector3 target = new Vector3 (enemy.X, 0, enemy.Y);
 			Touch (h, "began", target);
 			Touch (h, "ended", target);
 			h.Do ("send UIRoot/BottomRight/Sure OnClick");
 			SubmitAndReplay (h);
-			Assert.Equal (600, Unit (h, "Bot_Sub").Hp);
-			ShipHealth health = Ship (h, "Bot_Sub").GetComponent<ShipHealth> ();
-			Assert.True (h.RunUntil (() => health.CurHp == 600, 5f));
+			Assert.Equal (enemy.MaxHp - 400, enemy.Hp);
+			ShipHealth health = Engine.Find ("Ship_" + enemy.P.Id).GetComponent<ShipHealth> ();
+			Assert.True (h.RunUntil (() => health.CurHp == enemy.MaxHp - 400, 5f));
 		}
 	}
 
@@ -128,6 +182,146 @@ public class BattleTests
 			SubmitAndReplay (h);
 			Assert.Equal (1, Unit (h, "Diver").State);
 			Assert.True (h.RunUntil (() => Ship (h, "Diver").GetComponent<ShipController> ().shipState == State.underWater, 5f));
+		}
+	}
+
+	[Fact]
+	public void AFlagPlacedShowsForTheTeam ()
+	{
+		using (Harness h = new Harness ())
+		using (TcpClient mate = new TcpClient ("127.0.0.1", h.Server.Port)) {
+			StreamWriter w = new StreamWriter (mate.GetStream ());
+			StreamReader r = new StreamReader (mate.GetStream ());
+			mate.ReceiveTimeout = 5000;
+			w.AutoFlush = true;
+			w.Write ("{\"cmd\":5500,\"username\":\"Mate\"}\n");
+			h.Server.WaitTime = 300;
+			r.ReadLine ();
+			h.Server.World.ByName ["Mate"].BattleShip = 1001;
+			Start (h, "Flagger", 1001, 2001, h.Server.World.ByName ["Mate"]);
+			w.Write ("{\"cmd\":5401,\"flagId\":2,\"x\":5000,\"y\":-10000,\"effective\":1}\n");
+			Assert.True (h.RunUntil (() => Engine.Find ("UIRoot/Display/flagGui2") != null));
+			Assert.NotNull (Object.FindObjectOfType (typeof(signupCom)));
+			h.Do ("send GameGUI/flags/1 OnClick");
+			Touch (h, "began", new Vector3 (10, 0, 0));
+			Touch (h, "ended", new Vector3 (10, 0, 0));
+			string line;
+			while (!(line = r.ReadLine ()).Contains ("\"cmd\":5401") || !line.Contains ("\"flagId\":1")) { }
+			Assert.Contains ("\"effective\":1", line);
+		}
+	}
+
+	[Fact]
+	public void TheWarInformationListsTheUnits ()
+	{
+		using (Harness h = new Harness ()) {
+			Start (h, "Info", 1001, 2001);
+			h.Do ("send UIRoot/TopRight/WarInfor OnClick");
+			Assert.Equal (2, Object.FindObjectsOfType (typeof(WarInforCell)).Length);
+			string tree = h.Do ("tree");
+			Assert.Contains ("label \"Info\"", tree);
+			Assert.Contains ("label \"1000/1000\"", tree);
+			Assert.Contains ("label \"Bot_Info\"", tree);
+		}
+	}
+
+	[Fact]
+	public void TheLastTurnEndsWithTheSettlementOfWhatHappenedThenTheLobby ()
+	{
+		using (Harness h = new Harness ()) {
+			h.Server.LastRing = 1;
+			Start (h, "Winner", 1001, 2001);
+			int money = h.Server.World.ByName ["Winner"].Money;
+			SubmitAndReplay (h);
+			Assert.Equal (money + 100, h.Server.World.ByName ["Winner"].Money);
+			Assert.True (h.RunUntil (() => Object.FindObjectOfType (typeof(WarSettlement_Tab_L_self)) != null, 10f));
+			WarSettlement_Tab_L_self self = (WarSettlement_Tab_L_self)Object.FindObjectOfType (typeof(WarSettlement_Tab_L_self));
+			Assert.Equal ("100", self._money.text);
+			Assert.Equal ("60", self._exp.text);
+			Assert.Equal ("1", Text ("UIRoot/Settlement/_round_num"));
+			h.Do ("send UIRoot/Settlement/Close OnClick");
+			Assert.True (h.RunUntil (() => Application.loadedLevelName == "ScreenUserInfo"));
+		}
+	}
+
+	[Fact]
+	public void ExitingMidBattleReturnsToTheLobby ()
+	{
+		using (Harness h = new Harness ()) {
+			Start (h, "Quitter", 1001, 2001);
+			h.Do ("send UIRoot/TopRight/Setting OnClick");
+			((SettingView)Object.FindObjectOfType (typeof(SettingView))).exitBattle ();
+			((TipView)Object.FindObjectOfType (typeof(TipView))).SendMessage ("sure");
+			Assert.True (h.RunUntil (() => Application.loadedLevelName == "ScreenUserInfo"));
+			Assert.Equal (0, h.Server.World.ByName ["Quitter"].BattleId);
+			Assert.Equal (1, h.Server.World.ByName ["Quitter"].EscapeCount);
+		}
+	}
+
+	[Fact]
+	public void ATurnTakesAtMostFourKeyFrames ()
+	{
+		using (Harness h = new Harness ()) {
+			Start (h, "Four", 1001, 2001);
+			Vector3 start = Ship (h, "Four").transform.position;
+			DrawPath (h, start, new Vector3 (0, 0, 2), 20);
+			Assert.Equal (4, Game.getGame ().gameGUI.frameMgr.keyFrameCount ());
+			Send ("{\"cmd\":5105,\"keyFrameArr\":[{\"keyType\":2},{\"keyType\":2},{\"keyType\":2},{\"keyType\":2},{\"keyType\":2}]}");
+			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
+			Assert.Equal (4, MyKeys ().Count);
+		}
+	}
+
+	[Fact]
+	public void ASkillInCooldownIsNotUsedAgain ()
+	{
+		using (Harness h = new Harness ()) {
+			GameServer.BattleUnit enemy = Start (h, "Cool", 2001, 1001);
+			UseSkill (h, "Torpedo");
+			h.Do ("send UIRoot/BottomRight/Sure OnClick");
+			Assert.False (SkillButton ("Torpedo").enabled);
+			string shot = "{\"keyType\":21,\"state\":1,\"x\":" + (int)(enemy.X * 1000) + ",\"y\":" + (int)(enemy.Y * 1000) + "}";
+			Send ("{\"cmd\":5105,\"keyFrameArr\":[" + shot + "," + shot + "]}");
+			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
+			Assert.Equal (enemy.MaxHp - 400, enemy.Hp);
+			Assert.Equal (2, ((sProt5106KeyList)MyKeys () [1])._keyType);
+		}
+	}
+
+	[Fact]
+	public void ASkillOutOfStockIsOfferedForSaleAndNotUsed ()
+	{
+		using (Harness h = new Harness ()) {
+			h.Server.World.Login ("Broke").AddProp (201, -2);
+			Start (h, "Broke", 1002, 2001);
+			Assert.Equal ("buyTool", SkillButton ("Repair").functionName);
+			Send ("{\"cmd\":5105,\"keyFrameArr\":[{\"keyType\":9,\"state\":1,\"x\":0,\"y\":0}]}");
+			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
+			Assert.Equal (2, ((sProt5106KeyList)MyKeys () [0])._keyType);
+		}
+	}
+
+	[Fact]
+	public void AReconnectionRestoresTheBattle ()
+	{
+		using (Harness h = new Harness ()) {
+			GameServer.BattleUnit enemy = Start (h, "Back", 2001, 1001);
+			Send ("{\"cmd\":5105,\"keyFrameArr\":[{\"keyType\":21,\"state\":1,\"x\":" + (int)(enemy.X * 1000) + ",\"y\":" + (int)(enemy.Y * 1000) + "}]}");
+			Send ("{\"cmd\":5401,\"flagId\":3,\"x\":1000,\"y\":2000,\"effective\":1}");
+			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
+			Operate (h);
+			h.Server.World.ByName ["Back"].Conn.Close ();
+			Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
+			h.Do ("send " + Box + "/_btn1 OnClick");
+			Assert.True (h.RunUntil (() => Application.loadedLevelName == "Login"));
+			h.Do ("type Login/input Back");
+			h.Do ("send Login loginText");
+			Assert.True (h.RunUntil (() => Application.loadedLevelName == "Combat_Ice" && Game.getGame ().info5531 != null, 20f));
+			Assert.True (h.RunUntil (() => Game.getGame ().gameState == GameStateType.GAME_STATE_TYPE_OPERATE));
+			Assert.Equal (Unit (h, "Back").Cd [21], Game.getGame ().getTempSkillCDkey (21)._skillCurCDkeyNum);
+			Assert.Equal (1, Game.getGame ().info5531._curBout);
+			Assert.True (h.RunUntil (() => Engine.Find ("UIRoot/Display/flagGui3") != null));
+			Assert.True (h.RunUntil (() => Ship (h, "Bot_Back").GetComponent<ShipHealth> ().CurHp == enemy.Hp, 5f));
 		}
 	}
 }

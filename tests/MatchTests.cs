@@ -110,7 +110,9 @@ public class MatchTests
 			Assert.Contains ("Ann[-] (W)", h.Do ("tree"));
 			Confirm (h, true);
 			Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
-			Assert.Equal (2, Game.getGame ().info5900._submarineList.Count);
+			System.Collections.ArrayList subs = Game.getGame ().info5900._submarineList;
+			Assert.Equal (2, subs.Count);
+			Assert.NotEqual (((sProt5900ShipItem)subs [0])._playerId, ((sProt5900ShipItem)subs [1])._playerId);
 			Assert.True (h.Server.World.ByName ["Ann"].BattleId != 0);
 		}
 	}
@@ -138,12 +140,17 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void CancellingTheQueueClosesTheHall ()
+	public void ChangingShipRequeuesAndCancellingTheQueueClosesTheHall ()
 	{
 		using (Harness h = Enter ("Ann")) {
+			string hall = Views + "QueueHallUI(Clone)";
 			h.Server.BotWait = 60000;
 			Mode (h, 1);
-			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") != null));
+			Assert.True (h.RunUntil (() => Engine.Find (hall) != null && Text (hall + "/_warCountLabel") == "1"));
+			h.Do ("send " + hall + "/_shipButton OnClick");
+			h.Do ("send " + Views + "ShipChooseView(Clone)/NextButton OnClick");
+			h.Do ("send " + Views + "ShipChooseView(Clone)/SureButton OnClick");
+			Assert.True (h.RunUntil (() => Text (hall + "/_subCountLabel") == "1" && Text (hall + "/_warCountLabel") == "0"));
 			h.Do ("send " + Views + "QueueHallUI(Clone)/_exitButton OnClick");
 			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") == null));
 			Mode (h, 1);

@@ -122,6 +122,14 @@ public class SocialTests
 		return g.AddComponent<T> ();
 	}
 
+	static ChatCell VoiceCell (string who)
+	{
+		foreach (OWTableViewCell c in Engine.Find (Chat).GetComponent<ChatView> ().chatTable.getCells ())
+			if (((ChatCell)c).contentLabel.text.Contains (who) && ((ChatCell)c).voiceAni.gameObject.activeSelf)
+				return (ChatCell)c;
+		return null;
+	}
+
 	[Fact]
 	public void ARecordedVoiceMessageIsUploadedSentToTheTeamAndPlayedBack ()
 	{
@@ -152,7 +160,12 @@ public class SocialTests
 			bob.Send (new JsonObject { ["cmd"] = 5409, ["battleId"] = 1, ["channelId"] = 12, ["messageType"] = 1, ["len"] = "2", ["voice"] = voice ["voice"].DeepClone () });
 			Assert.True (h.RunUntil (() => vb._lbName.text == "Bob" && vb._bubble.normalSprite == "bf_voice_playing"));
 			Assert.True (h.RunUntil (() => vb._lbName.alpha == 0f, 4f));
-			Assert.Contains (Game.getGame ().ChatList, c => c._playerId == bob.Id && c._voiceURL == (string)voice ["voice"]);
+			// the chat lists it too; its play button downloads and plays it
+			ChatCell cell = null;
+			Assert.True (h.RunUntil (() => (cell = VoiceCell ("[Bob]")) != null));
+			cell.voiceAni.gameObject.SendMessage ("OnClick");
+			Assert.False (cell.voiceAni.ubm.enabled);
+			Assert.True (h.RunUntil (() => cell.voiceAni.ubm.enabled, 4f));
 		}
 	}
 
@@ -268,9 +281,39 @@ public class SocialTests
 			bob.Send (new JsonObject { ["cmd"] = 6207, ["playerId"] = invite ["leaderId"].DeepClone (), ["roomId"] = invite ["squadId"].DeepClone (), ["sure"] = 1 });
 			Assert.Equal ((int)invite ["squadId"], (int)bob.Wait (h, 6207) ["squadId"]);
 			Assert.True (h.RunUntil (() => Members ().Contains ("2/6")));
+			// a member's chat button opens a private chat with it
+			h.Do ("send " + Squad + "/_but_tab_r OnClick");
+			foreach (SquadViewPlayerInfoCell c in Engine.Find (Squad).GetComponentsInChildren<SquadViewPlayerInfoCell> ())
+				if (c._label0.text == "Bob")
+					c._butChat.SendMessage ("OnClick");
+			h.Do ("type " + Chat + "/chatInput Welcome aboard");
+			h.Do ("send " + Chat + " sendChat");
+			JsonObject whisper = bob.Wait (h, 5400);
+			Assert.Equal (1, (int)whisper ["channelId"]);
+			Assert.Equal ("Welcome aboard", (string)whisper ["message"]);
 			bob.Send (new JsonObject { ["cmd"] = 6210 });
 			Assert.True (h.RunUntil (() => Members ().Contains ("1/6")));
 			Assert.Single (h.Server.Squads [0].Members);
+			// invited again, then removed by the leader; the squad disbanded, and the disbanding cancelled
+			h.Do ("send " + Squad + " OnClickInvitation");
+			Box (h);
+			invite = bob.Wait (h, 6206);
+			bob.Send (new JsonObject { ["cmd"] = 6207, ["playerId"] = invite ["leaderId"].DeepClone (), ["roomId"] = invite ["squadId"].DeepClone (), ["sure"] = 1 });
+			Assert.True (h.RunUntil (() => Members ().Contains ("2/6")));
+			foreach (SquadViewPlayerInfoCell c in Engine.Find (Squad).GetComponentsInChildren<SquadViewPlayerInfoCell> ())
+				if (c._label0.text == "Bob")
+					c._butDelete.SendMessage ("OnClick");
+			Assert.Equal (string.Format (Localization.instance.Get ("Squad_View_KickOutPlayer_Prompt"), "Bob"), Box (h));
+			Assert.Equal (bob.Id, (long)bob.Wait (h, 6209) ["playerId"]);
+			Assert.Equal (Localization.instance.Get ("Squad_View_KickOutPlayer_message"), Box (h));
+			h.Do ("send " + Squad + " OnClickDisbanding");
+			Assert.Equal (Localization.instance.Get ("Squad_View_Disbanding_Prompt"), Box (h));
+			Assert.Equal (Localization.instance.Get ("Squad_View_Disbanding_Message"), Box (h));
+			Assert.True (h.Server.Squads [0].Disbanding);
+			h.Do ("send UserInfo/_leftPopupButtonController/Squad OnClick");
+			Box (h);	// cancel the disbanding?
+			Assert.Equal (Localization.instance.Get ("Squad_View_CancelDisbanding_Message"), Box (h));
+			Assert.False (h.Server.Squads [0].Disbanding);
 		}
 	}
 
@@ -296,7 +339,7 @@ public class SocialTests
 			Assert.Equal (Localization.instance.Get ("Squad_View_ExitSquad_Prompt"), Box (h));
 			Assert.Equal (Localization.instance.Get ("Squad_View_ExitSquad_Success_Prompt"), Box (h));
 			Assert.Equal (Game.getGame ().playid, (long)bob.Wait (h, 6209) ["playerId"]);
-			Assert.False (Game.getGame ()._wsPlayerInfo._isHaveSquad);
+			Assert.True (h.RunUntil (() => SquadLabel () == "--"));
 			// a team invitation as match-making pushes it, refused (5808 with sure 0)
 			h.Server.World.ByName ["Ann"].Conn.Send (new JsonObject { ["cmd"] = 5809, ["codeState"] = 1, ["playerId"] = bob.Id, ["nickName"] = "Bob", ["time"] = "12:00", ["teamId"] = 3, ["mapId"] = 1 });
 			Assert.True (h.RunUntil (() => Engine.Find (pop) != null));
@@ -304,6 +347,66 @@ public class SocialTests
 			Assert.Contains ("Bob invite you to join his team.", h.Do ("tree"));
 			h.Do ("send " + pop + " cancel");
 			Assert.True (h.RunUntil (() => Engine.Find (pop) == null));
+		}
+	}
+
+	[Fact]
+	public void MessagesReachOnlyTheirChannelsPlayersAndTheChatTabsShowOnlyTheirChannels ()
+	{
+		using (Harness h = Lobby ("Ann"))
+		using (Peer bob = new Peer (h, "Bob"))
+		using (Peer cid = new Peer (h, "Cid"))
+		using (Peer dan = new Peer (h, "Dan")) {
+			GameServer.World w = h.Server.World;
+			GameServer.Battle b = new GameServer.Battle { Id = 9 };
+			foreach (string n in new string[] { "Bob", "Cid", "Dan" }) {
+				w.ByName [n].BattleId = 9;
+				b.Units.Add (new GameServer.BattleUnit { P = w.ByName [n], Camp = n == "Cid" ? 1 : 0 });
+			}
+			h.Server.Battles [9] = b;
+			w.ByName ["Cid"].Blacks.Add (bob.Id);
+			Assert.Equal (new string[] { "Bob", "Dan" }, h.Server.ChannelMembers (w.ByName ["Bob"], 2).ConvertAll (p => p.NickName).ToArray ());
+			Assert.Equal (new string[] { "Bob", "Cid", "Dan" }, h.Server.ChannelMembers (w.ByName ["Dan"], 3).ConvertAll (p => p.NickName).ToArray ());
+			Assert.Equal (4, h.Server.ChannelMembers (w.ByName ["Dan"], 14).Count);
+			Assert.Equal (3, h.Server.ChannelMembers (w.ByName ["Bob"], 4).Count);	// not to Cid, who blocks Bob
+			bob.Send (new JsonObject { ["cmd"] = 5400, ["channelId"] = 2, ["messageType"] = 0, ["battleId"] = 9, ["message"] = "Team only" });
+			Assert.Equal ("Team only", (string)dan.Wait (h, 5400) ["message"]);
+			// the lobby's chat tabs: 0 all, 1 team, 2 private, 3 system
+			foreach (int channel in new int[] { 4, 2, 1, 0, 12 })
+				Game.getGame ().AddChat (new sProt5400 { _channelId = channel, _playerNickName = "X", _message = "on " + channel });
+			ChatView chat = Engine.Find (Chat).GetComponent<ChatView> ();
+			string[] shown = { "on 4|on 2|on 1|on 0|on 12", "on 2|on 12", "on 1", "on 0" };
+			for (int tab = 0; tab < 4; tab++) {
+				h.Do ("send " + Chat + " chooseChatType " + tab);
+				h.Do ("wait 0.1");
+				List<string> texts = new List<string> ();
+				foreach (OWTableViewCell c in chat.chatTable.getCells ()) {
+					string t = ((ChatCell)c).contentLabel.text;
+					if (t.Contains (": on "))
+						texts.Add (t.Substring (t.IndexOf (": on ") + 2));
+				}
+				Assert.Equal (shown [tab], string.Join ("|", texts));
+			}
+		}
+	}
+
+	[Fact]
+	public void SquadNamesAreFourToSixteenWideOfLettersDigitsAndUnderscoresAndUnique ()
+	{
+		using (Harness h = new Harness ())
+		using (Peer bob = new Peer (h, "Bob")) {
+			GameServer.Server s = h.Server;
+			Assert.Null (s.SquadNameError ("Sea_Dogs"));
+			Assert.Null (s.SquadNameError ("海狼"));			// wide letters count two
+			Assert.NotNull (s.SquadNameError ("海"));
+			Assert.NotNull (s.SquadNameError ("Abc"));
+			Assert.NotNull (s.SquadNameError ("Abcdefghijklmnopq"));
+			Assert.NotNull (s.SquadNameError ("Sea Dogs"));
+			bob.Send (new JsonObject { ["cmd"] = 6200, ["squadName"] = "Sea_Dogs" });
+			Assert.Equal (1, (int)bob.Wait (h, 6200) ["codeState"]);
+			Assert.Equal ("A squad of that name exists.", s.SquadNameError ("SEA_DOGS"));
+			bob.Send (new JsonObject { ["cmd"] = 6200, ["squadName"] = "Other_Dogs" });
+			Assert.Equal ("You are in a squad already.", (string)bob.Wait (h, 6200) ["errInfo"]);
 		}
 	}
 }

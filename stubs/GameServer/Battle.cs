@@ -81,7 +81,7 @@ namespace GameServer
 			}
 			Battles[b.Id] = b;
 			foreach(BattleUnit u in b.Units)
-				SendFirst(u.P, Start5104(b, u.P));
+				Push(u.P, Start5104(b, u.P));
 			b.PhaseEnd = DateTime.Now.AddMilliseconds(WaitTime);
 			b.Timer = new Timer(delegate { Tick(b); }, null, WaitTime, Timeout.Infinite);
 		}
@@ -97,22 +97,6 @@ namespace GameServer
 				if(Json.Int(st, "state") == u.State)
 					return st.AsObject();
 			return null;
-		}
-
-		// 5104 goes before a 5900 already waiting for this player, so that the combat scene finds it.
-		void SendFirst(Player p, JsonObject msg)
-		{
-			int at = pushes.Count;
-			Push(p, msg);
-			if(p.Conn == null)
-				return;
-			for(int i = 0; i < at; i++)
-				if(pushes[i].Key == p.Conn && Json.Int(pushes[i].Value, "cmd") == 5900) {
-					KeyValuePair<Connection, JsonObject> m = pushes[pushes.Count - 1];
-					pushes.RemoveAt(pushes.Count - 1);
-					pushes.Insert(i, m);
-					return;
-				}
 		}
 
 		JsonObject Start5104(Battle b, Player to)

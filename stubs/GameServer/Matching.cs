@@ -138,15 +138,15 @@ namespace GameServer
 
 		bool Busy(Player p)
 		{
-			return RoomOf(p) != null || EntryOf(p) != null || MatchOf(p) != null;
+			return RoomOf(p) != null || EntryOf(p) != null || MatchOf(p) != null || p.BattleId != 0;
 		}
 
-		// An idle bot of the server sailing a ship of that type; a new one when all are busy.
-		Seat BotSeat(int shipType)
+		// A seat of the match for an idle bot of the server sailing a ship of that type; a new bot when all are busy.
+		void AddBot(PendingMatch m, int shipType)
 		{
 			Player bot = null;
 			foreach(Player p in World.ById.Values)
-				if(p.Bot && p.BattleId == 0 && MatchOf(p) == null) {
+				if(p.Bot && p.BattleId == 0 && MatchOf(p) == null && SeatOf(m.Seats, p) == null) {
 					bot = p;
 					break;
 				}
@@ -164,7 +164,7 @@ namespace GameServer
 			foreach(OwnedShip ship in bot.Ships)
 				if(ShipType(ship.ShipId) == shipType)
 					s.ArmId = ship.ShipId;
-			return s;
+			m.Seats.Add(s);
 		}
 
 		int RandomMap()
@@ -273,7 +273,7 @@ namespace GameServer
 				return;
 			if(p.Ship(arm) == null)
 				Fail(reply, "You have no such ship.");
-			else if(r.Entry != null)
+			else if(r.Entry != null || MatchOf(r.Leader) != null)
 				Fail(reply, "The " + kind.Name + " is matching.");
 			else {
 				Seat s = SeatOf(r.Seats, p);
@@ -297,7 +297,7 @@ namespace GameServer
 				Fail(reply, "Only the leader chooses the map.");
 			else if(map != 0 && World.Find("maps", "mapId", map) == null)
 				Fail(reply, "There is no map " + map + ".");
-			else if(r.Entry != null)
+			else if(r.Entry != null || MatchOf(r.Leader) != null)
 				Fail(reply, "The " + kind.Name + " is matching.");
 			else {
 				r.MapId = map;
@@ -394,7 +394,7 @@ namespace GameServer
 				Fail(reply, "There is no such captain.");
 			else if(t.Conn == null)
 				Fail(reply, t.NickName + " is not online.");
-			else if(Busy(t) || t.BattleId != 0)
+			else if(Busy(t))
 				Fail(reply, t.NickName + " is busy.");
 			else if(r.Seats.Count >= kind.Size)
 				Fail(reply, "The " + kind.Name + " is full.");
@@ -694,12 +694,12 @@ namespace GameServer
 					}
 					seats += e.Seats.Count;
 					for(int i = e.Seats.Count; e.Room != null && i < TeamSize; i++, seats++)
-						m.Seats.Add(BotSeat(side));
+						AddBot(m, side);
 					if(e.Room != null && e.Room.MapId != 0)
 						m.MapId = e.Room.MapId;
 				}
 				for(; seats < half; seats++)
-					m.Seats.Add(BotSeat(side));
+					AddBot(m, side);
 			}
 			if(m.MapId == 0)
 				m.MapId = RandomMap();
@@ -729,7 +729,7 @@ namespace GameServer
 			}
 			for(int side = 0; side < 2; side++)
 				if(sides[side] == 0)
-					m.Seats.Add(BotSeat(side));
+					AddBot(m, side);
 			StartConfirm(m);
 		}
 
