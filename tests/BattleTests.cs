@@ -314,6 +314,7 @@ public class BattleTests
 			Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
 			h.Do ("send " + Box + "/_btn1 OnClick");
 			Assert.True (h.RunUntil (() => Application.loadedLevelName == "Login"));
+			h.Do ("wait 0.2");
 			h.Do ("type Login/input Back");
 			h.Do ("send Login loginText");
 			Assert.True (h.RunUntil (() => Application.loadedLevelName == "Combat_Ice" && Game.getGame ().info5531 != null, 20f));
