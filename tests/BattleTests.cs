@@ -123,11 +123,16 @@ public class BattleTests
 		return Engine.Find (path).GetComponent<UILabel> ().text;
 	}
 
-	// The player's key frames in the latest replay.
+	// The player's (or a unit's) key frames in the latest replay.
 	static System.Collections.ArrayList MyKeys ()
 	{
+		return Keys (Game.getGame ().playid);
+	}
+
+	static System.Collections.ArrayList Keys (long id)
+	{
 		foreach (sProt5106List l in Game.getGame ().info5106._playerList)
-			if (l._playId == Game.getGame ().playid)
+			if (l._playId == id)
 				return l._keyList;
 		return null;
 	}
@@ -212,6 +217,22 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheFogClearsAroundOwnShipsAndASonarFindsASubmergedEnemy ()
+	{
+		using (Harness h = new Harness ()) {
+			GameServer.BattleUnit enemy = Start (h, "Seer", 1001, 2001);
+			Texture2D fog = (Texture2D)Engine.Find ("WarFog").renderer.material.mainTexture;
+			Assert.Equal (0f, fog.GetPixel (16, 13).a);
+			Assert.Equal (1f, fog.GetPixel (16, 19).a);
+			enemy.State = 2;
+			UseSkill (h, "Sonar");
+			SubmitAndReplay (h);
+			Assert.Equal (1, ((sProt5106KeyList)Keys (enemy.P.Id) [0])._findType);
+			Assert.True (h.RunUntil (() => !Engine.Find ("Ship_" + enemy.P.Id).GetComponent<ShipController> ().isVisible));
+		}
+	}
+
+	[Fact]
 	public void TheWarInformationListsTheUnits ()
 	{
 		using (Harness h = new Harness ()) {
@@ -230,15 +251,17 @@ public class BattleTests
 	{
 		using (Harness h = new Harness ()) {
 			h.Server.LastRing = 1;
-			Start (h, "Winner", 1001, 2001);
-			int money = h.Server.World.ByName ["Winner"].Money;
-			SubmitAndReplay (h);
-			Assert.Equal (money + 100, h.Server.World.ByName ["Winner"].Money);
-			Assert.True (h.RunUntil (() => Object.FindObjectOfType (typeof(WarSettlement_Tab_L_self)) != null, 10f));
+			GameServer.BattleUnit enemy = Start (h, "Loser", 2001, 1001);
+			int money = h.Server.World.ByName ["Loser"].Money;
+			Send ("{\"cmd\":5105,\"keyFrameArr\":[{\"keyType\":21,\"state\":1,\"x\":" + (int)(enemy.X * 1000) + ",\"y\":" + (int)(enemy.Y * 1000) + "}]}");
+			Assert.True (h.RunUntil (() => Object.FindObjectOfType (typeof(WarSettlement_Tab_L_self)) != null, 15f));
+			Assert.Equal (money + 50, h.Server.World.ByName ["Loser"].Money);
 			WarSettlement_Tab_L_self self = (WarSettlement_Tab_L_self)Object.FindObjectOfType (typeof(WarSettlement_Tab_L_self));
-			Assert.Equal ("100", self._money.text);
-			Assert.Equal ("60", self._exp.text);
+			Assert.Equal ("50", self._money.text);
+			Assert.Equal ("30", self._exp.text);
 			Assert.Equal ("1", Text ("UIRoot/Settlement/_round_num"));
+			h.Do ("send UIRoot/Settlement/Tabs/R OnClick");
+			Assert.Contains ("label \"400\"", h.Do ("tree"));
 			h.Do ("send UIRoot/Settlement/Close OnClick");
 			Assert.True (h.RunUntil (() => Application.loadedLevelName == "ScreenUserInfo"));
 		}
@@ -289,7 +312,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void ASkillOutOfStockIsOfferedForSaleAndNotUsed ()
+	public void ASkillOutOfStockIsNotUsedAndIsBoughtInBattle ()
 	{
 		using (Harness h = new Harness ()) {
 			h.Server.World.Login ("Broke").AddProp (201, -2);
@@ -298,6 +321,11 @@ public class BattleTests
 			Send ("{\"cmd\":5105,\"keyFrameArr\":[{\"keyType\":9,\"state\":1,\"x\":0,\"y\":0}]}");
 			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
 			Assert.Equal (2, ((sProt5106KeyList)MyKeys () [0])._keyType);
+			Operate (h);
+			SkillButton ("Repair").SendMessage ("OnClick");
+			((TipView)Object.FindObjectOfType (typeof(TipView))).SendMessage ("sure");
+			Assert.True (h.RunUntil (() => SkillButton ("Repair").functionName == "OnSelect"));
+			Assert.Equal (3, h.Server.World.ByName ["Broke"].PropCount (201));
 		}
 	}
 

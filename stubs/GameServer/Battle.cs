@@ -13,6 +13,7 @@ namespace GameServer
 		public float X, Y, DirX, DirY = 1;
 		public bool Dead, Left, Ready;
 		public JsonArray Frames;	// the key frames submitted this turn (null: not yet)
+		public JsonObject Result;	// its result of the key frame at hand
 		public Dictionary<int, int> Cd = new Dictionary<int, int>();	// skill -> key frames since its last use
 		public Dictionary<int, int> Used = new Dictionary<int, int>();	// pay skill -> uses this battle
 		public List<int> Arms = new List<int>();
@@ -48,7 +49,7 @@ namespace GameServer
 			handlers[5530] = delegate(Connection c, JsonObject req, JsonObject reply) { lobby(c, req, reply); BackToBattle(c.Player); };
 		}
 
-		// Called by match-making after 5900: starts the battle of these players (bots included) on this map.
+		// Called by match-making for a confirmed match (before its 5900): the battle of these players (bots included) on this map.
 		// Warships are camp 0, submarines camp 1; a player sails its BattleShip (else its first ship).
 		internal void StartBattle(List<Player> players, int mapId, int battleType)
 		{
@@ -284,17 +285,17 @@ namespace GameServer
 					JsonObject r = new JsonObject { ["skillId"] = Json.Int(s, "skillId"), ["isDie"] = 0, ["buoys"] = new JsonArray(),
 						["oldHp"] = u.Hp, ["oldOp"] = u.Op, ["wasHit"] = new JsonArray(), ["pointX"] = Milli(u.X), ["pointY"] = Milli(u.Y) };
 					results[u].Add(r);
-					lastResult[u] = r;
+					u.Result = r;
 					acts.Add(new KeyValuePair<BattleUnit, JsonObject>(u, f));
 					foreach(int a in u.Arms)
 						u.Cd[a] = u.Cd[a] + 1;
 					u.Cd[Json.Int(s, "skillId")] = 0;
 				}
 				foreach(KeyValuePair<BattleUnit, JsonObject> a in acts)
-					Act(b, a.Key, a.Value, results[a.Key][results[a.Key].Count - 1].AsObject(), found);
+					Act(b, a.Key, a.Value, a.Key.Result, found);
 				foreach(KeyValuePair<BattleUnit, JsonObject> a in acts) {
 					BattleUnit u = a.Key;
-					JsonObject r = results[u][results[u].Count - 1].AsObject();
+					JsonObject r = u.Result;
 					int anoxia = Json.Int(ShipState(u), "anoxia");
 					u.Op = Math.Max(0, Math.Min(u.MaxOp, u.Op - anoxia));
 					r["hp"] = u.Hp;
@@ -306,7 +307,7 @@ namespace GameServer
 				foreach(KeyValuePair<BattleUnit, JsonObject> a in acts)
 					if(a.Key.Hp <= 0 && !a.Key.Dead) {
 						a.Key.Dead = true;
-						results[a.Key][results[a.Key].Count - 1]["isDie"] = 1;
+						a.Key.Result["isDie"] = 1;
 					}
 			}
 			int[] alive = new int[2];
@@ -381,7 +382,7 @@ namespace GameServer
 				foreach(BattleUnit e in b.Units) {
 					bool reach = way == 15 || way == 16 || way == 14 || e.State <= 1;
 					float within = (Json.Int(s, "hurtRadius") + Json.Int(World.Find("ships", "shipId", e.ShipId), "shipR")) / 1000f;
-					if(e.Camp == u.Camp || e.Dead || !reach || Dist(e, tx, ty) > within)
+					if(e.Camp == u.Camp || e.Dead || e.Left || e.Hp <= 0 || !reach || Dist(e, tx, ty) > within)
 						continue;
 					int dmg = Math.Min(e.Hp, Json.Int(s, "skillAtk"));
 					e.Hp -= dmg;
@@ -392,7 +393,7 @@ namespace GameServer
 					r["playerId"] = e.P.Id;
 					r["x"] = Milli(e.X);
 					r["y"] = Milli(e.Y);
-					HitList(b, e).Add(new JsonObject { ["playerId"] = u.P.Id, ["distance"] = Milli(Dist(u, e.X, e.Y)), ["skillId"] = Json.Int(s, "skillId"), ["hp"] = dmg, ["oxygen"] = 0, ["otherHp"] = e.Hp, ["baoJi"] = 0, ["heJi"] = 0 });
+					((JsonArray)e.Result["wasHit"]).Add(new JsonObject { ["playerId"] = u.P.Id, ["distance"] = Milli(Dist(u, e.X, e.Y)), ["skillId"] = Json.Int(s, "skillId"), ["hp"] = dmg, ["oxygen"] = 0, ["otherHp"] = e.Hp, ["baoJi"] = 0, ["heJi"] = 0 });
 				}
 				return;
 			}
@@ -425,14 +426,6 @@ namespace GameServer
 				u.P.AddProp(Json.Int(s, "itemId"), -1);
 			}
 		}
-
-		// The hits a unit takes in the key frame at hand: the wasHit list of its result for it.
-		JsonArray HitList(Battle b, BattleUnit e)
-		{
-			return (JsonArray)lastResult[e]["wasHit"];
-		}
-
-		Dictionary<BattleUnit, JsonObject> lastResult = new Dictionary<BattleUnit, JsonObject>();
 
 		// Along the path (points in world units x100) from the ship's place, as far as the distance allowed.
 		static void Move(BattleUnit u, JsonArray path, float budget, JsonArray moved)
