@@ -8,6 +8,11 @@ public static class Program
 {
 	public static int Main (string[] args)
 	{
+		// this machine's server stand-in unless the settings say otherwise: no run calls the addresses that the scripts name
+		if (string.IsNullOrEmpty (Environment.GetEnvironmentVariable ("GAME_SERVER")))
+			Environment.SetEnvironmentVariable ("GAME_SERVER", "127.0.0.1:8888");
+		if (string.IsNullOrEmpty (Environment.GetEnvironmentVariable ("UNITY_HOSTS")))
+			Environment.SetEnvironmentVariable ("UNITY_HOSTS", "service.example=127.0.0.1:19999,voice.example=127.0.0.1:19999");
 		PlayerHost.Boot (args.Length > 0 ? args [0] : "Logo");
 		BlockingCollection<string> lines = new BlockingCollection<string> ();
 		Thread reader = new Thread (() => {
