@@ -196,20 +196,43 @@ namespace UnityEngine
 			else g.SendMessage(method, arg, SendMessageOptions.RequireReceiver);
 		}
 
-		// "Root/child/grand" (a leading "/" is allowed); active roots are preferred, inactive objects are found too.
+		// "Root/child/grand" (a leading "/" is allowed); "name[2]" is the third of same-named siblings;
+		// active roots are preferred, inactive objects are found too.
 		public static GameObject Find(string path)
 		{
-			string[] parts = path.TrimStart('/').Split(new char[] { '/' }, 2);
+			string[] parts = path.TrimStart('/').Split('/');
 			GameObject found = null;
 			foreach (GameObject root in Lifecycle.roots.ToArray())
 			{
-				if (root.name != parts[0]) continue;
-				Transform t = parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
+				if (!Matches(root.name, parts[0])) continue;
+				Transform t = root.transform;
+				for (int i = 1; i < parts.Length && t != null; i++)
+				{
+					Transform next = null;
+					int index = 0;
+					foreach (Transform child in t)
+						if (Matches(child.name, parts[i]) && index++ == Index(parts[i])) { next = child; break; }
+					t = next;
+				}
 				if (t == null) continue;
 				if (t.gameObject.activeInHierarchy) return t.gameObject;
 				if (found == null) found = t.gameObject;
 			}
 			return found;
+		}
+
+		static int Index(string part)
+		{
+			int b = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+			int n;
+			return b > 0 && int.TryParse(part.Substring(b + 1, part.Length - b - 2), out n) ? n : 0;
+		}
+
+		static bool Matches(string name, string part)
+		{
+			if (name == part) return true;
+			int b = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+			return b > 0 && name == part.Substring(0, b);
 		}
 
 		// Every active GameObject, indented by depth, with its components' descriptions.
