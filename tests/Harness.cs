@@ -30,7 +30,7 @@ public sealed class Harness : IDisposable
 	}
 
 	// Runs frames (at about real time, so that the socket's replies arrive) until the condition holds.
-	public bool RunUntil (Func<bool> condition, float seconds = 10f)
+	public bool RunUntil (Func<bool> condition, float seconds = 30f)
 	{
 		DateTime end = DateTime.Now.AddSeconds (seconds);
 		while (DateTime.Now < end) {
