@@ -139,7 +139,7 @@ public class DockTests
 		using (Harness h = new Harness ()) {
 			GameServer.Player p = OpenDockless (h);
 			OpenCharge (h);
-			GooglePlayBilling.PayNextPurchaseForTest ();
+			GooglePlayBilling.PayNextPurchaseForTest (h.Server.SignPurchase);
 			h.Do ("send UserInfo/motherAnchor/ChargeView(Clone)/chargeTable/table/ChargeCell(Clone) buy");
 			Assert.Equal ("60 diamonds were credited.", Message (h));
 			Assert.Equal (180, p.Gem);

@@ -1,46 +1,36 @@
 // Stand-in for the Google Play in-app billing plug-in behind UnityPlayer.currentActivity (initGooglePay,
 // QueryProducts, buyProduct, consumeProduct), answering through UnitySendMessage as the plug-in does.
 // No one is charged here: setup succeeds and every purchase ends unpaid (response 1, the user not charged),
-// unless a test has called PayNextPurchaseForTest(); that one purchase completes, signed as Google signs it.
+// unless a test has called PayNextPurchaseForTest(sign); that one purchase completes, signed by the signer the
+// test hands it (the server stand-in's, whose key exists only in its own process).
 using System;
-using System.Security.Cryptography;
-using System.Text;
 using UnityEngine;
 
 public static class GooglePlayBilling
 {
 	// Google Play billing response codes
 	const int RESULT_OK = 0, RESULT_USER_CANCELED = 1, RESULT_ITEM_NOT_OWNED = 8;
-	// The key Google signs purchases with for this game; the server stand-in checks tokens with it.
-	const string SigningKey = "naval-battle-google-play-stand-in";
-
 	static string _goName, _method;
 	static string _productId;	// the product last queried
 	static string _owned;		// a purchase bought and not consumed yet (JSON), as Google keeps it
-	static bool _payNext;
+	static Func<string, string, long, string> _payNext;	// signs the next purchase: a test's own call set it
 	static int _orders;
 
 	// Called at the player's boot: puts the plug-in's methods behind currentActivity.
 	public static void Register()
 	{
 		_goName = _method = _productId = _owned = null;
-		_payNext = false;
+		_payNext = null;
 		Engine.RegisterAndroidMethod("initGooglePay", initGooglePay);
 		Engine.RegisterAndroidMethod("QueryProducts", QueryProducts);
 		Engine.RegisterAndroidMethod("buyProduct", buyProduct);
 		Engine.RegisterAndroidMethod("consumeProduct", consumeProduct);
 	}
 
-	// Tests only: the next purchase is paid (as if the user confirmed it with a card).
-	public static void PayNextPurchaseForTest()
+	// Tests only: the next purchase is paid (as if the user confirmed it with a card), signed by the given signer.
+	public static void PayNextPurchaseForTest(Func<string, string, long, string> sign)
 	{
-		_payNext = true;
-	}
-
-	static string Sign(string orderId, string productId, long purchaseTime)
-	{
-		using (HMACSHA256 h = new HMACSHA256(Encoding.UTF8.GetBytes(SigningKey)))
-			return Convert.ToBase64String(h.ComputeHash(Encoding.UTF8.GetBytes(orderId + "|" + productId + "|" + purchaseTime)));
+		_payNext = sign;
 	}
 
 	static object initGooglePay(object[] args)
@@ -61,11 +51,12 @@ public static class GooglePlayBilling
 
 	static object buyProduct(object[] args)
 	{
-		if (!_payNext) {
+		if (_payNext == null) {
 			Answer("GooglePayPurchaseFinished", RESULT_USER_CANCELED, "The purchase was not completed: Google Play billing is not available here, and you were not charged.", -1, null);
 			return null;
 		}
-		_payNext = false;
+		Func<string, string, long, string> sign = _payNext;
+		_payNext = null;
 		long time = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalMilliseconds;
 		string order = "GPA.0000-" + (++_orders) + "-" + time;
 		JSONObject p = new JSONObject(JSONObject.Type.OBJECT);
@@ -74,7 +65,7 @@ public static class GooglePlayBilling
 		p.AddField("productId", _productId);
 		p.AddField("purchaseTime", time);
 		p.AddField("purchaseState", 0);
-		p.AddField("purchaseToken", Sign(order, _productId, time));
+		p.AddField("purchaseToken", sign(order, _productId, time));
 		_owned = p.print();
 		Answer("GooglePayPurchaseFinished", RESULT_OK, null, -1, _owned);
 		return null;

@@ -1,5 +1,5 @@
 // Stand-in for the game server's check of a Google Play purchase with Google: the purchase token must be the
-// signature that the billing stand-in (stubs/Device/GooglePlayBilling.cs) gives a purchase it completed.
+// signature of a purchase, which only this server's own SignPurchase makes (a test hands it to the billing stand-in).
 using System;
 using System.Security.Cryptography;
 using System.Text;
@@ -9,13 +9,18 @@ namespace GameServer
 {
 	public partial class Server
 	{
-		const string GooglePlaySigningKey = "naval-battle-google-play-stand-in";
+		// Google's key for this game: a new one for each server, known only inside its own process.
+		readonly byte[] googlePlayKey = RandomNumberGenerator.GetBytes(32);
 
-		static bool SignedByGooglePlay(JsonObject req)
+		// Google's signature of a purchase; a test hands this to the billing stand-in to have one purchase paid.
+		public string SignPurchase(string orderId, string productId, long purchaseTime)
 		{
-			string data = Json.Str(req, "orderId") + "|" + Json.Str(req, "productId") + "|" + Json.Long(req, "purchaseTime");
-			using(HMACSHA256 h = new HMACSHA256(Encoding.UTF8.GetBytes(GooglePlaySigningKey)))
-				return Json.Str(req, "token") == Convert.ToBase64String(h.ComputeHash(Encoding.UTF8.GetBytes(data)));
+			return Convert.ToBase64String(HMACSHA256.HashData(googlePlayKey, Encoding.UTF8.GetBytes(orderId + "|" + productId + "|" + purchaseTime)));
+		}
+
+		bool SignedByGooglePlay(JsonObject req)
+		{
+			return Json.Str(req, "token") == SignPurchase(Json.Str(req, "orderId"), Json.Str(req, "productId"), Json.Long(req, "purchaseTime"));
 		}
 	}
 }
