@@ -68,6 +68,11 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	{
 		initChatView();
 	}
+
+	private void OnDestroy()
+	{
+		Game.getGame().updateChatEvent -= updateChatList;
+	}
 	
 	private void Update()
 	{

@@ -193,6 +193,7 @@ public class Game : SocketClassListener
 	public sProt6005 info6005;
 	public sProt6100 info6100;
 	public sProt6101 info6101;
+	public sProt6206 info6206;
 	#endregion
 
 	private Game()
@@ -301,20 +302,15 @@ public class Game : SocketClassListener
 
 	private void HandleMessage(string line)
 	{
-		JSONObject json;
-		int cmd, code;
-		try
+		JSONObject json = new JSONObject(line);
+		if (json.type != JSONObject.Type.OBJECT)
 		{
-			json = new JSONObject(line);
-			cmd = json.GetField("cmd", JSONObject.Type.NULL).n;
-			JSONObject codeJson = json.GetField("codeState");
-			code = codeJson != null ? codeJson.n : 1;
-		}
-		catch (Exception e)
-		{
-			Debug.LogError("[net] bad message: " + line + " " + e.Message);
+			Debug.LogError("[net] bad message: " + line);
 			return;
 		}
+		int cmd = json.GetField("cmd", JSONObject.Type.NULL).n;
+		JSONObject codeJson = json.GetField("codeState");
+		int code = codeJson != null ? codeJson.n : 1;
 		DebugLog("[net] recv " + cmd + " (" + code + ")");
 		bool squad = cmd >= 6200 && cmd < 6300;
 		if (code == -1 && !squad)
@@ -479,13 +475,12 @@ public class Game : SocketClassListener
 		case 5900:
 			battleId = info5900._battleId;
 			roomId = (int)info5900._battleId;
-			foreach (sProt5900ShipItem item in info5900._warShipList)
+			sProt5900ShipItem mine;
+			int camp = Find5900(playid, out mine);
+			if (camp != -1)
 			{
-				if (item._playerId == playid) { shipId = item._shipId; shipType = (int)enumShipType.SHIPTYPE_WARSHIP; }
-			}
-			foreach (sProt5900ShipItem item in info5900._submarineList)
-			{
-				if (item._playerId == playid) { shipId = item._shipId; shipType = (int)enumShipType.SHIPTYPE_SUBMARINE; }
+				shipId = mine._shipId;
+				shipType = (int)(camp == 0 ? enumShipType.SHIPTYPE_WARSHIP : enumShipType.SHIPTYPE_SUBMARINE);
 			}
 			break;
 		}
@@ -874,16 +869,25 @@ public class Game : SocketClassListener
 		{
 			return info._campId;
 		}
-		if (info5900 != null)
+		sProt5900ShipItem item;
+		return Find5900(playerId, out item);
+	}
+
+	// 5900 里的玩家：其阵营（0 战舰，1 潜艇，-1 不在其中）
+	private int Find5900(long playerId, out sProt5900ShipItem found)
+	{
+		found = default(sProt5900ShipItem);
+		if (info5900 == null)
 		{
-			foreach (sProt5900ShipItem item in info5900._warShipList)
-			{
-				if (item._playerId == playerId) return 0;
-			}
-			foreach (sProt5900ShipItem item in info5900._submarineList)
-			{
-				if (item._playerId == playerId) return 1;
-			}
+			return -1;
+		}
+		foreach (sProt5900ShipItem item in info5900._warShipList)
+		{
+			if (item._playerId == playerId) { found = item; return 0; }
+		}
+		foreach (sProt5900ShipItem item in info5900._submarineList)
+		{
+			if (item._playerId == playerId) { found = item; return 1; }
 		}
 		return -1;
 	}
@@ -904,16 +908,10 @@ public class Game : SocketClassListener
 		{
 			return _wsPlayerInfo._nickName;
 		}
-		if (info5900 != null)
+		sProt5900ShipItem ship;
+		if (Find5900(playerId, out ship) != -1)
 		{
-			foreach (sProt5900ShipItem item in info5900._warShipList)
-			{
-				if (item._playerId == playerId) return item._nickName;
-			}
-			foreach (sProt5900ShipItem item in info5900._submarineList)
-			{
-				if (item._playerId == playerId) return item._nickName;
-			}
+			return ship._nickName;
 		}
 		foreach (WSFriendPlayerInfo item in _wsPlayerInfo._friendPlayerList)
 		{

@@ -72,7 +72,7 @@ public class GameRequest
 		{
 			StreamReader reader = new StreamReader(client.GetStream(), new UTF8Encoding(false));
 			string line;
-			while ((line = reader.ReadLine()) != null)
+			while ((line = reader.ReadLine()) != null && client == _client)
 			{
 				if (line.Trim().Length > 0)
 				{

@@ -19,7 +19,7 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 	bool	isCB5839 = false;
 	bool 	isCB5812 = false;
 	bool	isCB5840 = false;
-	sProt6206 squadInvite;	//军团邀请（6206，经 mDelegateSquadModule 到达）
+	bool	isCB6206 = false;	//军团邀请
 
 	// prefab
 	GameObject notifyViewPrefab;
@@ -80,8 +80,10 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 				agreeInvitingEvent(true);
 		}
 
-		if ( squadInvite != null )
+		if ( isCB6206 )
 		{
+			isCB6206 = false;
+			sProt6206 squadInvite = Game.getGame().info6206;
 			NotifyItem n = new NotifyItem();
 			n.type = NotifyType.Invite;
 			n.tip = squadInvite._leaderName + " invite you to join his squad " + squadInvite._squadName + ".\n Agree?";
@@ -89,7 +91,6 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 			n.sureStr = "Yes";
 			n.teamId = squadInvite._squadId;
 			n.squadLeaderId = squadInvite._leaderId;
-			squadInvite = null;
 			addANotify(n);
 		}
 		if ( isCB5839 )
@@ -116,14 +117,14 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 	{
 		Game.getGame().setDelegate(5809, new OnEventWithNoArgs(callBack5809));
 		Game.getGame().setDelegate(5839, new OnEventWithNoArgs(callBack5839));
-		Game.getGame().mDelegateSquadModule += callBack6206;
+		Game.getGame().setDelegate(6206, new OnEventWithNoArgs(callBack6206));
 	}
 
 	void OnDisable()
 	{
 		Game.getGame().cancelDelegate(5809, new OnEventWithNoArgs(callBack5809));
 		Game.getGame().cancelDelegate(5839, new OnEventWithNoArgs(callBack5839));
-		Game.getGame().mDelegateSquadModule -= callBack6206;
+		Game.getGame().cancelDelegate(6206, new OnEventWithNoArgs(callBack6206));
 	}
 
 	public void addANotify(NotifyItem notifyItem)
@@ -416,10 +417,9 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 		isCB5839 = true;
 	}
 
-	void callBack6206(JSONObject json)
+	void callBack6206()
 	{
-		if ( json.GetField("cmd").n == 6206 && json.GetField("codeState").n == 1 )
-			squadInvite = Prot6206.doProtocol6206(json, 1);
+		isCB6206 = true;
 	}
 
 	#region interface

@@ -90,8 +90,7 @@ public class PlayerInforView : UIViewBase
 
 	private string record(int total, int win)
 	{
-		int rate = total > 0 ? Mathf.RoundToInt(win * 100f / total) : 0;
-		return win + "/" + total + "  " + rate + "%";
+		return win + "/" + total + "  " + UsefulMath.countPercent(win, total) + "%";
 	}
 
 	private void callBack5200()

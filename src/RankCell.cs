@@ -62,9 +62,7 @@ public class RankCell : OWTableViewCell
 
 	private string winRate(long win, long total)
 	{
-		if (total <= 0)
-			return "0%";
-		return Mathf.RoundToInt(win * 100f / total) + "%";
+		return UsefulMath.countPercent(win, total) + "%";
 	}
 
 	public void setChoose(bool choose)

@@ -65,5 +65,9 @@ public sealed class Harness : IDisposable
 		Game.getGame ().DisconnectSocket ();
 		Engine.Reset ();
 		Server.Stop ();
+		try {
+			Directory.Delete (RunDir, true);
+		} catch (IOException) {
+		}
 	}
 }

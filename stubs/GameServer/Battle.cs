@@ -168,6 +168,8 @@ namespace GameServer
 		{
 			List<KeyValuePair<Connection, JsonObject>> out_;
 			lock(World) {
+				if(DateTime.Now < b.PhaseEnd.AddMilliseconds(-50))
+					return;	// a tick that waited while a submit resolved the turn and moved its end
 				if(b.State == 1)
 					Resolve(b);
 				else if(b.Winner == -1 && Battles.ContainsKey(b.Id))

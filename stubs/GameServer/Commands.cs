@@ -427,7 +427,7 @@ namespace GameServer
 		{
 			Player p = c.Player;
 			JsonObject g = World.Find("shop", "id", Json.Int(req, "goodsId"));
-			int count = Math.Max(1, Json.Int(req, "count"));
+			int count = Math.Clamp(Json.Int(req, "count"), 1, 999);
 			int result = 0;
 			string msg;
 			if(g == null) {
@@ -507,7 +507,7 @@ namespace GameServer
 
 		void Pay6102(Connection c, JsonObject req, JsonObject reply)
 		{
-			if(!MarkedPaid(req) || World.Find("charge", "itemId", Json.Int(req, "itemId")) == null)
+			if(!MarkedPaid(req))
 				Fail(reply, "The purchase is not paid.");
 			else
 				World.AcknowledgedOrders.Add(Json.Str(req, "orderId"));

@@ -607,10 +607,6 @@ namespace GameServer
 			lock(World) {
 				if(listener == null)
 					return;
-				if(!listener.Server.IsBound) {
-					matchTimer.Dispose();
-					return;
-				}
 				try {
 					MatchStep();
 				} catch(Exception e) {

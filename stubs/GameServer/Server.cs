@@ -87,6 +87,13 @@ namespace GameServer
 					c.Close();
 				connections.Clear();
 			}
+			lock(World) {
+				if(matchTimer != null)
+					matchTimer.Dispose();
+				foreach(Battle b in Battles.Values)
+					if(b.Timer != null)
+						b.Timer.Dispose();
+			}
 			Http.Stop();
 		}
 
@@ -120,6 +127,7 @@ namespace GameServer
 			lock(World) {
 				if(c.Player != null && c.Player.Conn == c)
 					c.Player.Conn = null;
+				noticed.Remove(c);
 			}
 			lock(connections)
 				connections.Remove(c);

@@ -202,9 +202,10 @@ namespace UnityEngine
 		{
 			string[] parts = path.TrimStart('/').Split('/');
 			GameObject found = null;
+			int rootIndex = 0;
 			foreach (GameObject root in Lifecycle.roots.ToArray())
 			{
-				if (!Matches(root.name, parts[0])) continue;
+				if (!Matches(root.name, parts[0]) || (parts[0].EndsWith("]") && rootIndex++ != Index(parts[0]))) continue;
 				Transform t = root.transform;
 				for (int i = 1; i < parts.Length && t != null; i++)
 				{

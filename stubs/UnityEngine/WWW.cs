@@ -201,7 +201,8 @@ namespace UnityEngine
 			});
 		}
 
-		// UNITY_HOSTS: host[:port]=ip[:port] entries; an entry naming a port only matches that port.
+		// UNITY_HOSTS: host[:port]=ip[:port] entries; an entry naming a port only matches that port; when it is set,
+		// a host that it doesn't map (and isn't this machine) is not requested.
 		internal static Uri MapHost(Uri uri)
 		{
 			string setting = Environment.GetEnvironmentVariable("UNITY_HOSTS");
@@ -226,7 +227,12 @@ namespace UnityEngine
 				}
 				else if (match == null && string.Equals(from, uri.Host, StringComparison.OrdinalIgnoreCase)) match = to;
 			}
-			if (match == null) return uri;
+			if (match == null)
+			{
+				// with the setting given, nothing but this machine is called
+				if (uri.IsLoopback) return uri;
+				throw new InvalidOperationException("the host " + uri.Host + " is not mapped by UNITY_HOSTS");
+			}
 			UriBuilder b = new UriBuilder(uri);
 			int c = match.LastIndexOf(':');
 			int newPort;
