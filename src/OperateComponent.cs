@@ -18,6 +18,8 @@ public class OperateComponent : MonoBehaviour, IFrameListener
 	protected bool isAiming;
 	protected bool isDragging;
 	protected List<GameObject> signs = new List<GameObject>();
+	//下潜/上浮计划前的状态(按关键帧顺序), 撤销时恢复
+	List<State> statesBefore = new List<State>();
 
 	public virtual void setUpValues(Dictionary<string, object> datas)
 	{
@@ -69,6 +71,11 @@ public class OperateComponent : MonoBehaviour, IFrameListener
 				Destroy(last);
 			}
 		}
+		if (statesBefore.Count > 0)
+		{
+			curShipController.setState(statesBefore[statesBefore.Count - 1], false);
+			statesBefore.RemoveAt(statesBefore.Count - 1);
+		}
 	}
 
 	//回放时执行了一个技能, 去掉最早的标志
@@ -96,6 +103,26 @@ public class OperateComponent : MonoBehaviour, IFrameListener
 			}
 		}
 		signs.Clear();
+		statesBefore.Clear();
+	}
+
+	//以船所在点为中心的技能(声纳、补氧、下潜、上浮): 选中即成为关键帧
+	protected FrameInf frameAtShip()
+	{
+		GameObject sign = spawnSign(aimPath, centerPos);
+		FrameInf fi = makeFrame(centerPos);
+		signs.Add(sign);
+		return fi;
+	}
+
+	//潜艇换到一层新状态, 之后的计划按新状态进行
+	protected void planState(State st)
+	{
+		FrameInf fi = frameAtShip();
+		fi.addition["shipState"] = st;
+		statesBefore.Add(curShipController.getState());
+		curShipController.setState(st, false);
+		frameMgr.insertAFrame(fi);
 	}
 
 	protected sProt5110SkillItem skillInfo()

@@ -6,9 +6,6 @@ public class SonarComponent : OperateComponent
 	public void startSetting()
 	{
 		noIDont();
-		GameObject sign = spawnSign(aimPath, centerPos);
-		FrameInf fi = makeFrame(centerPos);
-		signs.Add(sign);
-		frameMgr.insertAFrame(fi);
+		frameMgr.insertAFrame(frameAtShip());
 	}
 }
