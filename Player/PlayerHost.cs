@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Threading;
@@ -44,7 +45,27 @@ public static class PlayerHost
 		}
 	}
 
-	// One command line: send, type, touch, tree, wait, quit. Answers what it prints.
+	// The command, its GameObject path (in "..." when it holds a space), then the rest of the line in at most `rest` words.
+	static string[] Words (string line, int rest)
+	{
+		line = line.Trim ();
+		int end = line.IndexOf (' ');
+		if (end < 0)
+			return new string[] { line };
+		List<string> words = new List<string> { line.Substring (0, end) };
+		line = line.Substring (end).TrimStart ();
+		int close = line.StartsWith ("\"") ? line.IndexOf ('"', 1) : -1;
+		if (close > 0) {
+			words.Add (line.Substring (1, close - 1));
+			line = line.Substring (close + 1).TrimStart ();
+		} else
+			rest++;
+		words.AddRange (line.Split (new char[] { ' ' }, rest, StringSplitOptions.RemoveEmptyEntries));
+		return words.ToArray ();
+	}
+
+	// One command line: send, type, touch, tree, wait, quit. Answers what it prints. As on a phone, a frame
+	// runs after each send, type and touch, so that a scene's Start comes before the next command reaches it.
 	public static string Execute (string line, bool paced)
 	{
 		string[] parts = line.Trim ().Split (new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
@@ -53,23 +74,30 @@ public static class PlayerHost
 		switch (parts [0]) {
 		case "send":
 			{
-				string[] args = line.Trim ().Split (new char[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
+				string[] args = Words (line, 2);
 				if (args.Length < 3)
 					return "usage: send <GameObject path> <method> [arg]";
-				if (Engine.Find (args [1]) == null)
+				GameObject go = Engine.Find (args [1]);
+				if (go == null)
 					return "no GameObject " + args [1];
+				// a touch can't reach a button whose collider the code disabled
+				if ((args [2] == "OnClick" || args [2] == "OnPress") && go.collider != null && !go.collider.enabled)
+					return "";
 				Engine.SendPath (args [1], args [2], args.Length > 3 ? args [3] : null);
+				Engine.Frame (FrameTime);
 				return "";
 			}
 		case "type":
 			{
-				if (parts.Length < 2)
+				string[] args = Words (line, 1);
+				if (args.Length < 2)
 					return "usage: type <GameObject path> <text>";
-				GameObject go = Engine.Find (parts [1]);
+				GameObject go = Engine.Find (args [1]);
 				UIInput field = go == null ? null : go.GetComponent<UIInput> ();
 				if (field == null)
-					return "no UIInput at " + parts [1];
-				field.text = parts.Length > 2 ? parts [2] : "";
+					return "no UIInput at " + args [1];
+				field.text = args.Length > 2 ? args [2] : "";
+				Engine.Frame (FrameTime);
 				return "";
 			}
 		case "touch":

@@ -30,8 +30,7 @@ public class ConfirmVS : UIViewBase
 
 	private void ShowConfirmDialg()
 	{
-		_msgBox = WSMessageBox.DoModal(ConfirmBoxDeleg, -1, Localization.instance.Get("Public_Tip"), Localization.instance.Get("ConfirmVS_Sure"),
-			Localization.instance.Get("Public_Yes"), Localization.instance.Get("Public_No"), false);
+		send5891(1);
 	}
 
 	private void ConfirmBoxDeleg(int userData, int btIndex)

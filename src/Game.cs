@@ -176,6 +176,7 @@ public class Game : SocketClassListener
 	public sProt5854 info5854;
 	public sProt5855 info5855;
 	public sProt5856 info5856;
+	public sProt5859 info5859;
 	public sProt5860 info5860;
 	public sProt5861 info5861;
 	public sProt5862 info5862;

@@ -17,6 +17,7 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 
 	bool	isCB5809 = false;
 	bool	isCB5839 = false;
+	bool	isCB5859 = false;	//军团战邀请
 	bool 	isCB5812 = false;
 	bool	isCB5840 = false;
 	bool	isCB6206 = false;	//军团邀请
@@ -111,12 +112,31 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 				addANotify(n);
 			}
 		}
+		if ( isCB5859 )
+		{
+			isCB5859 = false;
+
+			if ( !Game.getGame().inTeam )
+			{
+				sProt5859 info = Game.getGame().info5859;
+				NotifyItem n = new NotifyItem();
+				n.isSquadWar = true;
+				n.type = NotifyType.Invite;
+				n.tip = info._nickName + " invite you to join his squad battle.\n Agree?";
+				n.cancelStr = "No";
+				n.sureStr = "Yes";
+				n.teamId = info._teamId;
+
+				addANotify(n);
+			}
+		}
 	}
 
 	void OnEnable()
 	{
 		Game.getGame().setDelegate(5809, new OnEventWithNoArgs(callBack5809));
 		Game.getGame().setDelegate(5839, new OnEventWithNoArgs(callBack5839));
+		Game.getGame().setDelegate(5859, new OnEventWithNoArgs(callBack5859));
 		Game.getGame().setDelegate(6206, new OnEventWithNoArgs(callBack6206));
 	}
 
@@ -124,6 +144,7 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 	{
 		Game.getGame().cancelDelegate(5809, new OnEventWithNoArgs(callBack5809));
 		Game.getGame().cancelDelegate(5839, new OnEventWithNoArgs(callBack5839));
+		Game.getGame().cancelDelegate(5859, new OnEventWithNoArgs(callBack5859));
 		Game.getGame().cancelDelegate(6206, new OnEventWithNoArgs(callBack6206));
 	}
 
@@ -274,7 +295,9 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 			return;
 		}
 
-		if ( !isPra )
+		if ( item.isSquadWar )
+			send5858(1);
+		else if ( !isPra )
 			send5808(1);
 		else
 			send5836(1);
@@ -290,7 +313,9 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 			return;
 		}
 
-		if ( !isPra )
+		if ( item.isSquadWar )
+			send5858(0);
+		else if ( !isPra )
 			send5808(0);
 		else
 			send5836(0);
@@ -314,7 +339,9 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 			return;
 		}
 
-		if ( !isPra )
+		if ( item != null && item.isSquadWar )
+			send5858(1);
+		else if ( !isPra )
 			send5808(1);
 		else
 			send5836(1);
@@ -338,7 +365,9 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 			return;
 		}
 		
-		if ( !isPra )
+		if ( item != null && item.isSquadWar )
+			send5858(0);
+		else if ( !isPra )
 			send5808(0);
 		else
 			send5836(0);
@@ -386,6 +415,17 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 		Game.getGame().getRequest().SendGet(root, null);
 	}
 
+	void send5858(int sure)
+	{
+		JSONObject root = new JSONObject();
+		root.AddField("cmd", 5858);
+		root.AddField("playerId", Game.getGame().info5859._playerId);
+		root.AddField("squadId", Game.getGame().info5859._teamId);
+		root.AddField("sure", sure);
+		
+		Game.getGame().getRequest().SendGet(root, null);
+	}
+
 	void send6207(int sure, NotifyItem item)
 	{
 		JSONObject root = new JSONObject();
@@ -415,6 +455,11 @@ public class NotificationView : MonoBehaviour, OWTableViewDelegate
 	void callBack5839()
 	{
 		isCB5839 = true;
+	}
+
+	void callBack5859()
+	{
+		isCB5859 = true;
 	}
 
 	void callBack6206()

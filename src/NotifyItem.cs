@@ -5,6 +5,7 @@ public class NotifyItem
 	public int id;
 	public NotifyType type;
 	public bool isPractise;
+	public bool isSquadWar;		// a squad battle room invitation (5859)
 	public string tip;
 	public string cancelStr;
 	public string sureStr;

@@ -22,8 +22,6 @@ public class BattleTests
 		Engine.Find ("UserInfo").GetComponent<UserInfo> ().setChooseShipPosition (ship);
 		h.Do ("send UserInfo/_chooseButtonController/Mode0 OnClick");
 		h.Do ("send UserInfo/_chooseButtonController/_startButton OnClick");
-		Assert.True (h.RunUntil (() => Engine.Find ("UserInfo/motherAnchor/ConfirmVS(Clone)") != null && Engine.Find (Box) != null));
-		h.Do ("send " + Box + "/_btn1 OnClick");
 		Assert.True (h.RunUntil (() => Application.loadedLevelName.StartsWith ("Combat_"), 10f));
 		Operate (h);
 		return h.Server.World.ByName [name];

@@ -92,11 +92,11 @@ public class MatchTests
 		h.Do ("send UserInfo/_chooseButtonController/_startButton OnClick");
 	}
 
-	// The confirmation shows; Yes (or No) on its box.
-	static void Confirm (Harness h, bool yes)
+	// The confirmation shows; it confirms by itself, asking nothing.
+	static void Confirm (Harness h)
 	{
-		Assert.True (h.RunUntil (() => Engine.Find (Views + "ConfirmVS(Clone)") != null && Engine.Find (Box) != null));
-		h.Do ("send " + Box + (yes ? "/_btn1" : "/_btn2") + " OnClick");
+		Assert.True (h.RunUntil (() => Engine.Find (Views + "ConfirmVS(Clone)") != null));
+		Assert.Null (Engine.Find (Box));
 	}
 
 	[Fact]
@@ -108,7 +108,7 @@ public class MatchTests
 			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") != null));
 			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)/_warCountLabel").GetComponent<UILabel> ().text == "1"));
 			Assert.Contains ("Ann[-] (W)", h.Do ("tree"));
-			Confirm (h, true);
+			Confirm (h);
 			Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
 			System.Collections.ArrayList subs = Game.getGame ().info5900._submarineList;
 			Assert.Equal (2, subs.Count);
@@ -139,6 +139,28 @@ public class MatchTests
 		return c;
 	}
 
+	// A captain invited into the room (team 5800, squad 5850) by one already in it: accepts, takes a warship and gets ready.
+	static Client Mate (Harness h, Client member, int kind, long roomId, string name)
+	{
+		Client c = new Client (h, name);
+		string id = kind == 5800 ? "teamId" : "squadId";
+		member.Send (h, new JsonObject { ["cmd"] = kind + 7, [id] = roomId, ["targetId"] = c.Id });
+		c.Next (h, kind + 9, 0);
+		c.Send (h, new JsonObject { ["cmd"] = kind + 8, ["playerId"] = member.Id, [id] = roomId, ["sure"] = 1 });
+		c.Send (h, new JsonObject { ["cmd"] = kind + 4, [id] = roomId, ["armId"] = 1001 });
+		c.Send (h, new JsonObject { ["cmd"] = kind + 6, [id] = roomId });
+		return c;
+	}
+
+	// The clients in the match found accept it.
+	static void Accept (Harness h, params Client[] clients)
+	{
+		foreach (Client c in clients) {
+			c.Next (h, 5890, 0);
+			c.Send (h, new JsonObject { ["cmd"] = 5891, ["confirm"] = 1 });
+		}
+	}
+
 	[Fact]
 	public void ChangingShipRequeuesAndCancellingTheQueueClosesTheHall ()
 	{
@@ -159,7 +181,7 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void TeamRoomTakesAnInvitedPlayerWhoChangesShipIsKickedThenTheTeamIsMatched ()
+	public void TeamRoomTakesAnInvitedPlayerWhoChangesShipIsKickedThenTheFullReadyTeamIsMatched ()
 	{
 		using (Harness h = Enter ("Ann"))
 		using (Client bob = Friend (h, "Bob")) {
@@ -175,16 +197,24 @@ public class MatchTests
 			Assert.True (h.RunUntil (() => h.Do ("tree").Contains ("label \"Bob\"")));
 			bob.Send (h, new JsonObject { ["cmd"] = 5804, ["teamId"] = room._roomId, ["armId"] = 1001 });
 			Assert.True (h.RunUntil (() => room.GetPlayer (bob.Id)._shipId == 1001));
-			h.Do ("send " + team + " onClickContent " + bob.Id);
-			Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
-			h.Do ("send " + Box + "/_btn1 OnClick");
-			Assert.Equal (bob.Id, bob.Next (h, 5811, 0) ["playerId"].GetValue<long> ());
-			Assert.True (h.RunUntil (() => room.GetPlayer (bob.Id) == null && !h.Do ("tree").Contains ("label \"Bob\"")));
-			h.Do ("send " + team + "/startBtn OnClick");
-			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") != null));
-			Confirm (h, true);
-			Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
-			Assert.Equal (4, Game.getGame ().info5900._warShipList.Count);
+			using (Client carl = Mate (h, bob, 5800, room._roomId, "Carl")) {
+				h.Do ("send " + team + " onClickContent " + bob.Id);
+				Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
+				h.Do ("send " + Box + "/_btn1 OnClick");
+				Assert.Equal (bob.Id, bob.Next (h, 5811, 0) ["playerId"].GetValue<long> ());
+				Assert.True (h.RunUntil (() => room.GetPlayer (bob.Id) == null && !h.Do ("tree").Contains ("label \"Bob\"")));
+				Assert.False (Engine.Find (team + "/startBtn").collider.enabled);
+				using (Client dan = Mate (h, carl, 5800, room._roomId, "Dan"))
+				using (Client eve = Mate (h, carl, 5800, room._roomId, "Eve")) {
+					Assert.True (h.RunUntil (() => Engine.Find (team + "/startBtn").collider.enabled));
+					h.Do ("send " + team + "/startBtn OnClick");
+					Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") != null));
+					Confirm (h);
+					Accept (h, carl, dan, eve);
+					Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
+					Assert.Equal (4, Game.getGame ().info5900._warShipList.Count);
+				}
+			}
 		}
 	}
 
@@ -207,7 +237,7 @@ public class MatchTests
 			h.Do ("send " + view + "/startBtn OnClick");
 			bob.Next (h, 5890, 0);
 			bob.Send (h, new JsonObject { ["cmd"] = 5891, ["confirm"] = 1 });
-			Confirm (h, true);
+			Confirm (h);
 			Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
 			Assert.Equal (bob.Next (h, 5900, 0) ["battleId"].GetValue<long> (), Game.getGame ().info5900._battleId);
 			Assert.Single (Game.getGame ().info5900._submarineList);
@@ -215,22 +245,41 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void SquadRoomWaitsForAnEnemySquadThenBotsComeAndTheBattleStarts ()
+	public void ASquadMemberJoinsTheLeadersRoomByInvitationGetsReadyAndTheSquadIsMatchedAgainstBots ()
 	{
 		using (Harness h = Enter ("Ann", delegate(GameServer.Server server) {
-			long ann = server.World.Login ("Ann").Id;
-			server.Squads.Add (new GameServer.Squad { Id = 7, Name = "Wolves", LeaderId = ann, Members = { ann } });
-		})) {
-			Assert.True (Game.getGame ()._wsPlayerInfo._isHaveSquad);
-			Mode (h, 4);
+			GameServer.Squad squad = new GameServer.Squad { Id = 7, Name = "Wolves" };
+			foreach (string name in new string[] { "Bob", "Ann", "Carl", "Dan" })
+				squad.Members.Add (server.World.Login (name).Id);
+			squad.LeaderId = squad.Members [0];
+			server.Squads.Add (squad);
+		}))
+		using (Client bob = new Client (h, "Bob")) {
+			const string pop = "Notification/notifyViewContainer/NotifyView(Clone)";
 			string team = Views + "TeamView(Clone)";
+			bob.Send (h, new JsonObject { ["cmd"] = 5852, ["armId"] = 1001 });
+			bob.Send (h, new JsonObject { ["cmd"] = 5857, ["targetId"] = Game.getGame ().playid });
+			Assert.True (h.RunUntil (() => Engine.Find (pop) != null));
+			Assert.StartsWith ("Bob invite you to join his squad battle.", Text (pop + "/tipLabel"));
+			h.Do ("send " + pop + " ok");
 			Assert.True (h.RunUntil (() => Engine.Find (team) != null));
-			h.Do ("send " + team + "/startBtn OnClick");
-			Assert.True (h.RunUntil (() => Engine.Find (Views + "MatchingWaitUI(Clone)") != null && Game.getGame ().info5899 != null));
-			Assert.Equal ("4", Text (Views + "MatchingWaitUI(Clone)/_warWaitNum"));
-			Confirm (h, true);
-			Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
-			Assert.Equal (4, Game.getGame ().info5900._submarineList.Count);
+			SquadBattleRoom room = Engine.Find ("UserInfo").GetComponent<SquadBattleRoom> ();
+			Assert.Equal (bob.Id, room._leaderId);
+			using (Client carl = Mate (h, bob, 5850, 7, "Carl"))
+			using (Client dan = Mate (h, bob, 5850, 7, "Dan")) {
+				h.Do ("send " + team + " onClickContent " + Game.getGame ().playid);
+				h.Do ("send " + Views + "ShipChooseView(Clone)/SureButton OnClick");
+				Assert.True (h.RunUntil (() => room.MyBattlePlayer ()._shipId == 1001 && Engine.Find (team + "/startBtn").collider.enabled));
+				h.Do ("send " + team + "/startBtn OnClick");
+				Assert.True (h.RunUntil (() => room.MyBattlePlayer ()._isReady == 1));
+				bob.Send (h, new JsonObject { ["cmd"] = 5856 });
+				Assert.True (h.RunUntil (() => Engine.Find (Views + "MatchingWaitUI(Clone)") != null && Game.getGame ().info5899 != null));
+				Assert.Equal ("4", Text (Views + "MatchingWaitUI(Clone)/_warWaitNum"));
+				Confirm (h);
+				Accept (h, bob, carl, dan);
+				Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
+				Assert.Equal (4, Game.getGame ().info5900._submarineList.Count);
+			}
 		}
 	}
 
@@ -257,16 +306,24 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void DecliningTheConfirmationReturnsToTheLobby ()
+	public void TheMatchIsConfirmedAtOnceAndAnotherCaptainsRefusalSendsItBackToTheQueue ()
 	{
-		using (Harness h = Enter ("Ann")) {
+		using (Harness h = Enter ("Ann"))
+		using (Client bob = new Client (h, "Bob")) {
+			h.Server.BotWait = 2000;
 			Mode (h, 0);
-			Confirm (h, false);
-			Assert.True (h.RunUntil (() => Engine.Find (Views + "ConfirmVS(Clone)") == null && Engine.Find (Views + "QueueHallUI(Clone)") == null));
-			Assert.Equal (Prot5892Result.Stopped, Game.getGame ().info5892._result);
-			Assert.Equal ("ScreenUserInfo", Application.loadedLevelName);
-			lock (h.Server.World)
-				Assert.Equal (0, h.Server.World.ByName ["Ann"].BattleId);
+			Assert.True (h.RunUntil (() => Engine.Find (Views + "QueueHallUI(Clone)") != null));
+			bob.Send (h, new JsonObject { ["cmd"] = 5800, ["type"] = 22, ["armId"] = 2001 });
+			Confirm (h);
+			JsonObject states;
+			int seen = 0;
+			do
+				states = bob.Next (h, 5891, seen++);
+			while (!states.ToJsonString ().Contains ("{\"playerId\":" + Game.getGame ().playid + ",\"state\":1}"));
+			bob.Send (h, new JsonObject { ["cmd"] = 5891, ["confirm"] = 0 });
+			Assert.True (h.RunUntil (() => Engine.Find (Views + "ConfirmVS(Clone)") == null));
+			Assert.Equal (Prot5892Result.BackToPool, Game.getGame ().info5892._result);
+			Assert.NotNull (Engine.Find (Views + "QueueHallUI(Clone)"));
 		}
 	}
 }

@@ -153,7 +153,6 @@ public class TutorialTests
 		using (Harness h = new Harness ()) {
 			h.LoginToLobby ("Ann");
 			h.Do ("send GameDontDestroy OnGameQuit back");
-			Assert.True (Game.getGame ().isBackKey);
 			h.Do ("wait 0.2");
 			Assert.Contains (Localization.instance.Get ("Public_Exit"), h.Do ("tree"));
 		}

@@ -370,7 +370,7 @@ namespace GameServer
 					return "The whole " + r.Kind.Name + " sails the leader's kind of ship.";
 				sides[ShipType(s.ArmId) == 1 ? 1 : 0]++;
 			}
-			if(sides[0] > r.Kind.Size / 2 || sides[1] > r.Kind.Size / 2)
+			if(r.Kind == PracticeRoom && (sides[0] > r.Kind.Size / 2 || sides[1] > r.Kind.Size / 2))
 				return "A side holds " + r.Kind.Size / 2 + " ships at most.";
 			return null;
 		}
@@ -757,7 +757,7 @@ namespace GameServer
 					foreach(long[] md in ship.Medals)
 						medals.Add(new JsonObject { ["medalId"] = (int)md[0], ["time"] = md[1] });
 				a.Add(new JsonObject { ["playerId"] = p.Id, ["avatar"] = p.Gravatar, ["nickName"] = p.NickName, ["level"] = World.LevelOf(p.Exp),
-					["armId"] = s.ArmId, ["medalList"] = medals, ["defaultMedal"] = ship == null ? 0 : ship.CurMedalId });
+					["armId"] = s.ArmId, ["medalList"] = medals, ["defaultMedal"] = ship == null || ship.CurMedalId == 0 ? -1 : ship.CurMedalId });
 			}
 			return a;
 		}
