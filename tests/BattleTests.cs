@@ -264,7 +264,23 @@ public class BattleTests
 			Assert.Contains ("label \"400\"", h.Do ("tree"));
 			h.Do ("send UIRoot/Settlement/Close OnClick");
 			Assert.True (h.RunUntil (() => Application.loadedLevelName == "ScreenUserInfo"));
+			// the battle counts in the rank lists under the ship sailed: the bot's warship win, the player's submarine loss
+			Assert.True (h.RunUntil (() => Game.getGame ().info5200._sRank == 1 && Game.getGame ().info5200._wRank == 0));
+			h.Do ("send UserInfo/_leftPopupButtonController/Rank OnClick");
+			Assert.True (h.RunUntil (() => RankNames () == "Bot_Loser"));
+			h.Do ("send UserInfo/motherAnchor/RankView(Clone) chooseRankType 3");
+			Assert.True (h.RunUntil (() => RankNames () == "Loser"));
 		}
+	}
+
+	static string RankNames ()
+	{
+		RankView view = (RankView)Object.FindObjectOfType (typeof(RankView));
+		List<string> names = new List<string> ();
+		if (view != null)
+			foreach (OWTableViewCell c in view.rankTable.getCells ())
+				names.Add (((RankCell)c).nameLabel.text);
+		return string.Join ("|", names);
 	}
 
 	[Fact]

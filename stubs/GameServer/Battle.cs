@@ -452,7 +452,8 @@ namespace GameServer
 			}
 		}
 
-		// The settlement (5118) to everyone, from what happened: kills, damage dealt, finds, coins and experience credited.
+		// The settlement (5118) to everyone, from what happened: kills, damage dealt, finds, coins and experience credited;
+		// each player's battle (and win) counts under the kind of ship it sailed, for the rank lists.
 		void End(Battle b, int winType)
 		{
 			b.Timer.Dispose();
@@ -473,8 +474,17 @@ namespace GameServer
 					} else
 						coin = exp = 0;
 					u.P.BattleCount++;
-					if(won)
+					if(camp == 0)
+						u.P.DestroyerBattleCount++;
+					else
+						u.P.SubmarineBattleCount++;
+					if(won) {
 						u.P.WinCount++;
+						if(camp == 0)
+							u.P.DestroyerWinCount++;
+						else
+							u.P.SubmarineWinCount++;
+					}
 					u.P.BattleId = 0;
 					kills += u.Kills;
 					if(!u.Dead && !u.Left)
