@@ -452,7 +452,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	
 	private void backToOriginalChannel()
 	{
-		OnSelectChannel("0");
+		OnSelectChannel(originalChannel.ToString());
 	}
 	
 	private void close()

@@ -100,6 +100,13 @@ public class SocialTests
 			h.Do ("send " + Chat + " sendChat");
 			Assert.Equal ("Ahoy from Ann", (string)bob.Wait (h, 5400) ["message"]);
 			Assert.True (h.RunUntil (() => h.Do ("tree").Contains ("Ahoy from Ann")));
+			// the private channel's name prompt, cancelled and left empty, goes back to the world channel
+			foreach (string leave in new string[] { "cancel", "sure" }) {
+				h.Do ("send " + Chat + " OnSelectChannel 0");
+				h.Do ("send UserInfo/motherAnchor/TipViewInput(Clone) " + leave);
+				Assert.True (h.RunUntil (() => Engine.Find ("UserInfo/motherAnchor/TipViewInput(Clone)") == null, 2f));
+				Assert.Equal (Localization.instance.Get ("Chat_World"), Engine.Find (Chat + "/channelLabel").GetComponent<UILabel> ().text);
+			}
 			// a private message to a name typed in the TipViewInput
 			h.Do ("send " + Chat + " OnSelectChannel 0");
 			h.Do ("type UserInfo/motherAnchor/TipViewInput(Clone)/input Bob");
