@@ -436,7 +436,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 			backToOriginalChannel();
 			return;
 		}
-		targetId = 0;	//按名字私聊，由服务器查找
+		targetId = Game.getGame().getPlayerIdByNickname(name);	//战斗中的玩家取其id，否则由服务器按名字查找
 		targetName = name;
 		
 		if(name.Length <= 8)

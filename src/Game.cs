@@ -902,6 +902,22 @@ public class Game : SocketClassListener
 		return camp != -1 && camp == GetCamp(playerId);
 	}
 
+	// 本场战斗（5900）里该昵称的玩家id，不在其中为0
+	public long getPlayerIdByNickname(string nickName)
+	{
+		if (info5900 != null)
+		{
+			foreach (ArrayList list in new ArrayList[] { info5900._warShipList, info5900._submarineList })
+			{
+				foreach (sProt5900ShipItem item in list)
+				{
+					if (item._nickName == nickName) return item._playerId;
+				}
+			}
+		}
+		return 0;
+	}
+
 	public string getPlayerNickname(long playerId)
 	{
 		if (playerId == playid && !string.IsNullOrEmpty(_wsPlayerInfo._nickName))
