@@ -16,6 +16,7 @@ public class BattleTests
 		h.Server.BotWait = 300;
 		h.Server.CombatDelay = 300;
 		h.Server.KeyTime = 1000;
+		h.Server.OperateTime = 4000;
 		h.LoginToLobby (name);
 		Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
 		h.Do ("send " + Box + "/_btn1 OnClick");
@@ -33,6 +34,7 @@ public class BattleTests
 	static GameServer.BattleUnit Start (Harness h, string name, int ship, int botShip, params GameServer.Player[] mates)
 	{
 		h.Server.KeyTime = 1000;
+		h.Server.OperateTime = 4000;
 		h.LoginToLobby (name);
 		Assert.True (h.RunUntil (() => Game.getGame ().info6001 != null));
 		GameServer.Player me = h.Server.World.ByName [name];
@@ -63,10 +65,12 @@ public class BattleTests
 		return near;
 	}
 
+	// The operate phase has begun. The waits while planning are in game time: the client submits by itself 2 s before the
+	// turn's end (Server.OperateTime), and the harness runs frames faster than real time.
 	static void Operate (Harness h)
 	{
 		Assert.True (h.RunUntil (() => Game.getGame ().gameState == GameStateType.GAME_STATE_TYPE_OPERATE, 20f));
-		h.RunUntil (() => false, 0.3f);
+		h.Do ("wait 0.3");
 	}
 
 	// A finger on the sea at a world point, as the main camera shows it.
@@ -110,7 +114,7 @@ public class BattleTests
 	static void UseSkill (Harness h, string skill)
 	{
 		SkillButton (skill).SendMessage ("OnClick");
-		h.RunUntil (() => false, 0.1f);
+		h.Do ("wait 0.1");
 	}
 
 	static void Send (string json)
@@ -137,12 +141,25 @@ public class BattleTests
 		return null;
 	}
 
+	static void Submit (Harness h)
+	{
+		h.Do ("send UIRoot/BottomRight/Submit OnClick");
+		((TipView)Object.FindObjectOfType (typeof(TipView))).SendMessage ("sure");
+	}
+
+	// The player's submission, then these key frames in its place (the latest submission of a turn counts).
+	static void Submit (Harness h, string frames)
+	{
+		Submit (h);
+		Send ("{\"cmd\":5105,\"keyFrameArr\":" + frames + "}");
+	}
+
+	// The turn is played when its time is up.
 	static void SubmitAndReplay (Harness h)
 	{
 		sProt5106 before = Game.getGame ().info5106;
-		h.Do ("send UIRoot/BottomRight/Submit OnClick");
-		((TipView)Object.FindObjectOfType (typeof(TipView))).SendMessage ("sure");
-		Assert.True (h.RunUntil (() => Game.getGame ().info5106 != before, 5f));
+		Submit (h);
+		Assert.True (h.RunUntil (() => Game.getGame ().info5106 != before, 10f));
 		h.RunUntil (() => false, 0.2f * Game.getGame ().info5106._time / 1000f);
 	}
 
@@ -253,7 +270,7 @@ public class BattleTests
 			h.Server.LastRing = 1;
 			GameServer.BattleUnit enemy = Start (h, "Loser", 2001, 1001);
 			int money = h.Server.World.ByName ["Loser"].Money;
-			Send ("{\"cmd\":5105,\"keyFrameArr\":[{\"keyType\":21,\"state\":1,\"x\":" + (int)(enemy.X * 1000) + ",\"y\":" + (int)(enemy.Y * 1000) + "}]}");
+			Submit (h, "[{\"keyType\":21,\"state\":1,\"x\":" + (int)(enemy.X * 1000) + ",\"y\":" + (int)(enemy.Y * 1000) + "}]");
 			Assert.True (h.RunUntil (() => Object.FindObjectOfType (typeof(WarSettlement_Tab_L_self)) != null, 15f));
 			Assert.Equal (money + 50, h.Server.World.ByName ["Loser"].Money);
 			WarSettlement_Tab_L_self self = (WarSettlement_Tab_L_self)Object.FindObjectOfType (typeof(WarSettlement_Tab_L_self));
@@ -281,6 +298,21 @@ public class BattleTests
 		}
 	}
 
+	// The client submits by itself 2 s before a turn's end (GameGUI.AutoSubmit): a turn that all have submitted is played at its end.
+	[Fact]
+	public void AnOperatePhaseKeepsItsFullTimeWhenAllHaveSubmitted ()
+	{
+		using (Harness h = new Harness ()) {
+			Start (h, "Early", 1001, 2001);
+			System.DateTime end = h.Server.Battles [Unit (h, "Early").P.BattleId].PhaseEnd;
+			Submit (h);
+			Assert.True (h.RunUntil (() => Unit (h, "Early").Frames != null));
+			h.RunUntil (() => Game.getGame ().info5106 != null, (float)(end - System.DateTime.Now).TotalSeconds - 0.5f);
+			Assert.Null (Game.getGame ().info5106);
+			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null, 5f));
+		}
+	}
+
 	[Fact]
 	public void ATurnTakesAtMostFourKeyFrames ()
 	{
@@ -289,7 +321,7 @@ public class BattleTests
 			Vector3 start = Ship (h, "Four").transform.position;
 			DrawPath (h, start, new Vector3 (0, 0, 2), 20);
 			Assert.Equal (4, Game.getGame ().gameGUI.frameMgr.keyFrameCount ());
-			Send ("{\"cmd\":5105,\"keyFrameArr\":[{\"keyType\":2},{\"keyType\":2},{\"keyType\":2},{\"keyType\":2},{\"keyType\":2}]}");
+			Submit (h, "[{\"keyType\":2},{\"keyType\":2},{\"keyType\":2},{\"keyType\":2},{\"keyType\":2}]");
 			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
 			Assert.Equal (4, MyKeys ().Count);
 		}
@@ -304,7 +336,7 @@ public class BattleTests
 			h.Do ("send UIRoot/BottomRight/Sure OnClick");
 			Assert.False (SkillButton ("Torpedo").enabled);
 			string shot = "{\"keyType\":21,\"state\":1,\"x\":" + (int)(enemy.X * 1000) + ",\"y\":" + (int)(enemy.Y * 1000) + "}";
-			Send ("{\"cmd\":5105,\"keyFrameArr\":[" + shot + "," + shot + "]}");
+			Submit (h, "[" + shot + "," + shot + "]");
 			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
 			Assert.Equal (enemy.MaxHp - 400, enemy.Hp);
 			Assert.Equal (2, ((sProt5106KeyList)MyKeys () [1])._keyType);
@@ -318,7 +350,7 @@ public class BattleTests
 			h.Server.World.Login ("Broke").AddProp (201, -2);
 			Start (h, "Broke", 1002, 2001);
 			Assert.Equal ("buyTool", SkillButton ("Repair").functionName);
-			Send ("{\"cmd\":5105,\"keyFrameArr\":[{\"keyType\":9,\"state\":1,\"x\":0,\"y\":0}]}");
+			Submit (h, "[{\"keyType\":9,\"state\":1,\"x\":0,\"y\":0}]");
 			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
 			Assert.Equal (2, ((sProt5106KeyList)MyKeys () [0])._keyType);
 			Operate (h);
@@ -334,8 +366,9 @@ public class BattleTests
 	{
 		using (Harness h = new Harness ()) {
 			GameServer.BattleUnit enemy = Start (h, "Back", 2001, 1001);
-			Send ("{\"cmd\":5105,\"keyFrameArr\":[{\"keyType\":21,\"state\":1,\"x\":" + (int)(enemy.X * 1000) + ",\"y\":" + (int)(enemy.Y * 1000) + "}]}");
+			Submit (h, "[{\"keyType\":21,\"state\":1,\"x\":" + (int)(enemy.X * 1000) + ",\"y\":" + (int)(enemy.Y * 1000) + "}]");
 			Send ("{\"cmd\":5401,\"flagId\":3,\"x\":1000,\"y\":2000,\"effective\":1}");
+			h.Server.OperateTime = 600000;	// the next turn outlasts the reconnection, however slow
 			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
 			Operate (h);
 			h.Server.World.ByName ["Back"].Conn.Close ();

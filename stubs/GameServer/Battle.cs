@@ -169,7 +169,7 @@ namespace GameServer
 			List<KeyValuePair<Connection, JsonObject>> out_;
 			lock(World) {
 				if(DateTime.Now < b.PhaseEnd.AddMilliseconds(-50))
-					return;	// a tick that waited while a submit resolved the turn and moved its end
+					return;	// a tick that waited while the first turn's early start (5901) moved the end
 				if(b.State == 1)
 					Resolve(b);
 				else if(b.Winner == -1 && Battles.ContainsKey(b.Id))
@@ -181,6 +181,7 @@ namespace GameServer
 				p.Key.Send(p.Value);
 		}
 
+		// An operate phase keeps its full time, whoever has submitted: the client submits by itself 2 s before its end.
 		void NextTurn(Battle b)
 		{
 			b.State = 1;
@@ -193,8 +194,6 @@ namespace GameServer
 			foreach(BattleUnit u in b.Units)
 				Push(u.P, new JsonObject { ["cmd"] = 5107, ["state"] = 1, ["ring"] = b.Ring, ["time"] = OperateTime });
 			b.Timer.Change(OperateTime, Timeout.Infinite);
-			if(AllSubmitted(b))
-				Resolve(b);
 		}
 
 		// A stand-in opponent sails a short way toward the nearest enemy.
@@ -217,14 +216,7 @@ namespace GameServer
 			return (float)Math.Sqrt((u.X - x) * (u.X - x) + (u.Y - y) * (u.Y - y));
 		}
 
-		bool AllSubmitted(Battle b)
-		{
-			foreach(BattleUnit u in b.Units)
-				if(!u.Dead && !u.Left && u.Frames == null && u.P.Conn != null)
-					return false;
-			return true;
-		}
-
+		// A player's key frames of the turn (the latest submission counts), played when the turn's time is up.
 		void Submit5105(Connection c, JsonObject req, JsonObject reply)
 		{
 			Battle b = BattleOf(c.Player);
@@ -238,8 +230,6 @@ namespace GameServer
 				if(Json.Has(f, "keyType") && u.Frames.Count < 4)
 					u.Frames.Add(f.DeepClone());
 			reply["time"] = (long)(b.PhaseEnd - DateTime.Now).TotalMilliseconds;
-			if(AllSubmitted(b))
-				Resolve(b);
 		}
 
 		// Whether the unit may use the skill now: one of its arms, in a state it allows, out of cooldown, in stock.
@@ -544,8 +534,6 @@ namespace GameServer
 			Unit(b, c.Player).Left = true;
 			c.Player.EscapeCount++;
 			c.Player.BattleId = 0;
-			if(b.State == 1 && AllSubmitted(b))
-				Resolve(b);
 		}
 
 		// Back in the lobby while a battle goes on (a reconnection): the battle's 5104 and 5900 again.
