@@ -234,7 +234,7 @@ public class BattleTests
 	}
 
 	[Fact]
-	public void TheFogClearsAroundOwnShipsAndASonarFindsASubmergedEnemy ()
+	public void TheFogClearsAroundOwnShipsAndASubmergedEnemyIsHiddenUntilASonarFindsIt ()
 	{
 		using (Harness h = new Harness ()) {
 			GameServer.BattleUnit enemy = Start (h, "Seer", 1001, 2001);
@@ -242,6 +242,12 @@ public class BattleTests
 			Assert.Equal (0f, fog.GetPixel (16, 13).a);
 			Assert.Equal (1f, fog.GetPixel (16, 19).a);
 			enemy.State = 2;
+			ShipController seen = Engine.Find ("Ship_" + enemy.P.Id).GetComponent<ShipController> ();
+			Assert.True (seen.isVisible);
+			SubmitAndReplay (h);
+			Assert.Equal (-1, ((sProt5106KeyList)Keys (enemy.P.Id) [0])._keyType);
+			Assert.True (h.RunUntil (() => !seen.isVisible, 5f));
+			Operate (h);
 			UseSkill (h, "Sonar");
 			SubmitAndReplay (h);
 			Assert.Equal (1, ((sProt5106KeyList)Keys (enemy.P.Id) [0])._findType);

@@ -322,9 +322,11 @@ namespace GameServer
 				JsonArray units = new JsonArray();
 				foreach(BattleUnit u in b.Units) {
 					JsonArray rs = (JsonArray)results[u].DeepClone();
-					foreach(JsonNode r in rs)
-						if(Json.Has(r, "hp"))
-							r["findType"] = FindType(to, u, found);
+					for(int i = 0; i < rs.Count; i++)
+						if(Json.Has(rs[i], "hp") && FindType(to, u, found) == -1)
+							rs[i] = new JsonObject { ["skillId"] = -1, ["isDie"] = Json.Int(rs[i], "isDie"), ["buoys"] = new JsonArray() };
+						else if(Json.Has(rs[i], "hp"))
+							rs[i]["findType"] = FindType(to, u, found);
 					units.Add(new JsonObject { ["playerId"] = u.P.Id, ["shipId"] = u.ShipId, ["shipType"] = u.Camp, ["results"] = rs });
 				}
 				JsonObject m = new JsonObject { ["cmd"] = 5106, ["playerCount"] = b.Units.Count, ["aniTime"] = aniTime, ["winner"] = b.Winner, ["overFrame"] = b.Winner == -1 ? 0 : keys, ["units"] = units };
@@ -338,7 +340,8 @@ namespace GameServer
 				b.Timer.Change(aniTime + 500, Timeout.Infinite);
 		}
 
-		// What the viewer sees of a unit: 0 in sight, 1 found by a sonar, 2 heard by a buoy, -1 hidden under water.
+		// What the viewer sees of a unit: 0 in sight, 1 found by a sonar, 2 heard by a buoy, -1 hidden under water
+		// (sent as a key frame of skill -1, all that the client shows of it: nothing).
 		static int FindType(BattleUnit viewer, BattleUnit u, Dictionary<BattleUnit, int> found)
 		{
 			if(viewer.Camp == u.Camp || u.State == 0)
