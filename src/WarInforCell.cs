@@ -21,9 +21,9 @@ public class WarInforCell : MonoBehaviour
 		nameLabel.text = item._nickName;
 		nameLabel.color = item._playerId == Game.getGame().playid ? Game._cYellow : (isGroup ? Color.white : new Color(1f, 0.33f, 0.33f, 1f));
 		killLabel.text = item._killCount.ToString();
-		if (item._hp <= 0)
+		if (item._state != 0)	//1 沉没, 2 离开
 		{
-			hpLabel.text = Localization.instance.Get("InGame_Destroy");
+			hpLabel.text = Localization.instance.Get(item._state == 1 ? "InGame_Destroy" : "InGame_Left");
 			hpSlider.sliderValue = 0f;
 		}
 		else if (isGroup)
