@@ -283,6 +283,10 @@ public class BattleTests
 			Assert.Equal ("50", self._money.text);
 			Assert.Equal ("30", self._exp.text);
 			Assert.Equal ("1", Text ("UIRoot/Settlement/_round_num"));
+			h.Do ("send UIRoot/Settlement/Tabs/C OnClick");
+			WarSettlement_Tab_C_content sides = (WarSettlement_Tab_C_content)Object.FindObjectOfType (typeof(WarSettlement_Tab_C_content));
+			Assert.Equal ("WarState_WarSucceed", sides._shipResult.spriteName);
+			Assert.Equal ("WarState_WarFail", sides._subResult.spriteName);
 			h.Do ("send UIRoot/Settlement/Tabs/R OnClick");
 			Assert.Contains ("label \"400\"", h.Do ("tree"));
 			h.Do ("send UIRoot/Settlement/Close OnClick");

@@ -476,7 +476,7 @@ namespace GameServer
 						["coin"] = coin, ["exp"] = exp, ["beforeExp"] = beforeExp, ["nickName"] = u.P.NickName, ["online"] = u.P.Conn != null && !u.Left ? 1 : 0,
 						["alive"] = u.Dead ? 0 : 1, ["bExpx2"] = 0, ["bMoneyx2"] = 0, ["hurt"] = u.Hurt, ["durable"] = u.Hp, ["spy"] = u.Spy, ["attack"] = u.Attacks });
 				}
-				teams.Add(new JsonObject { ["type"] = camp, ["merLeft"] = 0, ["merDied"] = 0, ["kill"] = kills, ["result"] = camp == b.Winner ? "1" : "0", ["leftPlayer"] = left, ["list"] = list });
+				teams.Add(new JsonObject { ["type"] = camp, ["merLeft"] = 0, ["merDied"] = 0, ["kill"] = kills, ["result"] = camp == b.Winner ? "win" : "lose", ["leftPlayer"] = left, ["list"] = list });
 			}
 			foreach(BattleUnit u in b.Units)
 				if(!u.Left)
