@@ -17,6 +17,10 @@ public class Cam_45Controller : MonoBehaviour
 
 	void LateUpdate()
 	{
+		if (isLayDown && Game.getGame().gameState == GameStateType.GAME_STATE_TYPE_OPERATE)
+		{
+			layDown(false);
+		}
 		Vector3 e = transform.eulerAngles;
 		float target = isLayDown ? downPitch : upPitch;
 		e.x = Mathf.MoveTowardsAngle(e.x, target, turnSpeed * CTimer.getDeltaTime());
