@@ -483,7 +483,8 @@ namespace GameServer
 					Push(u.P, new JsonObject { ["cmd"] = 5118, ["useTime"] = (long)(DateTime.Now - b.Started).TotalMilliseconds, ["battleType"] = b.Type, ["winType"] = winType, ["hasSquad"] = 0, ["team"] = teams.DeepClone() });
 		}
 
-		// A flag laid (or taken away) by a player: back to it and to its team-mates.
+		// A flag laid (or taken away) by a player: back to it and to its team-mates, of its kind (5120's flagType); kept with
+		// the camp that laid it, for a reconnection.
 		void Flag5401(Connection c, JsonObject req, JsonObject reply)
 		{
 			Battle b = BattleOf(c.Player);
@@ -492,12 +493,14 @@ namespace GameServer
 				return;
 			}
 			BattleUnit me = Unit(b, c.Player);
-			JsonObject flag = new JsonObject { ["flagId"] = Json.Int(req, "flagId"), ["playerId"] = c.Player.Id, ["x"] = Json.Int(req, "x"), ["y"] = Json.Int(req, "y"), ["type"] = me.Camp, ["effective"] = Json.Int(req, "effective") };
+			JsonObject flag = new JsonObject { ["flagId"] = Json.Int(req, "flagId"), ["playerId"] = c.Player.Id, ["x"] = Json.Int(req, "x"), ["y"] = Json.Int(req, "y"), ["type"] = Json.Int(World.Find("flags", "flagId", Json.Int(req, "flagId")), "flagType"), ["effective"] = Json.Int(req, "effective") };
 			for(int i = b.Flags.Count - 1; i >= 0; i--)
 				if(Json.Long(b.Flags[i], "playerId") == c.Player.Id && Json.Int(b.Flags[i], "flagId") == Json.Int(req, "flagId"))
 					b.Flags.RemoveAt(i);
-			if(Json.Int(req, "effective") == 1)
+			if(Json.Int(req, "effective") == 1) {
 				b.Flags.Add(flag.DeepClone());
+				b.Flags[b.Flags.Count - 1]["camp"] = me.Camp;
+			}
 			foreach(KeyValuePair<string, JsonNode> kv in flag)
 				reply[kv.Key] = kv.Value.DeepClone();
 			foreach(BattleUnit u in b.Units)
@@ -579,7 +582,7 @@ namespace GameServer
 			}
 			JsonArray flags = new JsonArray();
 			foreach(JsonNode f in b.Flags)
-				if(Json.Int(f, "type") == me.Camp)
+				if(Json.Int(f, "camp") == me.Camp)
 					flags.Add(f.DeepClone());
 			foreach(BattleUnit u in b.Units)
 				players.Add(new JsonObject { ["playerId"] = u.P.Id, ["die"] = u.Dead ? 1 : 0 });
