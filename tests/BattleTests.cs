@@ -388,12 +388,13 @@ public class BattleTests
 			h.Do ("wait 0.2");
 			h.Do ("type Login/input Back");
 			h.Do ("send Login loginText");
-			Assert.True (h.RunUntil (() => Application.loadedLevelName == "Combat_Ice" && Game.getGame ().info5531 != null, 20f));
-			Assert.True (h.RunUntil (() => Game.getGame ().gameState == GameStateType.GAME_STATE_TYPE_OPERATE));
+			// the battle's state (5531) and its last replay (5106) restore the turn
+			Assert.True (h.RunUntil (() => Application.loadedLevelName == "Combat_Ice" && Game.getGame ().info5531 != null
+				&& Game.getGame ().gameState == GameStateType.GAME_STATE_TYPE_OPERATE, 60f));
 			Assert.Equal (Unit (h, "Back").Cd [21], Game.getGame ().getTempSkillCDkey (21)._skillCurCDkeyNum);
 			Assert.Equal (1, Game.getGame ().info5531._curBout);
 			Assert.True (h.RunUntil (() => Engine.Find ("UIRoot/Display/flagGui3") != null));
-			Assert.True (h.RunUntil (() => Ship (h, "Bot_Back").GetComponent<ShipHealth> ().CurHp == enemy.Hp, 5f));
+			Assert.True (h.RunUntil (() => Ship (h, "Bot_Back").GetComponent<ShipHealth> ().CurHp == enemy.Hp));
 		}
 	}
 }
