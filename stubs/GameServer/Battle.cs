@@ -169,7 +169,7 @@ namespace GameServer
 			List<KeyValuePair<Connection, JsonObject>> out_;
 			lock(World) {
 				if(DateTime.Now < b.PhaseEnd.AddMilliseconds(-50))
-					return;	// a tick that waited while a submit resolved the turn and moved its end
+					return;	// a tick that waited while the first turn's early start (5901) moved the end
 				if(b.State == 1)
 					Resolve(b);
 				else if(b.Winner == -1 && Battles.ContainsKey(b.Id))
@@ -181,6 +181,7 @@ namespace GameServer
 				p.Key.Send(p.Value);
 		}
 
+		// An operate phase keeps its full time, whoever has submitted: the client submits by itself 2 s before its end.
 		void NextTurn(Battle b)
 		{
 			b.State = 1;
@@ -193,8 +194,6 @@ namespace GameServer
 			foreach(BattleUnit u in b.Units)
 				Push(u.P, new JsonObject { ["cmd"] = 5107, ["state"] = 1, ["ring"] = b.Ring, ["time"] = OperateTime });
 			b.Timer.Change(OperateTime, Timeout.Infinite);
-			if(AllSubmitted(b))
-				Resolve(b);
 		}
 
 		// A stand-in opponent sails a short way toward the nearest enemy.
@@ -217,14 +216,7 @@ namespace GameServer
 			return (float)Math.Sqrt((u.X - x) * (u.X - x) + (u.Y - y) * (u.Y - y));
 		}
 
-		bool AllSubmitted(Battle b)
-		{
-			foreach(BattleUnit u in b.Units)
-				if(!u.Dead && !u.Left && u.Frames == null && u.P.Conn != null)
-					return false;
-			return true;
-		}
-
+		// A player's key frames of the turn (the latest submission counts), played when the turn's time is up.
 		void Submit5105(Connection c, JsonObject req, JsonObject reply)
 		{
 			Battle b = BattleOf(c.Player);
@@ -238,8 +230,6 @@ namespace GameServer
 				if(Json.Has(f, "keyType") && u.Frames.Count < 4)
 					u.Frames.Add(f.DeepClone());
 			reply["time"] = (long)(b.PhaseEnd - DateTime.Now).TotalMilliseconds;
-			if(AllSubmitted(b))
-				Resolve(b);
 		}
 
 		// Whether the unit may use the skill now: one of its arms, in a state it allows, out of cooldown, in stock.
@@ -332,9 +322,11 @@ namespace GameServer
 				JsonArray units = new JsonArray();
 				foreach(BattleUnit u in b.Units) {
 					JsonArray rs = (JsonArray)results[u].DeepClone();
-					foreach(JsonNode r in rs)
-						if(Json.Has(r, "hp"))
-							r["findType"] = FindType(to, u, found);
+					for(int i = 0; i < rs.Count; i++)
+						if(Json.Has(rs[i], "hp") && FindType(to, u, found) == -1)
+							rs[i] = new JsonObject { ["skillId"] = -1, ["isDie"] = Json.Int(rs[i], "isDie"), ["buoys"] = new JsonArray() };
+						else if(Json.Has(rs[i], "hp"))
+							rs[i]["findType"] = FindType(to, u, found);
 					units.Add(new JsonObject { ["playerId"] = u.P.Id, ["shipId"] = u.ShipId, ["shipType"] = u.Camp, ["results"] = rs });
 				}
 				JsonObject m = new JsonObject { ["cmd"] = 5106, ["playerCount"] = b.Units.Count, ["aniTime"] = aniTime, ["winner"] = b.Winner, ["overFrame"] = b.Winner == -1 ? 0 : keys, ["units"] = units };
@@ -348,7 +340,8 @@ namespace GameServer
 				b.Timer.Change(aniTime + 500, Timeout.Infinite);
 		}
 
-		// What the viewer sees of a unit: 0 in sight, 1 found by a sonar, 2 heard by a buoy, -1 hidden under water.
+		// What the viewer sees of a unit: 0 in sight, 1 found by a sonar, 2 heard by a buoy, -1 hidden under water
+		// (sent as a key frame of skill -1, all that the client shows of it: nothing).
 		static int FindType(BattleUnit viewer, BattleUnit u, Dictionary<BattleUnit, int> found)
 		{
 			if(viewer.Camp == u.Camp || u.State == 0)
@@ -493,14 +486,15 @@ namespace GameServer
 						["coin"] = coin, ["exp"] = exp, ["beforeExp"] = beforeExp, ["nickName"] = u.P.NickName, ["online"] = u.P.Conn != null && !u.Left ? 1 : 0,
 						["alive"] = u.Dead ? 0 : 1, ["bExpx2"] = 0, ["bMoneyx2"] = 0, ["hurt"] = u.Hurt, ["durable"] = u.Hp, ["spy"] = u.Spy, ["attack"] = u.Attacks });
 				}
-				teams.Add(new JsonObject { ["type"] = camp, ["merLeft"] = 0, ["merDied"] = 0, ["kill"] = kills, ["result"] = camp == b.Winner ? "1" : "0", ["leftPlayer"] = left, ["list"] = list });
+				teams.Add(new JsonObject { ["type"] = camp, ["merLeft"] = 0, ["merDied"] = 0, ["kill"] = kills, ["result"] = camp == b.Winner ? "win" : "lose", ["leftPlayer"] = left, ["list"] = list });
 			}
 			foreach(BattleUnit u in b.Units)
 				if(!u.Left)
 					Push(u.P, new JsonObject { ["cmd"] = 5118, ["useTime"] = (long)(DateTime.Now - b.Started).TotalMilliseconds, ["battleType"] = b.Type, ["winType"] = winType, ["hasSquad"] = 0, ["team"] = teams.DeepClone() });
 		}
 
-		// A flag laid (or taken away) by a player: back to it and to its team-mates.
+		// A flag laid (or taken away) by a player: back to it and to its team-mates, of its kind (5120's flagType); kept with
+		// the camp that laid it, for a reconnection.
 		void Flag5401(Connection c, JsonObject req, JsonObject reply)
 		{
 			Battle b = BattleOf(c.Player);
@@ -509,12 +503,14 @@ namespace GameServer
 				return;
 			}
 			BattleUnit me = Unit(b, c.Player);
-			JsonObject flag = new JsonObject { ["flagId"] = Json.Int(req, "flagId"), ["playerId"] = c.Player.Id, ["x"] = Json.Int(req, "x"), ["y"] = Json.Int(req, "y"), ["type"] = me.Camp, ["effective"] = Json.Int(req, "effective") };
+			JsonObject flag = new JsonObject { ["flagId"] = Json.Int(req, "flagId"), ["playerId"] = c.Player.Id, ["x"] = Json.Int(req, "x"), ["y"] = Json.Int(req, "y"), ["type"] = Json.Int(World.Find("flags", "flagId", Json.Int(req, "flagId")), "flagType"), ["effective"] = Json.Int(req, "effective") };
 			for(int i = b.Flags.Count - 1; i >= 0; i--)
 				if(Json.Long(b.Flags[i], "playerId") == c.Player.Id && Json.Int(b.Flags[i], "flagId") == Json.Int(req, "flagId"))
 					b.Flags.RemoveAt(i);
-			if(Json.Int(req, "effective") == 1)
+			if(Json.Int(req, "effective") == 1) {
 				b.Flags.Add(flag.DeepClone());
+				b.Flags[b.Flags.Count - 1]["camp"] = me.Camp;
+			}
 			foreach(KeyValuePair<string, JsonNode> kv in flag)
 				reply[kv.Key] = kv.Value.DeepClone();
 			foreach(BattleUnit u in b.Units)
@@ -554,8 +550,6 @@ namespace GameServer
 			Unit(b, c.Player).Left = true;
 			c.Player.EscapeCount++;
 			c.Player.BattleId = 0;
-			if(b.State == 1 && AllSubmitted(b))
-				Resolve(b);
 		}
 
 		// Back in the lobby while a battle goes on (a reconnection): the battle's 5104 and 5900 again.
@@ -598,7 +592,7 @@ namespace GameServer
 			}
 			JsonArray flags = new JsonArray();
 			foreach(JsonNode f in b.Flags)
-				if(Json.Int(f, "type") == me.Camp)
+				if(Json.Int(f, "camp") == me.Camp)
 					flags.Add(f.DeepClone());
 			foreach(BattleUnit u in b.Units)
 				players.Add(new JsonObject { ["playerId"] = u.P.Id, ["die"] = u.Dead ? 1 : 0 });
