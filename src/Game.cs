@@ -877,6 +877,11 @@ public class Game : SocketClassListener
 	// 5900 里的玩家：其阵营（0 战舰，1 潜艇，-1 不在其中）
 	private int Find5900(long playerId, out sProt5900ShipItem found)
 	{
+		return Find5900(delegate(sProt5900ShipItem item) { return item._playerId == playerId; }, out found);
+	}
+
+	private int Find5900(Predicate<sProt5900ShipItem> match, out sProt5900ShipItem found)
+	{
 		found = default(sProt5900ShipItem);
 		if (info5900 == null)
 		{
@@ -884,11 +889,11 @@ public class Game : SocketClassListener
 		}
 		foreach (sProt5900ShipItem item in info5900._warShipList)
 		{
-			if (item._playerId == playerId) { found = item; return 0; }
+			if (match(item)) { found = item; return 0; }
 		}
 		foreach (sProt5900ShipItem item in info5900._submarineList)
 		{
-			if (item._playerId == playerId) { found = item; return 1; }
+			if (match(item)) { found = item; return 1; }
 		}
 		return -1;
 	}
@@ -906,17 +911,8 @@ public class Game : SocketClassListener
 	// 本场战斗（5900）里该昵称的玩家id，不在其中为0
 	public long getPlayerIdByNickname(string nickName)
 	{
-		if (info5900 != null)
-		{
-			foreach (ArrayList list in new ArrayList[] { info5900._warShipList, info5900._submarineList })
-			{
-				foreach (sProt5900ShipItem item in list)
-				{
-					if (item._nickName == nickName) return item._playerId;
-				}
-			}
-		}
-		return 0;
+		sProt5900ShipItem ship;
+		return Find5900(delegate(sProt5900ShipItem item) { return item._nickName == nickName; }, out ship) == -1 ? 0 : ship._playerId;
 	}
 
 	public string getPlayerNickname(long playerId)

@@ -301,11 +301,7 @@ public class BattleTests
 	static string RankNames ()
 	{
 		RankView view = (RankView)Object.FindObjectOfType (typeof(RankView));
-		List<string> names = new List<string> ();
-		if (view != null)
-			foreach (OWTableViewCell c in view.rankTable.getCells ())
-				names.Add (((RankCell)c).nameLabel.text);
-		return string.Join ("|", names);
+		return view == null ? "" : string.Join ("|", SocialTests.Names (view));
 	}
 
 	[Fact]

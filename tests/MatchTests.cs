@@ -235,8 +235,7 @@ public class MatchTests
 			Assert.True (h.RunUntil (() => room.GetPlayer (bob.Id) != null && room.GetPlayer (bob.Id)._isReady == 1));
 			Assert.Equal (Localization.instance.Get ("PractiseWar_Start"), Text (view + "/startBtn/startLabel"));
 			h.Do ("send " + view + "/startBtn OnClick");
-			bob.Next (h, 5890, 0);
-			bob.Send (h, new JsonObject { ["cmd"] = 5891, ["confirm"] = 1 });
+			Accept (h, bob);
 			Confirm (h);
 			Assert.True (h.RunUntil (() => Game.getGame ().info5900 != null));
 			Assert.Equal (bob.Next (h, 5900, 0) ["battleId"].GetValue<long> (), Game.getGame ().info5900._battleId);

@@ -195,7 +195,7 @@ public class SocialTests
 		return h;
 	}
 
-	static List<string> Names (RankView view)
+	internal static List<string> Names (RankView view)
 	{
 		List<string> names = new List<string> ();
 		foreach (OWTableViewCell c in view.rankTable.getCells ())

@@ -322,11 +322,12 @@ namespace GameServer
 				JsonArray units = new JsonArray();
 				foreach(BattleUnit u in b.Units) {
 					JsonArray rs = (JsonArray)results[u].DeepClone();
+					int seen = FindType(to, u, found);
 					for(int i = 0; i < rs.Count; i++)
-						if(Json.Has(rs[i], "hp") && FindType(to, u, found) == -1)
+						if(Json.Has(rs[i], "hp") && seen == -1)
 							rs[i] = new JsonObject { ["skillId"] = -1, ["isDie"] = Json.Int(rs[i], "isDie"), ["buoys"] = new JsonArray() };
 						else if(Json.Has(rs[i], "hp"))
-							rs[i]["findType"] = FindType(to, u, found);
+							rs[i]["findType"] = seen;
 					units.Add(new JsonObject { ["playerId"] = u.P.Id, ["shipId"] = u.ShipId, ["shipType"] = u.Camp, ["results"] = rs });
 				}
 				JsonObject m = new JsonObject { ["cmd"] = 5106, ["playerCount"] = b.Units.Count, ["aniTime"] = aniTime, ["winner"] = b.Winner, ["overFrame"] = b.Winner == -1 ? 0 : keys, ["units"] = units };
