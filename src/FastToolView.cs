@@ -5,6 +5,19 @@ public class FastToolView : ShopView
 {
 	public event OnEventWithNoArgs hideEvent;
 
+	//购买后金钱与钻石随 5200 刷新
+	protected override void OnEnable()
+	{
+		base.OnEnable();
+		Game.getGame().setDelegate(5200, Show);
+	}
+
+	protected override void OnDisable()
+	{
+		base.OnDisable();
+		Game.getGame().cancelDelegate(5200, Show);
+	}
+
 	public void initFastToolView(int[] kinds)
 	{
 		userInfo = (UserInfo)FindObjectOfType(typeof(UserInfo));

@@ -16,7 +16,7 @@ public class ShopView : UIViewBase
 	protected int selected = -1;
 	private bool isBuying;
 
-	void OnEnable()
+	protected virtual void OnEnable()
 	{
 		Game.getGame().setDelegate(6002, callBack6002);
 		Game.getGame().setDelegate(5201, callBack5201);

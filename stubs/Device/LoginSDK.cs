@@ -172,7 +172,7 @@ public class LoginSDK : MonoBehaviour
 			return;
 		}
 		_dranenexUser._dranenex_isbind = 1;
-		SignIn(id, PlayerPrefs.GetString(KEY + "mail." + id, mail), autoLogin ? password : "");
+		SignIn(id, PlayerPrefs.GetString(KEY + "mail." + id, mail), autoLogin || type == LoginType.DRANENEX_LOGIN_AUTO ? password : "");
 		Answer(LoginProtocol.Protocal_LoginTocket, 1, "ok");
 	}
 

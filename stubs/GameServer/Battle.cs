@@ -192,7 +192,8 @@ namespace GameServer
 					u.Frames = BotFrames(b, u);
 			}
 			foreach(BattleUnit u in b.Units)
-				Push(u.P, new JsonObject { ["cmd"] = 5107, ["state"] = 1, ["ring"] = b.Ring, ["time"] = OperateTime });
+				if(!u.Left)
+					Push(u.P, new JsonObject { ["cmd"] = 5107, ["state"] = 1, ["ring"] = b.Ring, ["time"] = OperateTime });
 			b.Timer.Change(OperateTime, Timeout.Infinite);
 		}
 
@@ -332,7 +333,8 @@ namespace GameServer
 				}
 				JsonObject m = new JsonObject { ["cmd"] = 5106, ["playerCount"] = b.Units.Count, ["aniTime"] = aniTime, ["winner"] = b.Winner, ["overFrame"] = b.Winner == -1 ? 0 : keys, ["units"] = units };
 				b.Last5106[to.P] = m;
-				Push(to.P, m);
+				if(!to.Left)
+					Push(to.P, m);
 			}
 			b.Ring++;
 			if(b.Winner != -1)
@@ -515,7 +517,7 @@ namespace GameServer
 			foreach(KeyValuePair<string, JsonNode> kv in flag)
 				reply[kv.Key] = kv.Value.DeepClone();
 			foreach(BattleUnit u in b.Units)
-				if(u.Camp == me.Camp && u != me) {
+				if(u.Camp == me.Camp && u != me && !u.Left) {
 					JsonObject m = (JsonObject)flag.DeepClone();
 					m["cmd"] = 5401;
 					Push(u.P, m);

@@ -370,6 +370,8 @@ namespace GameServer
 					return "The whole " + r.Kind.Name + " sails the leader's kind of ship.";
 				sides[ShipType(s.ArmId) == 1 ? 1 : 0]++;
 			}
+			if(r.Kind != PracticeRoom && r.Seats.Count < r.Kind.Size)
+				return "The " + r.Kind.Name + " sails when it holds " + r.Kind.Size + " captains.";
 			if(r.Kind == PracticeRoom && (sides[0] > r.Kind.Size / 2 || sides[1] > r.Kind.Size / 2))
 				return "A side holds " + r.Kind.Size / 2 + " ships at most.";
 			return null;

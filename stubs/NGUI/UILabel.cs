@@ -4,7 +4,7 @@ using UnityEngine;
 public class UILabel : UIWidget
 {
 	UIFont mFont;
-	string mText = "";
+	[SerializeField] string mText = "";
 	int mLineWidth = 0;
 	bool mEncoding = true;
 
