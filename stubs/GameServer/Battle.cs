@@ -87,6 +87,13 @@ namespace GameServer
 			b.Timer = new Timer(delegate { Tick(b); }, null, WaitTime, Timeout.Infinite);
 		}
 
+		// A battle's messages reach only the units that haven't left it.
+		void Push(BattleUnit u, JsonObject msg)
+		{
+			if(!u.Left)
+				Push(u.P, msg);
+		}
+
 		JsonObject Skill(int id)
 		{
 			return World.Find("skills", "skillId", id);
@@ -192,8 +199,7 @@ namespace GameServer
 					u.Frames = BotFrames(b, u);
 			}
 			foreach(BattleUnit u in b.Units)
-				if(!u.Left)
-					Push(u.P, new JsonObject { ["cmd"] = 5107, ["state"] = 1, ["ring"] = b.Ring, ["time"] = OperateTime });
+				Push(u, new JsonObject { ["cmd"] = 5107, ["state"] = 1, ["ring"] = b.Ring, ["time"] = OperateTime });
 			b.Timer.Change(OperateTime, Timeout.Infinite);
 		}
 
@@ -333,8 +339,7 @@ namespace GameServer
 				}
 				JsonObject m = new JsonObject { ["cmd"] = 5106, ["playerCount"] = b.Units.Count, ["aniTime"] = aniTime, ["winner"] = b.Winner, ["overFrame"] = b.Winner == -1 ? 0 : keys, ["units"] = units };
 				b.Last5106[to.P] = m;
-				if(!to.Left)
-					Push(to.P, m);
+				Push(to, m);
 			}
 			b.Ring++;
 			if(b.Winner != -1)
@@ -492,8 +497,7 @@ namespace GameServer
 				teams.Add(new JsonObject { ["type"] = camp, ["merLeft"] = 0, ["merDied"] = 0, ["kill"] = kills, ["result"] = camp == b.Winner ? "win" : "lose", ["leftPlayer"] = left, ["list"] = list });
 			}
 			foreach(BattleUnit u in b.Units)
-				if(!u.Left)
-					Push(u.P, new JsonObject { ["cmd"] = 5118, ["useTime"] = (long)(DateTime.Now - b.Started).TotalMilliseconds, ["battleType"] = b.Type, ["winType"] = winType, ["hasSquad"] = 0, ["team"] = teams.DeepClone() });
+				Push(u, new JsonObject { ["cmd"] = 5118, ["useTime"] = (long)(DateTime.Now - b.Started).TotalMilliseconds, ["battleType"] = b.Type, ["winType"] = winType, ["hasSquad"] = 0, ["team"] = teams.DeepClone() });
 		}
 
 		// A flag laid (or taken away) by a player: back to it and to its team-mates, of its kind (5120's flagType); kept with
@@ -517,10 +521,10 @@ namespace GameServer
 			foreach(KeyValuePair<string, JsonNode> kv in flag)
 				reply[kv.Key] = kv.Value.DeepClone();
 			foreach(BattleUnit u in b.Units)
-				if(u.Camp == me.Camp && u != me && !u.Left) {
+				if(u.Camp == me.Camp && u != me) {
 					JsonObject m = (JsonObject)flag.DeepClone();
 					m["cmd"] = 5401;
-					Push(u.P, m);
+					Push(u, m);
 				}
 		}
 
