@@ -11,6 +11,7 @@ public class GameDontDestroy : MonoBehaviour {
 	private const int TimeTotal = 120;
 	private Timer _timer;
 	private int _timeNum;
+	private bool _isTimeOut = false;
     void Awake()
     {
 		DontDestroyOnLoad(this.gameObject);
@@ -21,6 +22,10 @@ public class GameDontDestroy : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		Game.getGame().Update();
+		if(_isTimeOut){
+			_isTimeOut = false;
+			StartCoroutine(GameOuit());
+		}
 	}
 	
 	void OnApplicationQuit()
@@ -50,7 +55,7 @@ public class GameDontDestroy : MonoBehaviour {
 		Game.DebugLog("++++++++++++++++++++_timeNum = " + _timeNum.ToString());
 		if(_timeNum > TimeTotal){
 			StopTime();
-			StartCoroutine(GameOuit());
+			_isTimeOut = true;
 		}
 	}
 	

@@ -116,7 +116,10 @@ public class TutorialPaoAim : MonoBehaviour
             {
                 enabled = false;
                 _hand.alpha = 0;
-                _range.enabled = false;
+                if (_range != null)
+                {
+                    _range.enabled = false;
+                }
                 _torpedoLine.settleDown(true);
                 _skillDetail.SetActiveRecursively(false);
                 GameObject.FindGameObjectWithTag("GameController").SendMessage("AddFrame", _skillIconName);

@@ -63,7 +63,8 @@ public class UIDynButtonsController : MonoBehaviour
                     messagge.trigger = UIButtonMessage1.Trigger.OnPress;
                 }
 
-                UIButtonMessage1 messagge_up = button.AddComponent<UIButtonMessage1>();
+                UIButtonMessage1[] messagges = button.GetComponents<UIButtonMessage1>();
+                UIButtonMessage1 messagge_up = messagges.Length > 1 ? messagges[1] : button.AddComponent<UIButtonMessage1>();
                 if (messagge_up != null)
                 {
                     messagge_up.functionName = "ButtonOnRelease";

@@ -49,6 +49,7 @@ public class UIPopupButtonController : MonoBehaviour
                     button.SetActiveRecursively(false);
                     continue;
                 }
+                button.SetActiveRecursively(true);
                 UIButtonMessage1 messagge = button.GetComponent<UIButtonMessage1>();
                 if (messagge == null)
                 {

@@ -45,6 +45,7 @@ public class UITabGroupController : MonoBehaviour
             else
             {
                 UITabGroupItem item = buttons[i];
+                button.SetActiveRecursively(true);
                 UIButtonMessage1 messagge = button.GetComponent<UIButtonMessage1>();
                 if (messagge == null)
                 {

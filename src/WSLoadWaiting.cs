@@ -45,6 +45,12 @@ public class WSLoadWaiting : UIViewBase {
 		}
 	}
 
+	void OnDestroy (){
+		if(_timer != null){
+			_timer.Dispose();
+		}
+	}
+
 	void CloseDlg (){
 		if(_timer != null){
 			ReTimer();

@@ -108,6 +108,22 @@ public class DockTests
 		}
 	}
 
+	// Each ship chosen sets the skill buttons again; a skill keeps one release message, so a release is answered once.
+	[Fact]
+	public void ChoosingAShipAgainKeepsOneReleaseMessageOnItsSkill ()
+	{
+		using (Harness h = new Harness ()) {
+			OpenDock (h, "Ann", 6000, 120, 0);
+			h.Do ("wait 0.3");
+			Choose (h, "Own", 2001);
+			Choose (h, "Own", 1001);
+			Choose (h, "Own", 2001);
+			h.Do ("send ShipRoom/_dynButtonsController/Skill0 OnPress true");
+			Assert.Contains ("label \"Oxygen tank\"", h.Do ("tree"));
+			Assert.Single (Engine.Find ("ShipRoom/_dynButtonsController/Skill0").GetComponents<UIButtonMessage1> (), m => m.trigger == UIButtonMessage1.Trigger.OnRelease);
+		}
+	}
+
 	static void OpenCharge (Harness h)
 	{
 		h.Do ("send UserInfo/_playerInfor OnClick");

@@ -106,6 +106,28 @@ public class TutorialTests
 		}
 	}
 
+	// Tutorial two's torpedo aim, in a scene that gives it no range circle, still fires and goes on.
+	[Fact]
+	public void ATorpedoAimWithNoRangeCircleFiresAndGoesOn ()
+	{
+		using (Harness h = new Harness ()) {
+			h.Boot ("Tutorial_02");
+			Engine.Find ("Aim").GetComponent<TutorialPaoAim> ()._range = null;
+			h.Do ("wait 0.2");
+			Tap (h, 640, 360);
+			Tap (h, 640, 360);
+			Tap (h, 640, 360);
+			DrawPathToTheFlag (h);
+			Assert.True (h.RunUntil (() => Step () == 4, 15f));
+			Tap (h, 640, 360);
+			Tap (h, 640, 360);
+			Assert.Equal (5, Step ());
+			Tap (h, 765, 485);
+			Assert.True (h.RunUntil (() => Step () > 5, 2f));
+			Assert.Contains ("sprite SkillSign_201", h.Do ("tree"));
+		}
+	}
+
 	[Fact]
 	public void WebViewMessagesOpenTheDockAddAFriendAndBrowse ()
 	{
