@@ -338,6 +338,7 @@ public class DranenexUser
 		catch (Exception e)
 		{
 			LoginSDK.DebugLog("error", e.ToString());
+			return false;
 		}
 		
 		return true;

@@ -404,6 +404,7 @@ public class Login : MonoBehaviour
 			WSMessageBox.DoModal(new WSMessageBoxDelegate(WSMessageBoxCallback), (int)WSMessageBoxTag.WSMessageBox_Tag_ServerDisconnection, Localization.instance.Get("Login_1005"), Localization.instance.Get("Public_Disconnected"), 
 								Localization.instance.Get("Sure"), null);
         }
+        request.Dispose();
     }
     private void WSMessageBoxCallback(int userData, int btIndex)
     {

@@ -62,7 +62,7 @@ public class ServerChoose : MonoBehaviour {
 	        index = rateStr.IndexOf(".");
 	        string dot = rateStr.Substring(0, index + 1);
 	        string vaule = rateStr.Replace(dot, string.Empty);
-	        if (vaule.Length < 2)
+	        while (vaule.Length < 2)
 	        {
 	            vaule += "0";
 	        }

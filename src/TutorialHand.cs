@@ -68,7 +68,7 @@ public class TutorialHand : MonoBehaviour
     {
         StopAllCoroutines();
         _sprite.alpha = 0;
-        transform.position = _startP;
+        transform.localPosition = _startP;
         transform.localScale = _oldScale;
     }
 

@@ -60,7 +60,7 @@ public class TutorialShip : MonoBehaviour
 
             _lastPosition = now;
 
-            yield return 0.2f;
+            yield return new WaitForSeconds(0.2f);
         }
     }
 
@@ -89,8 +89,8 @@ public class TutorialShip : MonoBehaviour
 
         _smoke.sizeGrow = _smokeSizeMax;
         ParticleEmitter pe = _smoke.GetComponent<ParticleEmitter>();
-        pe.maxEmission = 8;
-        pe.minEmission = 10;
+        pe.maxEmission = 10;
+        pe.minEmission = 8;
 
         _isMoveing = true;
     }

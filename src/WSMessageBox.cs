@@ -30,6 +30,7 @@ public class WSMessageBox : UIViewBase {
 
 	private int _userData;
 	private WSMessageBoxDelegate _delegate;
+	private bool _isClosing = false;
 
 	void Init(WSMessageBoxDelegate deleFunction,int userData,
 	          string title, string msg, string btName1, string btName2,
@@ -74,6 +75,9 @@ public class WSMessageBox : UIViewBase {
 	}
 
 	System.Collections.IEnumerator CloseDlgInner(int btIndex){
+		if(_isClosing)
+			yield break;
+		_isClosing = true;
 		// 播放动画。
 		_tweener.Play(false);
 		yield return new WaitForSeconds(0.3f);
