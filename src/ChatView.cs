@@ -283,7 +283,8 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	
 	private void OnSelectChannel(string c)
 	{
-		originalChannel = channel;
+		if(channel != 0)
+			originalChannel = channel;
 		channel = int.Parse(c);
 		
 		if(channel == 0)	//indivisual
@@ -579,5 +580,6 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 		{
 			Debug.Log("WWW Error: "+ request.error);
 		}    
+		request.Dispose();
 	}
 }

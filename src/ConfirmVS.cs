@@ -18,8 +18,8 @@ public class ConfirmVS : UIViewBase
 			AudioSource node = gameObject.AddComponent<AudioSource>();
 			Game.getGame().playSound(node,enumSound.matchSuccess);
 		}
-		
-		Game.getGame().playSound(audio, enumSound.matchSuccess);
+		else
+			Game.getGame().playSound(audio, enumSound.matchSuccess);
 
 		
 		base.Start();

@@ -22,7 +22,7 @@ public class MatchingWaitUI : UIViewBase
 	float _curTime;
 	private System.Timers.Timer _timer;
 	private long _timerCount;
-	private bool _needUpdateMatchTime;
+	private volatile bool _needUpdateMatchTime;
 	private float _timeCount = 5f;
 	
 	public void UpdateInitData(string spriteName, string description, long totalTime, string description2, string mapName, bool buttonEnable, bool isShowWaitNum)
@@ -91,13 +91,13 @@ public class MatchingWaitUI : UIViewBase
 		if(_needUpdateMatchTime)
 		{
 			_needUpdateMatchTime = false;
-			UpdateWaitTime(_timerCount);
+			UpdateWaitTime(System.Threading.Interlocked.Read(ref _timerCount));
 		}
 	}
 	
 	void UpdateTime(object source,  System.Timers.ElapsedEventArgs e)
 	{
-		_timerCount ++;
+		System.Threading.Interlocked.Increment(ref _timerCount);
 		_needUpdateMatchTime = true;
 	}
 	

@@ -253,7 +253,7 @@ public class PractiseView : UIViewBase,OWTableViewDelegate {
 			
 			if (curMapIndex >= _practiceBattleRoom._maps.Count - 1) {
 				setHasNextEnabled (false);
-				setHasLastEnabled (true);	
+				setHasLastEnabled (curMapIndex > 0);
 			}
 		} else {
 			setHasLastEnabled (false);

@@ -27,7 +27,7 @@ public class Prot5100
             sProt5100List info2;
             info2 = new sProt5100List();
             JSONObject child = (JSONObject)obj.list[i];
-            info2._roomID = (long)child.GetField("roomId", JSONObject.Type.NULL).n;
+            info2._roomID = child.GetField("roomId", JSONObject.Type.LONG).ln;
             info2._hasPassword = (byte)child.GetField("hasPassword", JSONObject.Type.NULL).n;
             info2._num = child.GetField("playerSize", JSONObject.Type.NULL).n;
             info2._maxNum = child.GetField("admitSize", JSONObject.Type.NULL).n;

@@ -40,7 +40,7 @@ public class Prot5402
 		{
 			sProt5402Item node = new sProt5402Item();
 			JSONObject temJson = (JSONObject)arr.list[i];
-			node._Id = temJson.GetField("targetId",JSONObject.Type.NULL).n;
+			node._Id = temJson.GetField("targetId",JSONObject.Type.LONG).ln;
 			node._nickName = temJson.GetField("targetNickName",JSONObject.Type.NULL).str;
 			node._headImageId = temJson.GetField("gravatar",JSONObject.Type.NULL).n;
 			node._state = temJson.GetField("state",JSONObject.Type.NULL).n;
@@ -54,7 +54,7 @@ public class Prot5402
 		{
 			sProt5402Item node = new sProt5402Item();
 			JSONObject temJson = (JSONObject)arr2.list[i];
-			node._Id = temJson.GetField("targetId",JSONObject.Type.NULL).n;
+			node._Id = temJson.GetField("targetId",JSONObject.Type.LONG).ln;
 			node._nickName = temJson.GetField("targetNickName",JSONObject.Type.NULL).str;
 			prot._blacks.Add(node);
 		}

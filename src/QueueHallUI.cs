@@ -30,6 +30,7 @@ public class QueueHallUI : UIViewBase, OWTableViewDelegate
 	private APresonBattleType _type = APresonBattleType.APresonBattleType_2v2;
 	
 	private int _roomPlayerCount = 8;
+	private int _ticks;
 	
 	private List<QueueRoomInfo> _queueRoomlist;
 	
@@ -43,7 +44,7 @@ public class QueueHallUI : UIViewBase, OWTableViewDelegate
 		this.transform.localPosition = new Vector3(0, 0, -200);
 		
 		_timer = new Timer(1000);  
-		_timer.Elapsed += new ElapsedEventHandler(UpdateTime);
+		_timer.Elapsed += new ElapsedEventHandler(CountTick);
 		
 		_waitTimeType = 0;
 		_type = type;
@@ -83,7 +84,7 @@ public class QueueHallUI : UIViewBase, OWTableViewDelegate
 			bool ret = false;
 			foreach(QueueRoomInfo roomInfo in _queueRoomlist)
 			{
-				if (roomInfo._playerList.Count >= _roomPlayerCount)
+				if (roomInfo._playerList.Count + teamInfo._playerList.Count > _roomPlayerCount)
 				{
 					continue;
 				}
@@ -250,6 +251,16 @@ public class QueueHallUI : UIViewBase, OWTableViewDelegate
 		_useTime = 0;
 		_timer.AutoReset = false;
 		_timer.Enabled = false;
+	}
+	
+	void CountTick(object source, ElapsedEventArgs e) {
+		System.Threading.Interlocked.Increment(ref _ticks);
+	}
+	
+	void Update() {
+		for (int n = System.Threading.Interlocked.Exchange(ref _ticks, 0); n > 0; --n) {
+			UpdateTime(null, null);
+		}
 	}
 	
 	void UpdateTime(object source, ElapsedEventArgs  e) {

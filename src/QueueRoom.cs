@@ -38,6 +38,10 @@ public class QueueRoomInfo
     /*获取玩家是否在房间*/
     public bool IsPlayerInRoom(long playerId)
     {
+        if (null == _playerList)
+        {
+            return false;
+        }
         foreach (QueueRoomPlayerInfo playerInfo in _playerList)
         {
             if (playerInfo._playerId == playerId)

@@ -11,6 +11,7 @@ public class SquadBattleRoom : BattleRoom {
 	private Timer _timer;
 	private long _createRoomTime;
 	private bool _promptRoomTimeUp;
+	private volatile bool _roomTimeUp;
 
 	public override void Init(UserInfo userInfo, GameObject motherAnchor)	{
 		base.Init (userInfo, motherAnchor);
@@ -24,6 +25,7 @@ public class SquadBattleRoom : BattleRoom {
 		if (_timer != null) {
 			StopTimer();
 			_timer.Dispose();
+			_timer = null;
 		}
 		if (_teamView != null) {
 			_teamView.Close();
@@ -414,8 +416,15 @@ public class SquadBattleRoom : BattleRoom {
 	}
 
 	public void EndTime(object source, ElapsedEventArgs  e) {
-		send5863();
-		_promptRoomTimeUp = true;
+		_roomTimeUp = true;
+	}
+	
+	void Update() {
+		if (_roomTimeUp) {
+			_roomTimeUp = false;
+			send5863();
+			_promptRoomTimeUp = true;
+		}
 	}
 
 	public void BeginTimer() {
@@ -430,6 +439,7 @@ public class SquadBattleRoom : BattleRoom {
 			_timer.AutoReset = false;
 			_timer.Enabled = false;
 			_promptRoomTimeUp = false;
+			_roomTimeUp = false;
 		}
 	}
 }

@@ -554,8 +554,8 @@ public class SquadManager : MonoBehaviour
 			wsSquadPlayerInfo1._playId = json.GetField("playerId", JSONObject.Type.LONG).ln;
 			wsSquadPlayerInfo1._nickName = json.GetField("nickName").str;
 			wsSquadPlayerInfo1._LV = json.GetField("level").n;
-			wsSquadPlayerInfo1._icon = json.GetField("level").n;
-			wsSquadPlayerInfo1._state = (PlayerGameState)json.GetField("level").n;
+			wsSquadPlayerInfo1._icon = json.GetField("icon").n;
+			wsSquadPlayerInfo1._state = (PlayerGameState)json.GetField("state").n;
 			if (this._wsSquadInfo != null)
 			{
 				this._wsSquadInfo.AddPlayer(wsSquadPlayerInfo1);

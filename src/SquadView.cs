@@ -207,6 +207,7 @@ public class SquadView : UIViewBase {
             {
                 _squadInfo._redNum0.text = _wsSquadInfo._subRanking + "   " + colorY + _wsSquadInfo._subRankingFloat;
                 _squadInfo._redSprite.spriteName = "OW_Arrow";
+                _squadInfo._redSprite.MakePixelPerfect();
             }
             else
             {

@@ -291,7 +291,7 @@ public class VoiceBubble : MonoBehaviour
 	{
 		if (!_isPlaying && _msgs.Count > 0 && !_recording)
 		{
-			StartCoroutine(PlayVoice(_msgs[0]));
+			StartCoroutine("PlayVoice", _msgs[0]);
 
 			_isPlaying = true;
 		}
@@ -319,6 +319,7 @@ public class VoiceBubble : MonoBehaviour
 
 	void Stop()
 	{
+		StopCoroutine("PlayVoice");
 		AudioTool.Stop();
 		Game.getGame().backMusicPlay(true);
 		_isPlaying = false;

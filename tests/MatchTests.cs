@@ -169,6 +169,11 @@ public class MatchTests
 			h.Server.BotWait = 60000;
 			Mode (h, 1);
 			Assert.True (h.RunUntil (() => Engine.Find (hall) != null && Text (hall + "/_warCountLabel") == "1"));
+			// the hall's clock moves in the frames, not on its timer's thread
+			string used = Text (hall + "/_useTimeLabel");
+			System.Threading.Thread.Sleep (1500);
+			Assert.Equal (used, Text (hall + "/_useTimeLabel"));
+			Assert.True (h.RunUntil (() => Text (hall + "/_useTimeLabel") != used, 1f));
 			h.Do ("send " + hall + "/_shipButton OnClick");
 			h.Do ("send " + Views + "ShipChooseView(Clone)/NextButton OnClick");
 			h.Do ("send " + Views + "ShipChooseView(Clone)/SureButton OnClick");

@@ -119,6 +119,11 @@ public class SocialTests
 			bob.Send (new JsonObject { ["cmd"] = 5400, ["channelId"] = 1, ["targetId"] = Game.getGame ().playid, ["messageType"] = 0, ["message"] = "Got it" });
 			Assert.True (h.RunUntil (() => h.Do ("tree").Contains ("Got it")));
 			Assert.Equal (1, Game.getGame ().ChatList.FindAll (c => c._message == "Just you, Bob").Count);
+			// the private channel picked again and its prompt cancelled: back to the world channel, not to the prompt
+			h.Do ("send " + Chat + " OnSelectChannel 0");
+			h.Do ("send UserInfo/motherAnchor/TipViewInput(Clone) cancel");
+			Assert.True (h.RunUntil (() => Engine.Find ("UserInfo/motherAnchor/TipViewInput(Clone)") == null, 2f));
+			Assert.Equal (Localization.instance.Get ("Chat_World"), Engine.Find (Chat + "/channelLabel").GetComponent<UILabel> ().text);
 		}
 	}
 
@@ -173,6 +178,12 @@ public class SocialTests
 			cell.voiceAni.gameObject.SendMessage ("OnClick");
 			Assert.False (cell.voiceAni.ubm.enabled);
 			Assert.True (h.RunUntil (() => cell.voiceAni.ubm.enabled, 4f));
+			// the bubble tapped while the message still downloads: it is dropped, and nothing plays it later
+			bob.Send (new JsonObject { ["cmd"] = 5409, ["battleId"] = 1, ["channelId"] = 12, ["messageType"] = 1, ["len"] = "2", ["voice"] = voice ["voice"].DeepClone () });
+			Assert.True (h.RunUntil (() => vb._lbName.alpha == 1f && vb._bubble.normalSprite == "bf_voice_playing"));
+			h.Do ("send Voice OnBubbleClick");
+			h.Do ("wait 1");
+			Assert.False (Engine.Find ("AudioTool").GetComponent<AudioTool.Player> ().IsInvoking ("Finish"));
 		}
 	}
 
@@ -285,9 +296,11 @@ public class SocialTests
 			JsonObject invite = bob.Wait (h, 6206);
 			Assert.Equal ("Sea_Dogs", (string)invite ["squadName"]);
 			Assert.Equal (Localization.instance.Get ("Squad_View_Invitation_Message"), Box (h));
+			h.Server.World.ByName ["Bob"].Gravatar = 3;
 			bob.Send (new JsonObject { ["cmd"] = 6207, ["playerId"] = invite ["leaderId"].DeepClone (), ["roomId"] = invite ["squadId"].DeepClone (), ["sure"] = 1 });
 			Assert.Equal ((int)invite ["squadId"], (int)bob.Wait (h, 6207) ["squadId"]);
 			Assert.True (h.RunUntil (() => Members ().Contains ("2/6")));
+			Assert.Equal (3, Game.getGame ()._wsSquadInfo._squadPlayerList.Find (p => p._playId == bob.Id)._icon);	// the joined member's head image
 			// a member's chat button opens a private chat with it
 			h.Do ("send " + Squad + "/_but_tab_r OnClick");
 			foreach (SquadViewPlayerInfoCell c in Engine.Find (Squad).GetComponentsInChildren<SquadViewPlayerInfoCell> ())

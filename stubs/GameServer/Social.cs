@@ -468,6 +468,8 @@ namespace GameServer
 			joined["playerId"] = c.Player.Id;
 			joined["nickName"] = c.Player.NickName;
 			joined["level"] = World.LevelOf(c.Player.Exp);
+			joined["icon"] = c.Player.Gravatar;
+			joined["state"] = c.Player.BattleId != 0 ? 2 : 1;
 			PushToSquad(s, null, joined);
 			s.Members.Add(c.Player.Id);
 			reply["squadId"] = s.Id;
