@@ -939,7 +939,7 @@ public class GameGUI : MonoBehaviour
                         _skillBtns[index]._depotCount.text = string.Empty;
                         _skillBtns[index]._diamond.alpha = 1;
                         sProt6001Item _item = Game.getGame().GetItemStoreItemInfo(info2._toolId, true);
-                        _skillBtns[index]._price.text = _item._price.ToString();
+                        _skillBtns[index]._price.text = _item != null ? _item._price.ToString() : string.Empty;
                         //设置按钮点击事件
                         if (er != null)
                         {
@@ -1170,7 +1170,7 @@ public class GameGUI : MonoBehaviour
             if (i > 0)
             {
 			    FrameInf lastOne = array[i - 1];
-                if (lastOne.frames.Count > 0)
+                if (lastOne.frames.Count > 2)
                 {
                     Vector3 end = (Vector3)lastOne.frames[lastOne.frames.Count - 1];
                     Vector3 sec = (Vector3)lastOne.frames[lastOne.frames.Count - 3];
@@ -1183,7 +1183,7 @@ public class GameGUI : MonoBehaviour
 
             if (i == (frameMgr.keyFrameCount() - 1))
             {
-                if (oneframe.frames.Count > 0)
+                if (oneframe.frames.Count > 2)
                 {
                     Vector3 end = (Vector3)oneframe.frames[oneframe.frames.Count - 1];
                     Vector3 sec = (Vector3)oneframe.frames[oneframe.frames.Count - 3];
@@ -1420,7 +1420,7 @@ public class GameGUI : MonoBehaviour
     void send5407()
     {
         JSONObject submitRequest = new JSONObject(JSONObject.Type.OBJECT);
-        submitRequest.AddField("cmd", 5901);
+        submitRequest.AddField("cmd", 5407);
         submitRequest.AddField("battleId", Game.getGame().info5900._battleId);
         Game.getGame().getRequest().SendGet(submitRequest);
     }

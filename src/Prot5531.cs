@@ -79,7 +79,7 @@ public class Prot5531 : MonoBehaviour
 			JSONObject itemJson = (JSONObject)flagsArray .list [i];
 
 			item._flagId = itemJson .GetField ("flagId", JSONObject.Type.NULL).n;
-			item._playerId =(int) itemJson .GetField ("playerId", JSONObject.Type.LONG).ln;
+			item._playerId = itemJson .GetField ("playerId", JSONObject.Type.LONG).ln;
 			item._x = Game.IntToFloat (itemJson .GetField ("x", JSONObject.Type.NULL).n);
 			item._y = Game.IntToFloat (itemJson .GetField ("y", JSONObject.Type.NULL).n);
 			item._type = itemJson .GetField ("type", JSONObject.Type.NULL).n;

@@ -104,7 +104,7 @@ public class ShipMoveComponent : MonoBehaviour
 				gameCameraSW.SetFeatureCam (true);
 			}
 
-			if (gameCameraSW.cam_FeatureCtrl != null) {
+			if (gameCameraSW != null && gameCameraSW.cam_FeatureCtrl != null) {
 				_isCameraFeatrue = isCameraFeatrue;
 
 				_cameraFeature = gameCameraSW.cam_FeatureCtrl;

@@ -81,6 +81,7 @@ public class SplineTool : MonoBehaviour {
 
         if (gObject != null) {
             Destroy(gObject);
+            childAry.Clear();
         }
 
         /*
@@ -161,7 +162,7 @@ public class SplineTool : MonoBehaviour {
     public void ReMoveLastChild() {
         if (dynamicLeader == null) {
             if (childAry.Count > 0) {
-                GameObject gobj = (GameObject)childAry[0];
+                GameObject gobj = (GameObject)childAry[childAry.Count - 1];
                 childAry.Remove(gobj);
                 if (gobj != null) {
                     ReMoveChild(gobj.name);

@@ -223,7 +223,7 @@ public class WarSettlement_Tab_R : MonoBehaviour {
             WarSettlement_Tab_R_item script = r_item.GetComponent<WarSettlement_Tab_R_item>();
 
             if (i < _list.Count) {
-                script.Init(_list[i]);
+                script.Init(_list[_list.Count - 1 - i]);
             }
         }
     }

@@ -40,12 +40,12 @@ public class WarFogVx : WarFogWorker {
 			if (_inxDelegat < c) {
 				_delegats[_inxDelegat](this);
 			} else {
+				if (_fadeRate == 0) {
+					_mesh.uv = _uvs;
+				}
 				// 没有delegate了，就将所有的alpha重置为雾的alpha
 				for (int i = 0; i < _uvs.Length; ++i) {
 					_uvs[i].x = _FogAlpha;
-				}
-				if (_fadeRate == 0) {
-					_mesh.uv = _uvs;
 				}
 				_inxDelegat = 0;
 				break;

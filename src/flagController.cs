@@ -401,10 +401,10 @@ public partial class flagController : OperateComponent {
 				Game.getGame ().AddFlagMsg ("[9bff6f]" + Game.getGame().getPlayerNickname(i5401._playerId) + "[fffac8]",Localization.instance.Get ("InGame_SetAMoveFlag"));
 				break;
 			case enumFlagType.defence:
-				Game.getGame ().AddFlagMsg ("[9bff6f]" + Game.getGame().getPlayerNickname(i5401._playerId) + "[fffac8]",Localization.instance.Get ("InGame_SetAAttackFlag"));
+				Game.getGame ().AddFlagMsg ("[9bff6f]" + Game.getGame().getPlayerNickname(i5401._playerId) + "[fffac8]",Localization.instance.Get ("InGame_SetADefenseFlag"));
 				break;
 			case enumFlagType.attack:
-				Game.getGame ().AddFlagMsg ("[9bff6f]" + Game.getGame().getPlayerNickname(i5401._playerId) + "[fffac8]",Localization.instance.Get ("InGame_SetADefenseFlag"));
+				Game.getGame ().AddFlagMsg ("[9bff6f]" + Game.getGame().getPlayerNickname(i5401._playerId) + "[fffac8]",Localization.instance.Get ("InGame_SetAAttackFlag"));
 				break;
 			}
 		}

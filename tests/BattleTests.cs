@@ -221,6 +221,7 @@ public class BattleTests
 			Start (h, "Flagger", 1001, 2001, h.Server.World.ByName ["Mate"]);
 			w.Write ("{\"cmd\":5401,\"flagId\":2,\"x\":5000,\"y\":-10000,\"effective\":1}\n");
 			Assert.True (h.RunUntil (() => Engine.Find ("UIRoot/Display/flagGui2") != null));
+			Assert.Contains ("Mate[fffac8] Defend here!", h.Do ("tree"));	// flag 2 is a defence flag (5120's flagType 1)
 			Assert.NotNull (Object.FindObjectOfType (typeof(signupCom)));
 			h.Do ("send GameGUI/flags/1 OnClick");
 			Touch (h, "began", new Vector3 (10, 0, 0));
@@ -298,6 +299,34 @@ public class BattleTests
 		}
 	}
 
+	// A friend added from the settlement's table (5403, then 5402) leaves the rows in the order shown.
+	[Fact]
+	public void TheSettlementTableKeepsItsOrderWhenAFriendIsAdded ()
+	{
+		using (Harness h = new Harness ()) {
+			h.Server.LastRing = 1;
+			Start (h, "Pal", 2001, 1001);
+			Submit (h);
+			Assert.True (h.RunUntil (() => Object.FindObjectOfType (typeof(WarSettlement_Tab_L_self)) != null, 15f));
+			h.Do ("send UIRoot/Settlement/Tabs/R OnClick");
+			string rows = RowNames ();
+			foreach (WarSettlement_Tab_R_item row in Object.FindObjectsOfType (typeof(WarSettlement_Tab_R_item)))
+				if (row._playerName.text == "Bot_Pal")
+					row.SendMessage ("AddFriendClick");
+			Assert.True (h.RunUntil (() => Game.getGame ()._wsPlayerInfo.IsMyFriend (h.Server.World.ByName ["Bot_Pal"].Id)));
+			h.Do ("wait 0.2");
+			Assert.Equal (rows, RowNames ());
+		}
+	}
+
+	static string RowNames ()
+	{
+		string names = "";
+		foreach (WarSettlement_Tab_R_item row in ((WarSettlement_Tab_R)Object.FindObjectOfType (typeof(WarSettlement_Tab_R))).GetComponentsInChildren<WarSettlement_Tab_R_item> ())
+			names += row._playerName.text + "|";
+		return names;
+	}
+
 	static string RankNames ()
 	{
 		RankView view = (RankView)Object.FindObjectOfType (typeof(RankView));
@@ -315,6 +344,18 @@ public class BattleTests
 			Assert.True (h.RunUntil (() => Application.loadedLevelName == "ScreenUserInfo"));
 			Assert.Equal (0, h.Server.World.ByName ["Quitter"].BattleId);
 			Assert.Equal (1, h.Server.World.ByName ["Quitter"].EscapeCount);
+		}
+	}
+
+	// GameGUI.toMainMenu tells the server that the player leaves the battle (5407).
+	[Fact]
+	public void ReturningToTheMainMenuLeavesTheBattle ()
+	{
+		using (Harness h = new Harness ()) {
+			Start (h, "Homer", 1001, 2001);
+			h.Do ("send GameGUI toMainMenu");
+			Assert.True (h.RunUntil (() => h.Server.World.ByName ["Homer"].BattleId == 0, 5f));
+			Assert.True (Unit (h, "Homer").Left);
 		}
 	}
 
@@ -382,6 +423,20 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void ASkillOutOfStockWhoseToolTheStoreLacksInBattleStillGetsItsButton ()
+	{
+		using (Harness h = new Harness ()) {
+			h.Server.World.Login ("Lack").AddProp (201, -2);
+			h.Server.World.Find ("shop", "id", 4) ["inBattle"] = 0;	// the repair kits, not sold in battle
+			Start (h, "Lack", 1002, 2001);
+			Assert.True (h.RunUntil (() => SkillButton ("Repair").functionName == "buyTool", 2f));
+			SkillButton ("Repair").SendMessage ("OnClick");
+			Assert.True (h.RunUntil (() => Engine.Find (Box) != null, 2f));
+			Assert.Equal ("store not item", Engine.Find (Box).GetComponent<WSMessageBox> ()._lbTitle.text);
+		}
+	}
+
+	[Fact]
 	public void AReconnectionRestoresTheBattle ()
 	{
 		using (Harness h = new Harness ()) {
@@ -391,20 +446,43 @@ public class BattleTests
 			h.Server.OperateTime = 600000;	// the next turn outlasts the reconnection, however slow
 			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
 			Operate (h);
-			h.Server.World.ByName ["Back"].Conn.Close ();
-			Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
-			h.Do ("send " + Box + "/_btn1 OnClick");
-			Assert.True (h.RunUntil (() => Application.loadedLevelName == "Login"));
-			h.Do ("wait 0.2");
-			h.Do ("type Login/input Back");
-			h.Do ("send Login loginText");
-			// the battle's state (5531) and its last replay (5106) restore the turn
-			Assert.True (h.RunUntil (() => Application.loadedLevelName == "Combat_Ice" && Game.getGame ().info5531 != null
-				&& Game.getGame ().gameState == GameStateType.GAME_STATE_TYPE_OPERATE, 60f));
+			Reconnect (h, "Back");
 			Assert.Equal (Unit (h, "Back").Cd [21], Game.getGame ().getTempSkillCDkey (21)._skillCurCDkeyNum);
 			Assert.Equal (1, Game.getGame ().info5531._curBout);
 			Assert.True (h.RunUntil (() => Engine.Find ("UIRoot/Display/flagGui3") != null));
 			Assert.True (h.RunUntil (() => Ship (h, "Bot_Back").GetComponent<ShipHealth> ().CurHp == enemy.Hp));
 		}
+	}
+
+	// Player ids beyond 32 bits: a flag that a reconnection (5531) restores keeps its owner.
+	[Fact]
+	public void AFlagRestoredByAReconnectionKeepsItsOwnerWithALongId ()
+	{
+		using (Harness h = new Harness ()) {
+			typeof(GameServer.World).GetField ("nextId", BindingFlags.Instance | BindingFlags.NonPublic).SetValue (h.Server.World, 5000000001L);
+			Start (h, "Far", 1001, 2001);
+			Send ("{\"cmd\":5401,\"flagId\":3,\"x\":1000,\"y\":2000,\"effective\":1}");
+			h.Server.OperateTime = 600000;
+			Assert.True (h.RunUntil (() => Game.getGame ().info5106 != null));
+			Operate (h);
+			Reconnect (h, "Far");
+			Assert.True (h.RunUntil (() => Engine.Find ("UIRoot/Display/flagGui3") != null));
+			Assert.Equal ("Far", ((signupCom)Object.FindObjectOfType (typeof(signupCom))).label.text);
+		}
+	}
+
+	// The connection drops; the box's button goes back to the login, which brings back the battle: its state (5531) and its
+	// last replay (5106) restore the turn.
+	static void Reconnect (Harness h, string name)
+	{
+		h.Server.World.ByName [name].Conn.Close ();
+		Assert.True (h.RunUntil (() => Engine.Find (Box) != null));
+		h.Do ("send " + Box + "/_btn1 OnClick");
+		Assert.True (h.RunUntil (() => Application.loadedLevelName == "Login"));
+		h.Do ("wait 0.2");
+		h.Do ("type Login/input " + name);
+		h.Do ("send Login loginText");
+		Assert.True (h.RunUntil (() => Application.loadedLevelName == "Combat_Ice" && Game.getGame ().info5531 != null
+			&& Game.getGame ().gameState == GameStateType.GAME_STATE_TYPE_OPERATE, 60f));
 	}
 }

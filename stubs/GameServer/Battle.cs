@@ -43,6 +43,7 @@ namespace GameServer
 			handlers[5401] = Flag5401;
 			handlers[5408] = WarInfo5408;
 			handlers[5502] = Exit5502;
+			handlers[5407] = Exit5502;	// the battle's return to the main menu (GameGUI.toMainMenu) leaves it the same way
 			handlers[5531] = Reconnect5531;
 			handlers[5901] = Ready5901;
 			Handler lobby = handlers[5530];
@@ -546,7 +547,7 @@ namespace GameServer
 			reply["unitInfoList"] = list;
 		}
 
-		// Leaving mid-battle: the ship is out (as if sunk); the others play on.
+		// Leaving mid-battle (5502, or 5407 back to the main menu): the ship is out (as if sunk); the others play on.
 		void Exit5502(Connection c, JsonObject req, JsonObject reply)
 		{
 			Battle b = BattleOf(c.Player);
