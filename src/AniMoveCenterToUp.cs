@@ -192,9 +192,10 @@ public class AniMoveCenterToUp : MonoBehaviour {
 				}
 				Game.getGame().playSound(audio,enumSound.timeCount);
 			}
-			curLabel.color=new Color(218.0f/255.0f,23.0f/255.0f,0);
+			if(curLabel!= null)
+				curLabel.color=new Color(218.0f/255.0f,23.0f/255.0f,0);
 		}
-		else
+		else if(curLabel!= null)
 			curLabel.color=new Color(207.0f/255.0f,1.0f,168.0f/255.0f);
 	}
 

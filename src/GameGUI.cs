@@ -970,7 +970,7 @@ public class GameGUI : MonoBehaviour
                     continue;
                 }
                 int skillID = info3._skillId;
-                if (info3._skillType == 12 || info3._skillWay == 0)
+                if (info3._skillWay == 12 || info3._skillWay == 0)
                 {
                     continue;
                 }
@@ -1026,7 +1026,7 @@ public class GameGUI : MonoBehaviour
                 continue;
             }
             int skillID = info._skillId;
-            if (info._skillType == 12 || info._skillWay == 0)
+            if (info._skillWay == 12 || info._skillWay == 0)
             {
                 continue;
             }

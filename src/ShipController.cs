@@ -182,7 +182,8 @@ public class ShipController : MonoBehaviour
 		AddWarFlogLamp();
 		
 		//初始化血蓝条
-		piDis.setName(shipName);
+		if(Game.getGame().getShipType(shipId) != 2)
+			piDis.setName(shipName);
 		initDis();
 	}
 	
@@ -1073,7 +1074,7 @@ public class ShipController : MonoBehaviour
 		if(_playId == Game.getGame().playid)
 		{
 			//设置船朝向
-			Vector3 dir = new Vector3(list._directionX,myTransform.position.y,list._directionY);
+			Vector3 dir = new Vector3(list._directionX,0,list._directionY);
 			myTransform.LookAt(myTransform.position + dir);
 			
 			int maxHp = Game.getGame().getShipInfo(shipId)._shipMaxHP;
@@ -1142,7 +1143,7 @@ public class ShipController : MonoBehaviour
 				findBySonar3.SetActiveRecursively(false);
 				findBySonar4.SetActiveRecursively(false);
 				
-				Vector3 dir = new Vector3(list._directionX,myTransform.position.y,list._directionY);
+				Vector3 dir = new Vector3(list._directionX,0,list._directionY);
 				myTransform.LookAt(myTransform.position + dir);
 			}
 		}

@@ -59,8 +59,8 @@ public class ShipDiveFloatComponent : MonoBehaviour
 
 	public void setState (State st, bool animated)
 	{
-		u_boat.renderer.material.SetColor ("Spec Color", Color.white);
-		gun.material.SetColor ("Spec Color", Color.white);
+		u_boat.renderer.material.SetColor ("_SpecColor", Color.white);
+		gun.material.SetColor ("_SpecColor", Color.white);
 
 		if (animated) {
 			int ns = (int)curShipCtl.shipState;
@@ -109,8 +109,8 @@ public class ShipDiveFloatComponent : MonoBehaviour
 					iTween.ColorTo (u_boat, iTween.Hash ("color", lv4Color, "time", 4));
 					iTween.ColorTo (gun.gameObject, iTween.Hash ("color", lv4Color, "time", 4));
 
-					u_boat.renderer.material.SetColor ("Spec Color", lv4Color);
-					gun.material.SetColor ("Spec Color", lv4Color);
+					u_boat.renderer.material.SetColor ("_SpecColor", lv4Color);
+					gun.material.SetColor ("_SpecColor", lv4Color);
 				}
 			}
 

@@ -96,6 +96,8 @@ public class ShipMoveComponent : MonoBehaviour
 			totalTime += t + rt;
 
 			isMoving = true;
+		} else {
+			finish ();
 		}
 
 		if (isCameraFeatrue && !_isCameraFeatrue) {
@@ -183,6 +185,7 @@ public class ShipMoveComponent : MonoBehaviour
 		if (isRotat) {
 			if (rotatTime >= totalRotatTime) {
 				RotatEnd ();
+				return;
 			}
 			rotatTime += timestamp;
 
@@ -198,9 +201,10 @@ public class ShipMoveComponent : MonoBehaviour
 		if (isMove) {
 			if (moveTime >= totalMoveTime) {
 				MoveEnd ();
+				return;
 			}
 			moveTime += timestamp;
-            float hDis = timestamp * moveV;
+            float hDis = Mathf.Min(timestamp * moveV, Vector3.Distance(moveP, myTransform.position));
             Vector3 nomP = (moveP - myTransform.position).normalized;
             transform.Translate(nomP * hDis, Space.World);
 		} else {

@@ -158,6 +158,7 @@ public class WarFogPix : WarFogWorker {
     /// </summary>
     /// <param name="time"></param>
 	public override void FadeIn(float time) {
+		StopAllCoroutines();
 		StartCoroutine(ProcessFadeIn(time));
     }
 

@@ -159,7 +159,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
             float height = (script._BK.transform.localScale.y) * iIndex;
             otherObj.transform.localPosition += new Vector3(0f, -37f - height, 0f);
 
-            script.Init(type, playItem._nickName, UIWarSettlement._cBlue, playItem._level, shipSprite, playState, playItem._exp, expx2, playItem._coin, moneyx2);
+            script.Init(type, playItem._nickName, type == 0 ? UIWarSettlement._cBlue : UIWarSettlement._cRed, playItem._level, shipSprite, playState, playItem._exp, expx2, playItem._coin, moneyx2);
         }
     }
 }
