@@ -153,6 +153,7 @@ public class GameGUI : MonoBehaviour
         Game.getGame().setDelegate(5201, callBack5201);
         Game.getGame().setDelegate(5510, callBack5510);
         Game.getGame().setDelegate(5901, callBack5901);
+        Game.getGame().setDelegate(5407, callBack5407);
         Game.getGame().setDelegate(6002, callBack6002);
         Game.getGame().setDelegate(5531, Callback5531);
     }
@@ -168,6 +169,7 @@ public class GameGUI : MonoBehaviour
         Game.getGame().cancelDelegate(5201, callBack5201);
         Game.getGame().cancelDelegate(5510, callBack5510);
         Game.getGame().cancelDelegate(5901, callBack5901);
+        Game.getGame().cancelDelegate(5407, callBack5407);
         Game.getGame().cancelDelegate(6002, callBack6002);
         Game.getGame().cancelDelegate(5531, Callback5531);        
     }

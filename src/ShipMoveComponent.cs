@@ -51,6 +51,7 @@ public class ShipMoveComponent : MonoBehaviour
 		isMoving = false;
 		isRotating = false;
 		shipCon = GetComponent<ShipController> ();
+		oldTime = DateTime.Now.Ticks;
 	}
 
 	void Update ()

@@ -347,7 +347,7 @@ public class BattleTests
 		}
 	}
 
-	// GameGUI.toMainMenu tells the server that the player leaves the battle (5407).
+	// GameGUI.toMainMenu tells the server that the player leaves the battle (5407), and its answer goes back to the lobby.
 	[Fact]
 	public void ReturningToTheMainMenuLeavesTheBattle ()
 	{
@@ -356,6 +356,7 @@ public class BattleTests
 			h.Do ("send GameGUI toMainMenu");
 			Assert.True (h.RunUntil (() => h.Server.World.ByName ["Homer"].BattleId == 0, 5f));
 			Assert.True (Unit (h, "Homer").Left);
+			Assert.True (h.RunUntil (() => Application.loadedLevelName == "ScreenUserInfo", 5f));
 		}
 	}
 
