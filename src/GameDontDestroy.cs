@@ -110,9 +110,9 @@ public class GameDontDestroy : MonoBehaviour {
 		switch(cmd) {
 			case "OpenStore":
 				int goodsId = json.GetField("goodsId", JSONObject.Type.NULL).n;
-				sProt6003Item pieMenuEShip = Game.getGame().getShipStoreItemByGoolsId(goodsId);
-				if(pieMenuEShip != null && pieMenuEShip._shipId > 0) {
-					Game.getGame().ForcePositionShipId = pieMenuEShip._shipId;
+				sProt6003Item shipGoods = Game.getGame().getShipStoreItemByGoolsId(goodsId);
+				if(shipGoods != null && shipGoods._shipId > 0) {
+					Game.getGame().ForcePositionShipId = shipGoods._shipId;
 					Application.LoadLevel("ShipRoom");
 				}
 			
