@@ -30,8 +30,8 @@ public class SDK_PHONE
 	
 	static public void DeviceInfo(string modeName,string funName)
 	{
-		using (AndroidJavaClass videoPlayerClass 	= new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-		using (AndroidJavaObject context 			= videoPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
+		using (AndroidJavaClass unityPlayerClass 	= new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+		using (AndroidJavaObject context 			= unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
 		{
 			context.Call("DeviceInfo", modeName, funName);
 		}
@@ -57,8 +57,8 @@ public class SDK_PHONE
 		// is Android
 		if (Application.platform != RuntimePlatform.OSXEditor) 
 		{
-			using (AndroidJavaClass videoPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-			using (AndroidJavaObject context = videoPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
+			using (AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject context = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
 			{
 				int topPad		= (int)topLeft.x;
 				int leftPad 	= (int)(Screen.height - topLeft.y);
@@ -75,8 +75,8 @@ public class SDK_PHONE
 		// is Android
 		if (Application.platform != RuntimePlatform.OSXEditor) 
 		{
-			using (AndroidJavaClass videoPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-			using (AndroidJavaObject context = videoPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
+			using (AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject context = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
 			{
 				context.Call("ShowAndroidWebView");
 			}
@@ -88,8 +88,8 @@ public class SDK_PHONE
 		// is Android
 		if (Application.platform != RuntimePlatform.OSXEditor) 
 		{
-			using (AndroidJavaClass videoPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-			using (AndroidJavaObject context = videoPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
+			using (AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject context = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
 			{
 				context.Call("HideAndroidWebView");
 			}
@@ -132,8 +132,8 @@ public class SDK_PHONE
 		// is Android
 		if (Application.platform != RuntimePlatform.OSXEditor) 
 		{
-			using (AndroidJavaClass videoPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
-			using (AndroidJavaObject context = videoPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
+			using (AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject context = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity"))
 			{
 				context.Call("RequestTapjoyConnect", appId, secretKey, enableLog);
 			}
