@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
 
-// The second half of AppPurchase: the shop's catalogue (reply 6100) becomes Game.chargeList, sorted by order.
+// AppPurchase's catalogue: the shop's reply 6100 becomes Game.chargeList, sorted by order.
 public partial class AppPurchase
 {
 	void callback6100()
