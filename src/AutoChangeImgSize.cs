@@ -21,7 +21,7 @@ public class AutoChangeImgSize : MonoBehaviour {
 			float width = Screen.width;
 			float height = Screen.height;
 			float setRatio = (float)4/3;
-			float setScreenRatio = (float)width / (float)height;
+			float setScreenRatio = width / height;
 			if(setScreenRatio > setRatio){
 				height = width/setRatio;
 			}else{

@@ -62,7 +62,7 @@ public class LoadResource : MonoBehaviour
 
 	void SetState (LoadResourceState state)			
 	{
-		float percent = (float)(int)state / (float)LoadResourceState.LOADRESOURCE_STATE_END;
+		float percent = (float)state / (float)LoadResourceState.LOADRESOURCE_STATE_END;
 		WSProgressBar.SetProgress (percent);
 		Game.DebugLog ("downLoad Resource ====" + state);
 		if (_label != null) {

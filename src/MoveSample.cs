@@ -3,6 +3,6 @@ using UnityEngine;
 public class MoveSample : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
-		iTween.MoveBy(gameObject, iTween.Hash("x", ((int)2), "easeType", "easeInOutExpo", "loopType", "pingPong", "delay", .1));
+		iTween.MoveBy(gameObject, iTween.Hash("x", 2, "easeType", "easeInOutExpo", "loopType", "pingPong", "delay", .1));
 	}
 }
