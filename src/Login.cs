@@ -203,7 +203,6 @@ public class Login : MonoBehaviour
 
         jsonMsg.AddField("gameVersion","1.0.5");
         jsonMsg.AddField("gameAppKey", "YOUR_GAME_APP_KEY");
-        string tokenString = string.Empty;
 
 		float loopEnd = Time.realtimeSinceStartup + 3.0f;
 		while( Time.realtimeSinceStartup < loopEnd)

@@ -58,8 +58,7 @@ public class ServerChoose : MonoBehaviour {
 	{
 	    if (rateStr.IndexOf(".") != -1)
 	    {
-	        int index = 0;
-	        index = rateStr.IndexOf(".");
+	        int index = rateStr.IndexOf(".");
 	        string dot = rateStr.Substring(0, index + 1);
 	        string vaule = rateStr.Replace(dot, string.Empty);
 	        while (vaule.Length < 2)

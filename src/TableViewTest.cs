@@ -29,8 +29,7 @@ public class TableViewTest : MonoBehaviour, OWTableViewDelegate {
     public OWTableViewCell configCellAtIndex(UITable table, int index)
     {
         GameObject cell = (GameObject)Instantiate(cellPrefab);
-        OWTableViewCell cellView = cell.GetComponent<OWTableViewCell>();
-        return cellView;
+        return cell.GetComponent<OWTableViewCell>();
     }
 
     public void didSelectTableViewAtIndex(int index)

@@ -196,7 +196,7 @@ public class TutorialPaoAim : MonoBehaviour
             _torpedoLine = target.GetComponent<TorpedoLine>();
             _torpedoLine.settleDown(false);
             _torpedoLine.setVisible(false);
-            _torpedoLine.transform.position = (pos);
+            _torpedoLine.transform.position = pos;
             _torpedoLine.setWidth(5);
         }
     }

@@ -12,8 +12,8 @@ public class TutorialSink : MonoBehaviour {
 	{
 		GameObject go = (GameObject)Instantiate(_sinkPrefab);
 		Transform t = _target != null ? _target.transform : transform;
-		go.transform.position = t.transform.position;
-		go.transform.rotation = t.transform.rotation;
+		go.transform.position = t.position;
+		go.transform.rotation = t.rotation;
 		ShipSink sink = go.GetComponent<ShipSink>();
 		sink.sink();
 		if (_target != null)

@@ -56,7 +56,7 @@ public class TutorialSonar2 : MonoBehaviour {
 			t.parent = transform;
 			Vector3 pos = _founds[i].position;
 			pos.y = 1;
-			t.transform.position = pos;
+			t.position = pos;
 			GameObject mapObj = (GameObject)Instantiate(_mapFoundPrefab);
 			Transform t2 = mapObj.transform;
 			t2.parent = t;
