@@ -158,7 +158,7 @@ public class LoadResource : MonoBehaviour
 	
 	void callBack5536 ()
 	{
-		bool flag = false;
+		bool cacheIsCurrent = false;
 		JSONObject versionJsonObj = Game.getGame().info5536.jsonObj;
 		JSONObject cacheJsonObj = LoadLocalizationCache();
 		if(cacheJsonObj != null)
@@ -167,11 +167,11 @@ public class LoadResource : MonoBehaviour
 			int sVersion = versionJsonObj.GetField("version", JSONObject.Type.NULL).n;
 			if(cacheVersion == sVersion)
 			{
-				flag = true;
+				cacheIsCurrent = true;
 			}
 		}
 		
-		if(flag == true)
+		if(cacheIsCurrent == true)
 		{
 			Game.getGame().info5536.jsonObj = cacheJsonObj;
 		}

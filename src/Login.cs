@@ -351,11 +351,11 @@ public class Login : MonoBehaviour
         yield return request;
         if (request.error == null)
         {
-            byte[] compressData = request.bytes;
+            byte[] responseData = request.bytes;
  
-			Debug.Log(System.Text.ASCIIEncoding.UTF8.GetString(compressData));
+			Debug.Log(System.Text.ASCIIEncoding.UTF8.GetString(responseData));
             JSONObject json = new JSONObject();
-            json.ParseJson(System.Text.ASCIIEncoding.UTF8.GetString(compressData));
+            json.ParseJson(System.Text.ASCIIEncoding.UTF8.GetString(responseData));
             if (json != null)
             {
                 int type = json.GetField("codeState", JSONObject.Type.NULL).n;

@@ -106,8 +106,8 @@ public class TutorialGirl : MonoBehaviour
             {
                 if (Input.touchCount > 0)
                 {
-                    TouchPhase tf = Input.GetTouch(0).phase;
-                    if (tf == TouchPhase.Began)
+                    TouchPhase phase = Input.GetTouch(0).phase;
+                    if (phase == TouchPhase.Began)
                     {
                         ++inx;
                         if (inx >= lines.Length)

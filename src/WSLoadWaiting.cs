@@ -95,8 +95,8 @@ public class WSLoadWaiting : UIViewBase {
 
 		GameObject gObj = NGUITools.AddChild(root.GetComponentInChildren<Camera>().gameObject, _prefab);
 
-		WSLoadWaiting waitingPrefab = gObj.GetComponent<WSLoadWaiting>();
-		waitingPrefab.Init(autoCloseTime);
+		WSLoadWaiting newWaiting = gObj.GetComponent<WSLoadWaiting>();
+		newWaiting.Init(autoCloseTime);
 
 		_waitUI = gObj; 
 
