@@ -82,51 +82,51 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 			if(chatType == 0)
 			{
 				chats = new List<sProt5400>();
-				foreach(sProt5400 temp in Game.getGame().ChatList)
+				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
 					if(isInGame)
 					{
-					    if(temp._channelId != 4 && temp._channelId != 14)
+					    if(chat._channelId != 4 && chat._channelId != 14)
 					    {
-						    chats.Add(temp);
+						    chats.Add(chat);
 					    }
 					}
 					else
 					{
-						chats.Add(temp);
+						chats.Add(chat);
 					}
 				}
 			}
 			else if(chatType == 1)
 			{
 				chats = new List<sProt5400>();
-				foreach(sProt5400 temp in Game.getGame().ChatList)
+				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
-					if(temp._channelId == 2 || temp._channelId == 12)
+					if(chat._channelId == 2 || chat._channelId == 12)
 					{
-						chats.Add(temp);
+						chats.Add(chat);
 					}
 				}
 			}
 			else if(chatType == 2)
 			{
 				chats = new List<sProt5400>();
-				foreach(sProt5400 temp in Game.getGame().ChatList)
+				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
-					if(temp._channelId == 1 || temp._channelId == 11)
+					if(chat._channelId == 1 || chat._channelId == 11)
 					{
-						chats.Add(temp);
+						chats.Add(chat);
 					}
 				}
 			}
 			else if(chatType == 3)
 			{
 				chats = new List<sProt5400>();
-				foreach(sProt5400 temp in Game.getGame().ChatList)
+				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
-					if(temp._channelId == 0 || temp._channelId == 10)
+					if(chat._channelId == 0 || chat._channelId == 10)
 					{
-						chats.Add(temp);
+						chats.Add(chat);
 					}
 				}
 			}
@@ -536,11 +536,11 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	public OWTableViewCell configCellAtIndex(UITable table,int index)
 	{
 		GameObject go = NGUITools.AddChild(table.gameObject,chatCellPrefab);
-		ChatCell celll = go.GetComponent<ChatCell>();
-		celll.configChatCell(chats[index],chatTable.tableWidth);
-		celll.playRecordEvent += playRecordAtIndex;
-		celll.selectEvent += selectTarget;
-		return celll;
+		ChatCell cell = go.GetComponent<ChatCell>();
+		cell.configChatCell(chats[index],chatTable.tableWidth);
+		cell.playRecordEvent += playRecordAtIndex;
+		cell.selectEvent += selectTarget;
+		return cell;
 	}
 	#endregion
 	

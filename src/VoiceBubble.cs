@@ -37,15 +37,15 @@ public class VoiceBubble : MonoBehaviour
 
 		if (_btRecord != null)
 		{
-			UIButtonMessage br1 = _btRecord.AddComponent<UIButtonMessage>();
-			br1.trigger = UIButtonMessage.Trigger.OnPress;
-			br1.target = gameObject;
-			br1.functionName = "OnPressRecord";
+			UIButtonMessage pressMsg = _btRecord.AddComponent<UIButtonMessage>();
+			pressMsg.trigger = UIButtonMessage.Trigger.OnPress;
+			pressMsg.target = gameObject;
+			pressMsg.functionName = "OnPressRecord";
 
-			UIButtonMessage br2 = _btRecord.AddComponent<UIButtonMessage>();
-			br2.trigger = UIButtonMessage.Trigger.OnRelease;
-			br2.target = gameObject;
-			br2.functionName = "OnReleaseRecord";
+			UIButtonMessage releaseMsg = _btRecord.AddComponent<UIButtonMessage>();
+			releaseMsg.trigger = UIButtonMessage.Trigger.OnRelease;
+			releaseMsg.target = gameObject;
+			releaseMsg.functionName = "OnReleaseRecord";
 
 			_recordProgress.localScale = new Vector3(0, 24, 1);
 		}
@@ -69,10 +69,10 @@ public class VoiceBubble : MonoBehaviour
 
 	void OnMessageArrive()
 	{
-		System.Collections.Generic.List<sProt5400> Chatlst = Game.getGame().ChatList;
-		if (Chatlst == null || Chatlst.Count == 0)
+		List<sProt5400> chatList = Game.getGame().ChatList;
+		if (chatList == null || chatList.Count == 0)
 			return;
-		sProt5400 msg = Chatlst[Chatlst.Count-1];
+		sProt5400 msg = chatList[chatList.Count-1];
 		if (msg._messageType != 1)
 			return;
 		if (VoiceSetting.IsBlocked(msg._playerId))
