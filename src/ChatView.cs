@@ -49,7 +49,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	private List<sProt5400> chats = new List<sProt5400>();
 	private int 			channel;
 	private int				originalChannel;	
-	private int 			channelId = 3;
+	private int 			channelId = (int)enumChannelId.cRoom;
 	private bool			isChannelShow;
 
 	private GameObject		chatCellPrefab;
@@ -86,7 +86,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 				{
 					if(isInGame)
 					{
-					    if(chat._channelId != 4 && chat._channelId != 14)
+					    if(chat._channelId != (int)enumChannelId.cWorld && chat._channelId != (int)enumChannelId.cVoiceWorld)
 					    {
 						    chats.Add(chat);
 					    }
@@ -102,7 +102,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 				chats = new List<sProt5400>();
 				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
-					if(chat._channelId == 2 || chat._channelId == 12)
+					if(chat._channelId == (int)enumChannelId.cTeam || chat._channelId == (int)enumChannelId.cVoiceTeam)
 					{
 						chats.Add(chat);
 					}
@@ -113,7 +113,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 				chats = new List<sProt5400>();
 				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
-					if(chat._channelId == 1 || chat._channelId == 11)
+					if(chat._channelId == (int)enumChannelId.cPrivate || chat._channelId == (int)enumChannelId.cVoicePrivate)
 					{
 						chats.Add(chat);
 					}
@@ -124,7 +124,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 				chats = new List<sProt5400>();
 				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
-					if(chat._channelId == 0 || chat._channelId == 10)
+					if(chat._channelId == (int)enumChannelId.cWebSystem || chat._channelId == (int)enumChannelId.cSystem)
 					{
 						chats.Add(chat);
 					}
@@ -185,8 +185,8 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 			targetName = Game.getGame().getPlayerNickname(targetId);
 		}
 		
-		channelId = 1;
-		AudioTool.channelId = 11;
+		channelId = (int)enumChannelId.cPrivate;
+		AudioTool.channelId = (int)enumChannelId.cVoicePrivate;
 		AudioTool.targetId = targetId;
 		AudioTool._targetNickName = targetName;
 		if(targetName.Length <= 8)
@@ -289,8 +289,8 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 		
 		if(channel == 0)	//indivisual
 		{
-			channelId = 1;
-			AudioTool.channelId = 11;
+			channelId = (int)enumChannelId.cPrivate;
+			AudioTool.channelId = (int)enumChannelId.cVoicePrivate;
 			TipViewInput inputView = NGUITools.AddChild(myTransform.parent.gameObject,tipViewInputPrefab).GetComponent<TipViewInput>();
 			inputView.initTipView(Localization.instance.Get("Public_Cancel"),Localization.instance.Get("Public_Sure"),12,
 				UIInput.KeyboardType.Default,string.Empty,Localization.instance.Get("Chat_InputName"),20,true,string.Empty);
@@ -299,22 +299,22 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 		}
 		else if(channel == 1)	//team
 		{
-			channelId = 2;
-			AudioTool.channelId = 12;
+			channelId = (int)enumChannelId.cTeam;
+			AudioTool.channelId = (int)enumChannelId.cVoiceTeam;
 			channelLabel.text = Localization.instance.Get("Chat_Team");
 			channelLabel.color = new Color(0.133333335f,0.90980392f,1f,1f);
 		}
 		else if(channel == 2)	//room
 		{
-			channelId = 3;
-			AudioTool.channelId = 13;
+			channelId = (int)enumChannelId.cRoom;
+			AudioTool.channelId = (int)enumChannelId.cVoiceRoom;
 			channelLabel.text = Localization.instance.Get("Chat_Room");
 			channelLabel.color = new Color(1f,0.8470588235f,0f,1f);
 		}
 		else if(channel == 3)	//world
 		{
-			channelId = 4;
-			AudioTool.channelId = 14;
+			channelId = (int)enumChannelId.cWorld;
+			AudioTool.channelId = (int)enumChannelId.cVoiceWorld;
 			channelLabel.text = Localization.instance.Get("Chat_World");
 			channelLabel.color = new Color(1f,0.8470588235f,0f,1f);
 		}
@@ -326,11 +326,11 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	{
 		viewTween.Play(false);
 		
-		if(channelId == 1 && targetId == 0 && targetName.Length == 0)
+		if(channelId == (int)enumChannelId.cPrivate && targetId == 0 && targetName.Length == 0)
 			return;
 		
 		//战斗中禁止悄悄话给敌人，你可能瞎but你绝对不傻
-		if (isInGame && channelId == 1 && !Game.getGame().isMyGroup(targetId))
+		if (isInGame && channelId == (int)enumChannelId.cPrivate && !Game.getGame().isMyGroup(targetId))
 		{
 			Game.getGame().AddErrorMessage(Localization.instance.Get("InGame_CantSpeakToEnermy"));
 			return;
@@ -400,11 +400,11 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 		hideChannel();
 		
 		currentChatIndex = index;
-		if(chats[index]._channelId == 10 || chats[index]._channelId == 0)
+		if(chats[index]._channelId == (int)enumChannelId.cSystem || chats[index]._channelId == (int)enumChannelId.cWebSystem)
 		{
 			return;
 		}
-		if(chats[index]._channelId != 1 && chats[index]._channelId != 11 && chats[index]._playerId == Game.getGame().playid)
+		if(chats[index]._channelId != (int)enumChannelId.cPrivate && chats[index]._channelId != (int)enumChannelId.cVoicePrivate && chats[index]._playerId == Game.getGame().playid)
 		{
 			return;
 		}
@@ -493,7 +493,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	/// <param name="messType"></param>
 	private void send5400(string text, int messType = 0)
 	{
-		if (channelId == 1 && targetName.Length > 0)
+		if (channelId == (int)enumChannelId.cPrivate && targetName.Length > 0)
 		{
 			JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 			obj.AddField("cmd",5400);

@@ -77,7 +77,7 @@ public class VoiceBubble : MonoBehaviour
 			return;
 		if (VoiceSetting.IsBlocked(msg._playerId))
 			return;
-		if (msg._channelId == 12 && msg._playerId != Game.getGame().playid)
+		if (msg._channelId == (int)enumChannelId.cVoiceTeam && msg._playerId != Game.getGame().playid)
 		{
 			VoiceMessage vMsg = new VoiceMessage();
 			vMsg._url = msg._voiceURL;
@@ -172,7 +172,7 @@ public class VoiceBubble : MonoBehaviour
 		JSONObject pJSONObj = new JSONObject(JSONObject.Type.OBJECT);
 		pJSONObj.AddField("cmd", 5409);
 		pJSONObj.AddField("battleId", Game.getGame().info5900._battleId);
-		pJSONObj.AddField("channelId", 12);
+		pJSONObj.AddField("channelId", (int)enumChannelId.cVoiceTeam);
 		pJSONObj.AddField("messageType", 1);
 		pJSONObj.AddField("len", _recordLength);
 		pJSONObj.AddField("voice", url);
