@@ -215,7 +215,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	
 	private void fitChatView()
 	{
-		float fitWidth = 800f / (float)Screen.height * (float)Screen.width;
+		float fitWidth = 800f / Screen.height * Screen.width;
 		backTrans.localScale = new Vector3(fitWidth,800f,1f);
 		bottomTrans.localScale = new Vector3(fitWidth,80f,1f);
 		
@@ -571,8 +571,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 		yield return request;
 		if (request.error == null) 
 		{
-			byte[] compressData = request.bytes;
-			selected5400._voiceData = CompressionHelper.DeCompress(compressData);
+			selected5400._voiceData = CompressionHelper.DeCompress(request.bytes);
 			Game.getGame().backMusicPlay(false);
 			AudioTool.Play(selected5400._voiceData,gameObject.name,"OnPlayFinished");
 		}

@@ -393,7 +393,7 @@ public class RankView : UIViewBase, OWTableViewDelegate {
 			if (index + 1 == numPerPage) { //到达底部
 				rankTable.setScroll (1, true);
 			} else {
-				rankTable.setScroll ((float)index / ((float)numPerPage), true);
+				rankTable.setScroll ((float)index / numPerPage, true);
 			}
 			
 			cell.setChoose (true);

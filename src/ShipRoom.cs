@@ -627,9 +627,8 @@ public class ShipRoom : MonoBehaviour ,OWTableViewDelegate{
 			break;
 		case enumShipType.SHIPTYPE_SUBMARINE:
 		{
-			string uri = "Ships/UserInforModel/Submarine"+
-				item._shipBaseInfo._shipModelId;
-			go = (GameObject)Resources.Load(uri);
+			go = (GameObject)Resources.Load("Ships/UserInforModel/Submarine"+
+			                                item._shipBaseInfo._shipModelId);
 			if(go == null)
 			{
 				go = (GameObject)Resources.Load("Ships/UserInforModel/Submarine301");

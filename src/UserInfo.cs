@@ -651,7 +651,7 @@ public class UserInfo: MonoBehaviour
 	
 	void rename() 
 	{
-		GameObject obj = NGUITools.AddChild( motherAnchor.gameObject, tipViewInputPrefab );
+		NGUITools.AddChild( motherAnchor.gameObject, tipViewInputPrefab );
 
 	}
     
@@ -814,7 +814,7 @@ public class UserInfo: MonoBehaviour
 				
 			case DragPanelFunction.DRAGPANEL_FUNCTION_FEEDBACK:
 			{
-				GameObject obj = NGUITools.AddChild( motherAnchor.gameObject, feedbackPrefab );
+				NGUITools.AddChild( motherAnchor.gameObject, feedbackPrefab );
 			}
 			 break;
 				
@@ -826,7 +826,7 @@ public class UserInfo: MonoBehaviour
 				
 			 case DragPanelFunction.DRAGPANEL_FUNCTION_SQUADRANK:
 			 {
-				SquadRankView _squadRankView = NGUITools.AddChild( motherAnchor.gameObject, _squadRankViewPrefab ).GetComponent <SquadRankView>();
+				NGUITools.AddChild( motherAnchor.gameObject, _squadRankViewPrefab );
 			 }
 				 break;
 				

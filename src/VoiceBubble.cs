@@ -200,8 +200,7 @@ public class VoiceBubble : MonoBehaviour
 
 		if (request.error == null)
 		{
-				byte[] compressData = request.bytes;
-				msg._bytes = CompressionHelper.DeCompress(compressData);
+				msg._bytes = CompressionHelper.DeCompress(request.bytes);
 		}
 		else
 		{
