@@ -311,7 +311,7 @@ public class ShipRoom : MonoBehaviour ,OWTableViewDelegate{
 
 	private void InitTabGroup()
 	{
-		int tabCount = 4;
+		int tabCount = (int)ShipRoomTabType.SHIPROOM_TABTYPE_COUNT;
 		UITabGroupItem[] UITabGroupItems = new UITabGroupItem[tabCount];
 		
 		for(int i = 0;i < tabCount;i++)

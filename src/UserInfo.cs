@@ -313,12 +313,12 @@ public class UserInfo: MonoBehaviour
 		
 		if(Game.getGame()._openScreenUserInfoType == OpenScreenUserInfoType.GAME_LOGIN_TYPE_LOGOUT_GAME_BACK)
 		{
-			Game.getGame().info5500._connectType = 0;
+			Game.getGame().info5500._connectType = (int)GameConnectType.GAME_CONNECT_TYPE_INIT;
 			StartCoroutine("LoginPropmt",2);
 			Game.getGame().setCurFirstInGameStep(QuitFlag.QF_FinishBattle);
 		}
 		
-		if (Game.getGame().info5500._connectType == 1)
+		if (Game.getGame().info5500._connectType == (int)GameConnectType.GAME_CONNECT_TYPE_RECONNECTION)
 		{
 			send5530();
 		} else {
