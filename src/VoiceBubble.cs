@@ -213,7 +213,7 @@ public class VoiceBubble : MonoBehaviour
 		int num = _msgs.Count;
 		if (num > 0)
 		{
-			VoiceMessage msg1 = _msgs[0];
+			VoiceMessage firstMsg = _msgs[0];
 			if (num > 1)
 			{
 				_lbCount.alpha = 1f;
@@ -221,7 +221,7 @@ public class VoiceBubble : MonoBehaviour
 			}
 			else
 				_lbCount.alpha = 0f;
-			_lbName.text = msg1._name;
+			_lbName.text = firstMsg._name;
 			// show bubble according to playing or not.
 			if (_isPlaying)
 			{
@@ -297,9 +297,9 @@ public class VoiceBubble : MonoBehaviour
 	}
 	IEnumerator PlayVoice(VoiceMessage msg)
 	{
-		float t1 = Time.realtimeSinceStartup;
+		float waitStart = Time.realtimeSinceStartup;
 		// wait until load finish.
-		while (msg._bytes == null && Time.realtimeSinceStartup - t1 < 8)
+		while (msg._bytes == null && Time.realtimeSinceStartup - waitStart < 8)
 		{
 			yield return null;
 		}
