@@ -45,12 +45,12 @@ public class UIWebViewController : MonoBehaviour
         _finalClose = false;
         float borderWidth = 10;
         Vector2 screenSize = Game.ScreenSize();
-        float left = screenSize.x - borderWidth * 2;
-        _Background_black.transform.localScale = new Vector3(left, _Background_black.transform.localScale.y, _Background_black.transform.localScale.z);
+        float backgroundWidth = screenSize.x - borderWidth * 2;
+        _Background_black.transform.localScale = new Vector3(backgroundWidth, _Background_black.transform.localScale.y, _Background_black.transform.localScale.z);
 
-        float topLeft = (left - borderWidth) * 0.5f;
-        _topLeft.localPosition = new Vector3(-topLeft, _topLeft.localPosition.y, _topLeft.localPosition.z);
-        _bottomRight.localPosition = new Vector3(topLeft, _bottomRight.localPosition.y, _bottomRight.localPosition.z); 
+        float cornerX = (backgroundWidth - borderWidth) * 0.5f;
+        _topLeft.localPosition = new Vector3(-cornerX, _topLeft.localPosition.y, _topLeft.localPosition.z);
+        _bottomRight.localPosition = new Vector3(cornerX, _bottomRight.localPosition.y, _bottomRight.localPosition.z); 
 
 
     }
