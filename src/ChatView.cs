@@ -49,7 +49,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	private List<sProt5400> chats = new List<sProt5400>();
 	private int 			channel;
 	private int				originalChannel;	
-	private int 			channelId = 3;
+	private int 			channelId = (int)enumChannelId.cRoom;
 	private bool			isChannelShow;
 
 	private GameObject		chatCellPrefab;
@@ -82,51 +82,51 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 			if(chatType == 0)
 			{
 				chats = new List<sProt5400>();
-				foreach(sProt5400 temp in Game.getGame().ChatList)
+				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
 					if(isInGame)
 					{
-					    if(temp._channelId != 4 && temp._channelId != 14)
+					    if(chat._channelId != (int)enumChannelId.cWorld && chat._channelId != (int)enumChannelId.cVoiceWorld)
 					    {
-						    chats.Add(temp);
+						    chats.Add(chat);
 					    }
 					}
 					else
 					{
-						chats.Add(temp);
+						chats.Add(chat);
 					}
 				}
 			}
 			else if(chatType == 1)
 			{
 				chats = new List<sProt5400>();
-				foreach(sProt5400 temp in Game.getGame().ChatList)
+				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
-					if(temp._channelId == 2 || temp._channelId == 12)
+					if(chat._channelId == (int)enumChannelId.cTeam || chat._channelId == (int)enumChannelId.cVoiceTeam)
 					{
-						chats.Add(temp);
+						chats.Add(chat);
 					}
 				}
 			}
 			else if(chatType == 2)
 			{
 				chats = new List<sProt5400>();
-				foreach(sProt5400 temp in Game.getGame().ChatList)
+				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
-					if(temp._channelId == 1 || temp._channelId == 11)
+					if(chat._channelId == (int)enumChannelId.cPrivate || chat._channelId == (int)enumChannelId.cVoicePrivate)
 					{
-						chats.Add(temp);
+						chats.Add(chat);
 					}
 				}
 			}
 			else if(chatType == 3)
 			{
 				chats = new List<sProt5400>();
-				foreach(sProt5400 temp in Game.getGame().ChatList)
+				foreach(sProt5400 chat in Game.getGame().ChatList)
 				{
-					if(temp._channelId == 0 || temp._channelId == 10)
+					if(chat._channelId == (int)enumChannelId.cWebSystem || chat._channelId == (int)enumChannelId.cSystem)
 					{
-						chats.Add(temp);
+						chats.Add(chat);
 					}
 				}
 			}
@@ -185,8 +185,8 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 			targetName = Game.getGame().getPlayerNickname(targetId);
 		}
 		
-		channelId = 1;
-		AudioTool.channelId = 11;
+		channelId = (int)enumChannelId.cPrivate;
+		AudioTool.channelId = (int)enumChannelId.cVoicePrivate;
 		AudioTool.targetId = targetId;
 		AudioTool._targetNickName = targetName;
 		if(targetName.Length <= 8)
@@ -215,7 +215,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	
 	private void fitChatView()
 	{
-		float fitWidth = 800f / (float)Screen.height * (float)Screen.width;
+		float fitWidth = 800f / Screen.height * Screen.width;
 		backTrans.localScale = new Vector3(fitWidth,800f,1f);
 		bottomTrans.localScale = new Vector3(fitWidth,80f,1f);
 		
@@ -289,8 +289,8 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 		
 		if(channel == 0)	//indivisual
 		{
-			channelId = 1;
-			AudioTool.channelId = 11;
+			channelId = (int)enumChannelId.cPrivate;
+			AudioTool.channelId = (int)enumChannelId.cVoicePrivate;
 			TipViewInput inputView = NGUITools.AddChild(myTransform.parent.gameObject,tipViewInputPrefab).GetComponent<TipViewInput>();
 			inputView.initTipView(Localization.instance.Get("Public_Cancel"),Localization.instance.Get("Public_Sure"),12,
 				UIInput.KeyboardType.Default,string.Empty,Localization.instance.Get("Chat_InputName"),20,true,string.Empty);
@@ -299,22 +299,22 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 		}
 		else if(channel == 1)	//team
 		{
-			channelId = 2;
-			AudioTool.channelId = 12;
+			channelId = (int)enumChannelId.cTeam;
+			AudioTool.channelId = (int)enumChannelId.cVoiceTeam;
 			channelLabel.text = Localization.instance.Get("Chat_Team");
 			channelLabel.color = new Color(0.133333335f,0.90980392f,1f,1f);
 		}
 		else if(channel == 2)	//room
 		{
-			channelId = 3;
-			AudioTool.channelId = 13;
+			channelId = (int)enumChannelId.cRoom;
+			AudioTool.channelId = (int)enumChannelId.cVoiceRoom;
 			channelLabel.text = Localization.instance.Get("Chat_Room");
 			channelLabel.color = new Color(1f,0.8470588235f,0f,1f);
 		}
 		else if(channel == 3)	//world
 		{
-			channelId = 4;
-			AudioTool.channelId = 14;
+			channelId = (int)enumChannelId.cWorld;
+			AudioTool.channelId = (int)enumChannelId.cVoiceWorld;
 			channelLabel.text = Localization.instance.Get("Chat_World");
 			channelLabel.color = new Color(1f,0.8470588235f,0f,1f);
 		}
@@ -326,11 +326,11 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	{
 		viewTween.Play(false);
 		
-		if(channelId == 1 && targetId == 0 && targetName.Length == 0)
+		if(channelId == (int)enumChannelId.cPrivate && targetId == 0 && targetName.Length == 0)
 			return;
 		
 		//战斗中禁止悄悄话给敌人，你可能瞎but你绝对不傻
-		if (isInGame && channelId == 1 && !Game.getGame().isMyGroup(targetId))
+		if (isInGame && channelId == (int)enumChannelId.cPrivate && !Game.getGame().isMyGroup(targetId))
 		{
 			Game.getGame().AddErrorMessage(Localization.instance.Get("InGame_CantSpeakToEnermy"));
 			return;
@@ -400,11 +400,11 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 		hideChannel();
 		
 		currentChatIndex = index;
-		if(chats[index]._channelId == 10 || chats[index]._channelId == 0)
+		if(chats[index]._channelId == (int)enumChannelId.cSystem || chats[index]._channelId == (int)enumChannelId.cWebSystem)
 		{
 			return;
 		}
-		if(chats[index]._channelId != 1 && chats[index]._channelId != 11 && chats[index]._playerId == Game.getGame().playid)
+		if(chats[index]._channelId != (int)enumChannelId.cPrivate && chats[index]._channelId != (int)enumChannelId.cVoicePrivate && chats[index]._playerId == Game.getGame().playid)
 		{
 			return;
 		}
@@ -493,7 +493,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	/// <param name="messType"></param>
 	private void send5400(string text, int messType = 0)
 	{
-		if (channelId == 1 && targetName.Length > 0)
+		if (channelId == (int)enumChannelId.cPrivate && targetName.Length > 0)
 		{
 			JSONObject obj = new JSONObject(JSONObject.Type.OBJECT);
 			obj.AddField("cmd",5400);
@@ -536,11 +536,11 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 	public OWTableViewCell configCellAtIndex(UITable table,int index)
 	{
 		GameObject go = NGUITools.AddChild(table.gameObject,chatCellPrefab);
-		ChatCell celll = go.GetComponent<ChatCell>();
-		celll.configChatCell(chats[index],chatTable.tableWidth);
-		celll.playRecordEvent += playRecordAtIndex;
-		celll.selectEvent += selectTarget;
-		return celll;
+		ChatCell cell = go.GetComponent<ChatCell>();
+		cell.configChatCell(chats[index],chatTable.tableWidth);
+		cell.playRecordEvent += playRecordAtIndex;
+		cell.selectEvent += selectTarget;
+		return cell;
 	}
 	#endregion
 	
@@ -571,8 +571,7 @@ public class ChatView : MonoBehaviour, OWTableViewDelegate
 		yield return request;
 		if (request.error == null) 
 		{
-			byte[] compressData = request.bytes;
-			selected5400._voiceData = CompressionHelper.DeCompress(compressData);
+			selected5400._voiceData = CompressionHelper.DeCompress(request.bytes);
 			Game.getGame().backMusicPlay(false);
 			AudioTool.Play(selected5400._voiceData,gameObject.name,"OnPlayFinished");
 		}

@@ -311,7 +311,7 @@ public class ShipRoom : MonoBehaviour ,OWTableViewDelegate{
 
 	private void InitTabGroup()
 	{
-		int tabCount = 4;
+		int tabCount = (int)ShipRoomTabType.SHIPROOM_TABTYPE_COUNT;
 		UITabGroupItem[] UITabGroupItems = new UITabGroupItem[tabCount];
 		
 		for(int i = 0;i < tabCount;i++)
@@ -627,9 +627,8 @@ public class ShipRoom : MonoBehaviour ,OWTableViewDelegate{
 			break;
 		case enumShipType.SHIPTYPE_SUBMARINE:
 		{
-			string uri = "Ships/UserInforModel/Submarine"+
-				item._shipBaseInfo._shipModelId;
-			go = (GameObject)Resources.Load(uri);
+			go = (GameObject)Resources.Load("Ships/UserInforModel/Submarine"+
+			                                item._shipBaseInfo._shipModelId);
 			if(go == null)
 			{
 				go = (GameObject)Resources.Load("Ships/UserInforModel/Submarine301");

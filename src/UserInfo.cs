@@ -313,12 +313,12 @@ public class UserInfo: MonoBehaviour
 		
 		if(Game.getGame()._openScreenUserInfoType == OpenScreenUserInfoType.GAME_LOGIN_TYPE_LOGOUT_GAME_BACK)
 		{
-			Game.getGame().info5500._connectType = 0;
+			Game.getGame().info5500._connectType = (int)GameConnectType.GAME_CONNECT_TYPE_INIT;
 			StartCoroutine("LoginPropmt",2);
 			Game.getGame().setCurFirstInGameStep(QuitFlag.QF_FinishBattle);
 		}
 		
-		if (Game.getGame().info5500._connectType == 1)
+		if (Game.getGame().info5500._connectType == (int)GameConnectType.GAME_CONNECT_TYPE_RECONNECTION)
 		{
 			send5530();
 		} else {
@@ -651,7 +651,7 @@ public class UserInfo: MonoBehaviour
 	
 	void rename() 
 	{
-		GameObject obj = NGUITools.AddChild( motherAnchor.gameObject, tipViewInputPrefab );
+		NGUITools.AddChild( motherAnchor.gameObject, tipViewInputPrefab );
 
 	}
     
@@ -814,7 +814,7 @@ public class UserInfo: MonoBehaviour
 				
 			case DragPanelFunction.DRAGPANEL_FUNCTION_FEEDBACK:
 			{
-				GameObject obj = NGUITools.AddChild( motherAnchor.gameObject, feedbackPrefab );
+				NGUITools.AddChild( motherAnchor.gameObject, feedbackPrefab );
 			}
 			 break;
 				
@@ -826,7 +826,7 @@ public class UserInfo: MonoBehaviour
 				
 			 case DragPanelFunction.DRAGPANEL_FUNCTION_SQUADRANK:
 			 {
-				SquadRankView _squadRankView = NGUITools.AddChild( motherAnchor.gameObject, _squadRankViewPrefab ).GetComponent <SquadRankView>();
+				NGUITools.AddChild( motherAnchor.gameObject, _squadRankViewPrefab );
 			 }
 				 break;
 				

@@ -37,15 +37,15 @@ public class VoiceBubble : MonoBehaviour
 
 		if (_btRecord != null)
 		{
-			UIButtonMessage br1 = _btRecord.AddComponent<UIButtonMessage>();
-			br1.trigger = UIButtonMessage.Trigger.OnPress;
-			br1.target = gameObject;
-			br1.functionName = "OnPressRecord";
+			UIButtonMessage pressMsg = _btRecord.AddComponent<UIButtonMessage>();
+			pressMsg.trigger = UIButtonMessage.Trigger.OnPress;
+			pressMsg.target = gameObject;
+			pressMsg.functionName = "OnPressRecord";
 
-			UIButtonMessage br2 = _btRecord.AddComponent<UIButtonMessage>();
-			br2.trigger = UIButtonMessage.Trigger.OnRelease;
-			br2.target = gameObject;
-			br2.functionName = "OnReleaseRecord";
+			UIButtonMessage releaseMsg = _btRecord.AddComponent<UIButtonMessage>();
+			releaseMsg.trigger = UIButtonMessage.Trigger.OnRelease;
+			releaseMsg.target = gameObject;
+			releaseMsg.functionName = "OnReleaseRecord";
 
 			_recordProgress.localScale = new Vector3(0, 24, 1);
 		}
@@ -69,15 +69,15 @@ public class VoiceBubble : MonoBehaviour
 
 	void OnMessageArrive()
 	{
-		System.Collections.Generic.List<sProt5400> Chatlst = Game.getGame().ChatList;
-		if (Chatlst == null || Chatlst.Count == 0)
+		List<sProt5400> chatList = Game.getGame().ChatList;
+		if (chatList == null || chatList.Count == 0)
 			return;
-		sProt5400 msg = Chatlst[Chatlst.Count-1];
+		sProt5400 msg = chatList[chatList.Count-1];
 		if (msg._messageType != 1)
 			return;
 		if (VoiceSetting.IsBlocked(msg._playerId))
 			return;
-		if (msg._channelId == 12 && msg._playerId != Game.getGame().playid)
+		if (msg._channelId == (int)enumChannelId.cVoiceTeam && msg._playerId != Game.getGame().playid)
 		{
 			VoiceMessage vMsg = new VoiceMessage();
 			vMsg._url = msg._voiceURL;
@@ -172,7 +172,7 @@ public class VoiceBubble : MonoBehaviour
 		JSONObject pJSONObj = new JSONObject(JSONObject.Type.OBJECT);
 		pJSONObj.AddField("cmd", 5409);
 		pJSONObj.AddField("battleId", Game.getGame().info5900._battleId);
-		pJSONObj.AddField("channelId", 12);
+		pJSONObj.AddField("channelId", (int)enumChannelId.cVoiceTeam);
 		pJSONObj.AddField("messageType", 1);
 		pJSONObj.AddField("len", _recordLength);
 		pJSONObj.AddField("voice", url);
@@ -200,8 +200,7 @@ public class VoiceBubble : MonoBehaviour
 
 		if (request.error == null)
 		{
-				byte[] compressData = request.bytes;
-				msg._bytes = CompressionHelper.DeCompress(compressData);
+				msg._bytes = CompressionHelper.DeCompress(request.bytes);
 		}
 		else
 		{
@@ -214,7 +213,7 @@ public class VoiceBubble : MonoBehaviour
 		int num = _msgs.Count;
 		if (num > 0)
 		{
-			VoiceMessage msg1 = _msgs[0];
+			VoiceMessage firstMsg = _msgs[0];
 			if (num > 1)
 			{
 				_lbCount.alpha = 1f;
@@ -222,7 +221,7 @@ public class VoiceBubble : MonoBehaviour
 			}
 			else
 				_lbCount.alpha = 0f;
-			_lbName.text = msg1._name;
+			_lbName.text = firstMsg._name;
 			// show bubble according to playing or not.
 			if (_isPlaying)
 			{
@@ -298,9 +297,9 @@ public class VoiceBubble : MonoBehaviour
 	}
 	IEnumerator PlayVoice(VoiceMessage msg)
 	{
-		float t1 = Time.realtimeSinceStartup;
+		float waitStart = Time.realtimeSinceStartup;
 		// wait until load finish.
-		while (msg._bytes == null && Time.realtimeSinceStartup - t1 < 8)
+		while (msg._bytes == null && Time.realtimeSinceStartup - waitStart < 8)
 		{
 			yield return null;
 		}
