@@ -51,8 +51,8 @@ public class APersonBattleRoom : MonoBehaviour
         }
         if (_queueHallView != null)
         {
-            WSShipInfo tempShipInfo = Game.getGame()._wsPlayerInfo.GetShipInfo(_userInfo.CurChooseShipid());
-            _queueHallView.Init(_type, Cancel, ChangeShip,  tempShipInfo._shipInfoBase._shipName);
+            WSShipInfo shipInfo = Game.getGame()._wsPlayerInfo.GetShipInfo(_userInfo.CurChooseShipid());
+            _queueHallView.Init(_type, Cancel, ChangeShip,  shipInfo._shipInfoBase._shipName);
 
         }
 
@@ -171,9 +171,9 @@ public class APersonBattleRoom : MonoBehaviour
     public void OpenChooseShipView()
     {
         GameObject shipChooseObject = NGUITools.AddChild(_motherAnchor, _shipChooseViewPrefab);
-        ShipChooseView sc = shipChooseObject.GetComponent<ShipChooseView>();
-        sc.initShipChooseView(_userInfo.CurChooseShipid());
-        sc.sureEvent += onChooseShip;
+        ShipChooseView shipChooseView = shipChooseObject.GetComponent<ShipChooseView>();
+        shipChooseView.initShipChooseView(_userInfo.CurChooseShipid());
+        shipChooseView.sureEvent += onChooseShip;
     }
 
     private void APersonMatchCancel()

@@ -51,14 +51,14 @@ public class ConfirmVS : UIViewBase
 		sProt5890 info = Game.getGame().info5890;
 		long playerId = Game.getGame().playid;
 
-		ArrayList arr0 = info._warShipList;
-		ArrayList arr1 = info._submarineList;
+		ArrayList ownSide = info._warShipList;
+		ArrayList otherSide = info._submarineList;
 		for (int i = 0; i < info._submarineList.Count; i++)
 		{
 			if ( ((sProt5890Item)info._submarineList[i])._playerId == playerId )
 			{
-				arr0 = info._submarineList;
-				arr1 = info._warShipList;
+				ownSide = info._submarineList;
+				otherSide = info._warShipList;
 				break;
 			}
 		}
@@ -66,11 +66,11 @@ public class ConfirmVS : UIViewBase
 		_cards = new List<ConfirmVSCard>();
 
 		//初始化上下2组卡片
-		for (int i = 0; i < arr0.Count && i < _line0.Length; i++)
+		for (int i = 0; i < ownSide.Count && i < _line0.Length; i++)
 		{
 			GameObject node = NGUITools.AddChild(_line0[i], cardPrefab);
 			ConfirmVSCard card = node.GetComponent<ConfirmVSCard>();
-			card._cardInfo = (sProt5890Item)arr0[i];
+			card._cardInfo = (sProt5890Item)ownSide[i];
 			_cards.Add(card);
 
 			if (card._cardInfo._playerId == playerId && i != 0)	//自己对战卡片，第一个为吾方卡片
@@ -80,11 +80,11 @@ public class ConfirmVS : UIViewBase
 				_cards[0]._cardInfo = tmp;
 			}
 		}
-		for (int i = 0; i < arr1.Count && i < _line1.Length; i++)
+		for (int i = 0; i < otherSide.Count && i < _line1.Length; i++)
 		{
 			GameObject node = NGUITools.AddChild(_line1[i], cardPrefab);
 			ConfirmVSCard card = node.GetComponent<ConfirmVSCard>();
-			card._cardInfo = (sProt5890Item)arr1[i];
+			card._cardInfo = (sProt5890Item)otherSide[i];
 			_cards.Add(card);
 		}
 

@@ -81,16 +81,16 @@ public class QueueHallUI : UIViewBase, OWTableViewDelegate
 		
 		foreach(QueueTeamInfo teamInfo in _wsQueueHall._teamList)
 		{
-			bool ret = false;
+			bool placed = false;
 			foreach(QueueRoomInfo roomInfo in _queueRoomlist)
 			{
 				if (roomInfo._playerList.Count + teamInfo._playerList.Count > _roomPlayerCount)
 				{
 					continue;
 				}
-				int tempType = roomInfo._playerList[0]._shipType;
+				int roomShipType = roomInfo._playerList[0]._shipType;
 				
-				if (teamInfo._shipType == tempType)
+				if (teamInfo._shipType == roomShipType)
 				{
 					continue;
 				}
@@ -107,11 +107,11 @@ public class QueueHallUI : UIViewBase, OWTableViewDelegate
 					roomInfo._playerList.Add(info);
 				}
 				
-				ret = true;
+				placed = true;
 				break;//跳出队列循环
 			}
 			
-			if (!ret)
+			if (!placed)
 			{
 				//创建一个队列
 				QueueRoomInfo roomInfo = new QueueRoomInfo();
@@ -139,7 +139,7 @@ public class QueueHallUI : UIViewBase, OWTableViewDelegate
 		///单挑队列
 		foreach(QueuePlayerInfo personalInfo in _wsQueueHall._presonalList)
 		{
-			bool ret = false;
+			bool placed = false;
 			foreach(QueueRoomInfo roomInfo in _queueRoomlist)
 			{
 				if (roomInfo._playerList.Count >= _roomPlayerCount)
@@ -161,11 +161,11 @@ public class QueueHallUI : UIViewBase, OWTableViewDelegate
 				
 				roomInfo._playerList.Add(info);
 				
-				ret = true;
+				placed = true;
 				break;//跳出队列循环
 			}
 			
-			if (!ret) {
+			if (!placed) {
 				//创建一个队列
 				QueueRoomInfo roomInfo = new QueueRoomInfo ();
 				roomInfo._roomId = _queueRoomlist.Count + 1; //编号
@@ -386,26 +386,26 @@ public class QueueHallUI : UIViewBase, OWTableViewDelegate
 	
 	public void ShowStartLabel()
 	{
-		UILabel tempLabel = _startLabel.GetComponent<UILabel>();
-		tempLabel.enabled = true;
-		tempLabel.text = Localization.instance.Get("QueueHall_BattleJustBegun");
+		UILabel label = _startLabel.GetComponent<UILabel>();
+		label.enabled = true;
+		label.text = Localization.instance.Get("QueueHall_BattleJustBegun");
 		
-		TweenColor tempTween = _startLabel.GetComponent<TweenColor>();
-		tempTween.Play(_labelTweenControl);
+		TweenColor tween = _startLabel.GetComponent<TweenColor>();
+		tween.Play(_labelTweenControl);
 		_labelTweenControl = !_labelTweenControl;
 		if (_labelTweenControl)
 		{
-			tempTween.callWhenFinished = "ResetStartLabel";
+			tween.callWhenFinished = "ResetStartLabel";
 		}
 	}
 	
 	public void ResetStartLabel()
 	{
-		UILabel tempLabel = _startLabel.GetComponent<UILabel>();
-		tempLabel.enabled = false;
+		UILabel label = _startLabel.GetComponent<UILabel>();
+		label.enabled = false;
 		
-		TweenColor tempTween = _startLabel.GetComponent<TweenColor>();
-		tempTween.callWhenFinished = "ShowStartLabel";
+		TweenColor tween = _startLabel.GetComponent<TweenColor>();
+		tween.callWhenFinished = "ShowStartLabel";
 		
 		_labelTweenControl = true;
 	}

@@ -79,7 +79,7 @@ public class SquadView : UIViewBase {
 
     private void InitSquadView_L()
     {
-        GameObject obj = (GameObject)Resources.Load("UI/SquadView/SquadInfo");
+        GameObject squadInfoPrefab = (GameObject)Resources.Load("UI/SquadView/SquadInfo");
 
         if (_view_tab_l == null)
         {
@@ -89,7 +89,7 @@ public class SquadView : UIViewBase {
             _view_tab_l.transform.localPosition = Vector3.zero;
             _view_tab_l.transform.localScale = Vector3.one;
             _view_tab_l.layer = _view.gameObject.layer;
-            _squadInfo = NGUITools.AddChild(_view_tab_l, obj).GetComponent<SquadInfo>();
+            _squadInfo = NGUITools.AddChild(_view_tab_l, squadInfoPrefab).GetComponent<SquadInfo>();
             UpdateSquadInfo();
         }
         _view_tab_l.SetActiveRecursively(false);
@@ -225,14 +225,14 @@ public class SquadView : UIViewBase {
     {
         if (_view_tab_r == null)
         {
-            GameObject obj = (GameObject)Resources.Load("UI/SquadView/SquadViewPlayerInfo");
+            GameObject playerInfoPrefab = (GameObject)Resources.Load("UI/SquadView/SquadViewPlayerInfo");
             _view_tab_r = new GameObject();
             _view_tab_r.transform.parent = _view.transform;
             _view_tab_r.name = "Tab_R";
             _view_tab_r.transform.localPosition = Vector3.zero;
             _view_tab_r.transform.localScale = Vector3.one;
             _view_tab_r.layer = _view.gameObject.layer;
-            _squadPlayerInfo = NGUITools.AddChild(_view_tab_r, obj).GetComponent<SquadViewPlayerInfo>();
+            _squadPlayerInfo = NGUITools.AddChild(_view_tab_r, playerInfoPrefab).GetComponent<SquadViewPlayerInfo>();
             UpdateSquadPlayerInfo();
         }
         _view_tab_r.SetActiveRecursively(false);

@@ -45,17 +45,17 @@ public class SquadViewPlayerInfo : MonoBehaviour, OWTableViewDelegate {
 
     public OWTableViewCell configCellAtIndex(UITable table, int index)
     {
-        WSSquadPlayerInfo _info = _list[index];
+        WSSquadPlayerInfo info = _list[index];
         GameObject obj = NGUITools.AddChild(table.gameObject, _cellPrefab);
         SquadViewPlayerInfoCell cell = obj.GetComponent<SquadViewPlayerInfoCell>();
 
-        cell._rel = _info._playId.ToString();//信息参数
+        cell._rel = info._playId.ToString();//信息参数
 
-        cell._label0.text = _info._nickName;
-        cell._label1.text = _info._warWeekVictoryNum + "-" + _info._warWeekDefeatNum;
-        cell._label2.text = _info._subWeekVictoryNum + "-" + _info._subWeekDefeatNum;
+        cell._label0.text = info._nickName;
+        cell._label1.text = info._warWeekVictoryNum + "-" + info._warWeekDefeatNum;
+        cell._label2.text = info._subWeekVictoryNum + "-" + info._subWeekDefeatNum;
 
-        if (_info._playId == Game.getGame()._wsPlayerInfo._playId)
+        if (info._playId == Game.getGame()._wsPlayerInfo._playId)
         {
             cell._label0.color = Game._cYellow;
             cell._label1.color = Game._cYellow;
@@ -89,7 +89,7 @@ public class SquadViewPlayerInfo : MonoBehaviour, OWTableViewDelegate {
             cell._EventInfo = EventInfo;
             
             //队长标志
-            if(Game.getGame()._wsSquadInfo._leaderId == _info._playId)
+            if(Game.getGame()._wsSquadInfo._leaderId == info._playId)
             {
                 cell._icon.SetActiveRecursively(true);
             }
@@ -98,7 +98,7 @@ public class SquadViewPlayerInfo : MonoBehaviour, OWTableViewDelegate {
                 cell._icon.SetActiveRecursively(false);
             }
 
-            switch (_info._state)
+            switch (info._state)
             {
                 case PlayerGameState.PLAYER_GAME_STATE_NOT_ONLINE:
                     cell._label0.color = Game._cGray;

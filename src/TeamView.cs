@@ -62,10 +62,10 @@ public class TeamView : UIViewBase {
 		BattlePlayer leaderInRoom = _teamBattleRoom.GetPlayer(_teamBattleRoom._leaderId);
 		if(leaderInRoom == null) return;
 		
-		int selfShipType = leaderInRoom._shipType;
+		int leaderShipType = leaderInRoom._shipType;
 		long leaderId = _teamBattleRoom._leaderId;
 		
-		if(selfShipType == 0){
+		if(leaderShipType == 0){
 			teamBack.spriteName = "Background_TeamBlue";
 		} else {
 			teamBack.spriteName = "Background_TeamRed";
@@ -102,9 +102,9 @@ public class TeamView : UIViewBase {
 		}
 		startBtn.collider.enabled = canReadyOrStart;
 		
-		if(selfShipType == 1){
+		if(leaderShipType == 1){
 			teamIcon.spriteName = "WS_Sub_icon";
-		} else if(selfShipType == 0){
+		} else if(leaderShipType == 0){
 			teamIcon.spriteName = "WS_War_icon";
 		}
 		teamIcon.MakePixelPerfect();
@@ -118,21 +118,21 @@ public class TeamView : UIViewBase {
 			teamCell.transform.localPosition = new Vector3(-315+i*210,0,0);
 			bool noUser = true;
 			bool isLeader = false;
-			bool meLeader = false;
+			bool isMe = false;
 			bool shipIsSame = false;
-			string shipId = "Icon_ShipNull";
+			string shipSprite = "Icon_ShipNull";
 			if(i < _teamBattleRoom._battlePlayerList.Count){
 				BattlePlayer currPlayer = _teamBattleRoom._battlePlayerList[i];
 				noUser = false;
 				isLeader = (currPlayer._playerId == leaderId);
-				meLeader = (currPlayer._playerId == Game.getGame().playid);
+				isMe = (currPlayer._playerId == Game.getGame().playid);
 				if(currPlayer._shipId > 0){
-					shipIsSame = currPlayer._shipType == selfShipType;
-					shipId = "ship_thumb_" + Game.getGame().getShipInfo(currPlayer._shipId)._shipModelId;
+					shipIsSame = currPlayer._shipType == leaderShipType;
+					shipSprite = "ship_thumb_" + Game.getGame().getShipInfo(currPlayer._shipId)._shipModelId;
 				} else {
 					shipIsSame = true;
 				}
-				teamCell.configTeamCell(currPlayer._playerId.ToString(), noUser , false ,meLeader, isLeader, currPlayer._isReady, shipId, currPlayer._nickName,currPlayer._level, shipIsSame);
+				teamCell.configTeamCell(currPlayer._playerId.ToString(), noUser , false ,isMe, isLeader, currPlayer._isReady, shipSprite, currPlayer._nickName,currPlayer._level, shipIsSame);
 				teamCell.clickCotentEvent += onClickContent;
 			} else {
 				if(_teamBattleRoom.IsSelfLeader()){
@@ -170,7 +170,7 @@ public class TeamView : UIViewBase {
 
 
 	public void setHasLastEnabled(bool has){
-		UIButtonMessage been = lastBtn.GetComponent<UIButtonMessage>();
+		UIButtonMessage btnMessage = lastBtn.GetComponent<UIButtonMessage>();
 		if(has){
 			lastBtn.normalSprite = "Button_LastR1";
 			lastBtn.hoverSprite = "Button_LastR2";
@@ -179,8 +179,8 @@ public class TeamView : UIViewBase {
 			if(uiSprite != null){
 				uiSprite.spriteName = "Button_LastR1";
 			}
-			if(been != null){
-				been.enabled = true;
+			if(btnMessage != null){
+				btnMessage.enabled = true;
 			}
 		} else {
 			lastBtn.normalSprite = "Button_LastRGrey";
@@ -190,14 +190,14 @@ public class TeamView : UIViewBase {
 			if(uiSprite != null){
 				uiSprite.spriteName = "Button_LastRGrey";
 			}
-			if(been != null){
-				been.enabled = false;
+			if(btnMessage != null){
+				btnMessage.enabled = false;
 			}
 		}
 	}
 
 	public void setHasNextEnabled(bool has){
-		UIButtonMessage been = nextBtn.GetComponent<UIButtonMessage>();
+		UIButtonMessage btnMessage = nextBtn.GetComponent<UIButtonMessage>();
 		if(has){
 			nextBtn.normalSprite = "Button_NextR1";
 			nextBtn.hoverSprite = "Button_NextR2";
@@ -206,8 +206,8 @@ public class TeamView : UIViewBase {
 			if(uiSprite != null){
 				uiSprite.spriteName = "Button_NextR1";
 			}
-			if(been != null){
-				been.enabled = true;
+			if(btnMessage != null){
+				btnMessage.enabled = true;
 			}
 		} else {
 			nextBtn.normalSprite = "Button_NextRGrey";
@@ -217,8 +217,8 @@ public class TeamView : UIViewBase {
 			if(uiSprite != null){
 				uiSprite.spriteName = "Button_NextRGrey";
 			}
-			if(been != null){
-				been.enabled = false;
+			if(btnMessage != null){
+				btnMessage.enabled = false;
 			}
 		}
 	}
