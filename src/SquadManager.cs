@@ -332,24 +332,24 @@ public class SquadManager : MonoBehaviour
 
 	public void RequestFinished(JSONObject json)
 	{
-		JSONObject cmdTemp = json.GetField("cmd");
+		JSONObject cmd = json.GetField("cmd");
 		JSONObject codeState = json.GetField("codeState");
 		
-		if (cmdTemp.n == 6201)
+		if (cmd.n == 6201)
 		{
 			WSLoadWaiting.Close();
 		}
 		
 		if (codeState.n == -1)
 		{
-			string str4 = json.GetField ("errInfo").str;
+			string errInfo = json.GetField ("errInfo").str;
 			
 			WSLoadWaiting.Close();
-			WSMessageBox.DoModal( null, -1, Localization.instance.Get("Login_1005"), str4, Localization.instance.Get("Sure"), null, false );
+			WSMessageBox.DoModal( null, -1, Localization.instance.Get("Login_1005"), errInfo, Localization.instance.Get("Sure"), null, false );
 			return;
 		}
 		
-		switch (cmdTemp.n)
+		switch (cmd.n)
 		{
 		case 6200:
 			int squadId = json.GetField("squadId").n;
@@ -432,26 +432,26 @@ public class SquadManager : MonoBehaviour
 				JSONObject playerList = json.GetField("playerList");
 				for (int i = 0; i < playerList.list.Count; ++i)
 				{
-					JSONObject temp = (JSONObject)playerList.list[i];
+					JSONObject playerJson = (JSONObject)playerList.list[i];
 					WSSquadPlayerInfo wsSquadPlayerInfo = new WSSquadPlayerInfo();
-					wsSquadPlayerInfo._playId = temp.GetField("playerId", JSONObject.Type.LONG).ln;
-					wsSquadPlayerInfo._nickName = temp.GetField("nickName").str;
-					wsSquadPlayerInfo._LV = temp.GetField("level").n;
-					wsSquadPlayerInfo._icon = temp.GetField("icon").n;
-					wsSquadPlayerInfo._state = (PlayerGameState)temp.GetField("state").n;
+					wsSquadPlayerInfo._playId = playerJson.GetField("playerId", JSONObject.Type.LONG).ln;
+					wsSquadPlayerInfo._nickName = playerJson.GetField("nickName").str;
+					wsSquadPlayerInfo._LV = playerJson.GetField("level").n;
+					wsSquadPlayerInfo._icon = playerJson.GetField("icon").n;
+					wsSquadPlayerInfo._state = (PlayerGameState)playerJson.GetField("state").n;
 					
-					wsSquadPlayerInfo._totalVictoryNum = temp.GetField("totalVictoryNum").n;
-					wsSquadPlayerInfo._totalDefeatNum = temp.GetField("totalDefeatNum").n;
-					wsSquadPlayerInfo._warVictoryNum = temp.GetField("warVictoryNum").n;
-					wsSquadPlayerInfo._warDefeatNum = temp.GetField("warDefeatNum").n;
-					wsSquadPlayerInfo._subVictoryNum = temp.GetField("subVictoryNum").n;
-					wsSquadPlayerInfo._subDefeatNum = temp.GetField("subDefeatNum").n;
-					wsSquadPlayerInfo._weekVictoryNum = temp.GetField("weekVictoryNum").n;
-					wsSquadPlayerInfo._weekDefeatNum = temp.GetField("weekDefeatNum").n;
-					wsSquadPlayerInfo._warWeekVictoryNum = temp.GetField("warWeekVictoryNum").n;
-					wsSquadPlayerInfo._warWeekDefeatNum = temp.GetField("warWeekDefeatNum").n;
-					wsSquadPlayerInfo._subWeekVictoryNum = temp.GetField("subWeekVictoryNum").n;
-					wsSquadPlayerInfo._subWeekDefeatNum = temp.GetField("subWeekDefeatNum").n;
+					wsSquadPlayerInfo._totalVictoryNum = playerJson.GetField("totalVictoryNum").n;
+					wsSquadPlayerInfo._totalDefeatNum = playerJson.GetField("totalDefeatNum").n;
+					wsSquadPlayerInfo._warVictoryNum = playerJson.GetField("warVictoryNum").n;
+					wsSquadPlayerInfo._warDefeatNum = playerJson.GetField("warDefeatNum").n;
+					wsSquadPlayerInfo._subVictoryNum = playerJson.GetField("subVictoryNum").n;
+					wsSquadPlayerInfo._subDefeatNum = playerJson.GetField("subDefeatNum").n;
+					wsSquadPlayerInfo._weekVictoryNum = playerJson.GetField("weekVictoryNum").n;
+					wsSquadPlayerInfo._weekDefeatNum = playerJson.GetField("weekDefeatNum").n;
+					wsSquadPlayerInfo._warWeekVictoryNum = playerJson.GetField("warWeekVictoryNum").n;
+					wsSquadPlayerInfo._warWeekDefeatNum = playerJson.GetField("warWeekDefeatNum").n;
+					wsSquadPlayerInfo._subWeekVictoryNum = playerJson.GetField("subWeekVictoryNum").n;
+					wsSquadPlayerInfo._subWeekDefeatNum = playerJson.GetField("subWeekDefeatNum").n;
 
 					if (wsSquadPlayerInfo._playId == wsSquadInfo._leaderId)
 					{
@@ -518,9 +518,9 @@ public class SquadManager : MonoBehaviour
 			break;
 		case 6209:
 			long playId = json.GetField("playerId", JSONObject.Type.LONG).ln;
-			string str = json.GetField("msg").str;
+			string msg6209 = json.GetField("msg").str;
 
-			Game.getGame().AddSysInfor( str );
+			Game.getGame().AddSysInfor( msg6209 );
 
 			if (playId == Game.getGame()._wsPlayerInfo._playId)
 			{
@@ -550,15 +550,15 @@ public class SquadManager : MonoBehaviour
 			}
 			break;
 		case 6211:
-			WSSquadPlayerInfo wsSquadPlayerInfo1 = new WSSquadPlayerInfo();
-			wsSquadPlayerInfo1._playId = json.GetField("playerId", JSONObject.Type.LONG).ln;
-			wsSquadPlayerInfo1._nickName = json.GetField("nickName").str;
-			wsSquadPlayerInfo1._LV = json.GetField("level").n;
-			wsSquadPlayerInfo1._icon = json.GetField("icon").n;
-			wsSquadPlayerInfo1._state = (PlayerGameState)json.GetField("state").n;
+			WSSquadPlayerInfo joinedPlayer = new WSSquadPlayerInfo();
+			joinedPlayer._playId = json.GetField("playerId", JSONObject.Type.LONG).ln;
+			joinedPlayer._nickName = json.GetField("nickName").str;
+			joinedPlayer._LV = json.GetField("level").n;
+			joinedPlayer._icon = json.GetField("icon").n;
+			joinedPlayer._state = (PlayerGameState)json.GetField("state").n;
 			if (this._wsSquadInfo != null)
 			{
-				this._wsSquadInfo.AddPlayer(wsSquadPlayerInfo1);
+				this._wsSquadInfo.AddPlayer(joinedPlayer);
 			}
 			if (this._squadView != null)
 			{
@@ -566,9 +566,9 @@ public class SquadManager : MonoBehaviour
 			}
 			break;
 		case 6212:
-			string str1 = json.GetField("msg").str;
+			string msg6212 = json.GetField("msg").str;
 			
-			Game.getGame().AddSysInfor( str1 );
+			Game.getGame().AddSysInfor( msg6212 );
 
 			if (Game.getGame()._wsPlayerInfo._isHaveSquad == true)
 			{
