@@ -432,7 +432,7 @@ public class SquadManager : MonoBehaviour
 				JSONObject playerList = json.GetField("playerList");
 				for (int i = 0; i < playerList.list.Count; ++i)
 				{
-					JSONObject playerJson = (JSONObject)playerList.list[i];
+					JSONObject playerJson = playerList.list[i];
 					WSSquadPlayerInfo wsSquadPlayerInfo = new WSSquadPlayerInfo();
 					wsSquadPlayerInfo._playId = playerJson.GetField("playerId", JSONObject.Type.LONG).ln;
 					wsSquadPlayerInfo._nickName = playerJson.GetField("nickName").str;
