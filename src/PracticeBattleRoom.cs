@@ -7,7 +7,7 @@ using System.Collections.Generic;
  */
 public class PracticeBattleRoom : BattleRoom
 {
-    public const int TeamBattleRoomPlayerCount = 8;//房间最大8个人
+    public const int PracticeBattleRoomPlayerCount = 8;//房间最大8个人
     private PractiseView _practiseView = null;//界面
     private GameObject _practiseViewPrefab = null;
 
@@ -328,7 +328,7 @@ public class PracticeBattleRoom : BattleRoom
     /**得到开战房间成员的数量*/
     public override int GetBattleRoomPlayerCount()
     {
-        return TeamBattleRoomPlayerCount;
+        return PracticeBattleRoomPlayerCount;
     }
 
     public override void ChangeMap(int mapId)

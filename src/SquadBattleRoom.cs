@@ -32,7 +32,7 @@ public class SquadBattleRoom : BattleRoom {
 		}
 	}
 	
-	private void CreateTeamBattleRoom(BattleRoomCreateType createType)	{
+	private void CreateSquadBattleRoom(BattleRoomCreateType createType)	{
 		_battleType = global::BattleType.BATTLE_TYPE_SQUAD; //组队模式
 		_createType = createType; //创建模式
 		isMatching = false;
@@ -136,7 +136,7 @@ public class SquadBattleRoom : BattleRoom {
 
 	void callBack5852() {
 		WSLoadWaiting.Close();
-		CreateTeamBattleRoom(BattleRoomCreateType.BattleRoomCreateType_Create); //创建组队模式
+		CreateSquadBattleRoom(BattleRoomCreateType.BattleRoomCreateType_Create); //创建组队模式
 	}
 	
 	void callBack5853() { //组队模式 有玩家加入 1p->2p
@@ -218,7 +218,7 @@ public class SquadBattleRoom : BattleRoom {
 	}
 	
 	void callBack5862() {//自己被加入成功返回5862
-		CreateTeamBattleRoom(BattleRoomCreateType.BattleRoomCreateType_Join);
+		CreateSquadBattleRoom(BattleRoomCreateType.BattleRoomCreateType_Join);
 	}
 	
 	void callBack5863() {//退出房间5863 返回结果

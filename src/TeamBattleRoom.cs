@@ -75,11 +75,11 @@ public class TeamBattleRoom : BattleRoom
 			_battlePlayerList.Add (battlePlayer);
 			
 		} else if (createType == BattleRoomCreateType.BattleRoomCreateType_Join) {
-			sProt5812 info5812Info = Game.getGame().info5812;
-			_roomId = info5812Info._roomId;
-			_leaderId = info5812Info._masterId;
-			_mapId = info5812Info._mapId;
-			foreach (Teamate itemPlayInfo in info5812Info._teamates) {
+			sProt5812 info5812 = Game.getGame().info5812;
+			_roomId = info5812._roomId;
+			_leaderId = info5812._masterId;
+			_mapId = info5812._mapId;
+			foreach (Teamate itemPlayInfo in info5812._teamates) {
 				BattlePlayer battlePlayer = new BattlePlayer ();
 				battlePlayer._playerId = itemPlayInfo._playerId;
 				battlePlayer._nickName = itemPlayInfo._nickName;
