@@ -359,7 +359,7 @@ public class TeamBattleRoom : BattleRoom
 		
 	public override bool IsPlayerAllReady ()
 	{
-				if (_battlePlayerList.Count < 4) {
+				if (_battlePlayerList.Count < TeamBattleRoomPlayerCount) {
 		    			return false;
 		    		} else {
 						foreach (BattlePlayer playerItem in _battlePlayerList) {
