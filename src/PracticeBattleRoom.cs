@@ -147,7 +147,7 @@ public class PracticeBattleRoom : BattleRoom
         sProt5831 info5831 = Game.getGame().info5831;
         if (info5831._roomId != _roomId)//防止意外
         {
-            Debug.Log("5831 backcall roomId error roomId=" + info5831._roomId); ;
+            Debug.Log("5831 backcall roomId error roomId=" + info5831._roomId);
             return;
         }
         if (null == _battlePlayerList)
@@ -173,7 +173,7 @@ public class PracticeBattleRoom : BattleRoom
         sProt5833 info5833 = Game.getGame().info5833;
         if (info5833._roomId != _roomId)//防止意外
         {
-            Debug.Log("i5833 backcall roomId error roomId=" + info5833._roomId); ;
+            Debug.Log("i5833 backcall roomId error roomId=" + info5833._roomId);
             return;
         }
         foreach (sProt5833Item item in info5833._playerList)
@@ -223,7 +223,7 @@ public class PracticeBattleRoom : BattleRoom
         sProt5837 info5837 = Game.getGame().info5837;
         if (info5837._roomId != _roomId)//防止意外
         {
-            Debug.Log("5837 backcall roomId error roomId=" + info5837._roomId); ;
+            Debug.Log("5837 backcall roomId error roomId=" + info5837._roomId);
             return;
         }
         if (Game.getGame().playid == info5837._playerId)//自己被踢
@@ -244,7 +244,7 @@ public class PracticeBattleRoom : BattleRoom
         sProt5838 info5838 = Game.getGame().info5838;
         if (info5838._roomId != _roomId)//防止意外
         {
-            Debug.Log("5813 backcall roomId error roomId=" + info5838._roomId); ;
+            Debug.Log("5813 backcall roomId error roomId=" + info5838._roomId);
             return;
         }
         if (Game.getGame().playid == info5838._playerId)//自己
