@@ -88,13 +88,13 @@ public class PractiseView : UIViewBase,OWTableViewDelegate {
 		List<BattlePlayer> submarineMembers = new List<BattlePlayer> ();
 		
 		foreach (BattlePlayer player in _practiceBattleRoom._battlePlayerList) {
-			if (player._shipType == 0) {
+			if (player._shipType == (int)enumShipType.SHIPTYPE_WARSHIP) {
 				if (warShipMembers.Count < cap) {
 					warShipMembers.Add (player);	
 				} else {
 					submarineMembers.Add (player);	
 				}
-			} else if (player._shipType == 1) {
+			} else if (player._shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) {
 				if (submarineMembers.Count < cap) {
 					submarineMembers.Add (player);	
 				} else {

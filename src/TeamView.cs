@@ -65,7 +65,7 @@ public class TeamView : UIViewBase {
 		int leaderShipType = leaderInRoom._shipType;
 		long leaderId = _teamBattleRoom._leaderId;
 		
-		if(leaderShipType == 0){
+		if(leaderShipType == (int)enumShipType.SHIPTYPE_WARSHIP){
 			teamBack.spriteName = "Background_TeamBlue";
 		} else {
 			teamBack.spriteName = "Background_TeamRed";
@@ -102,9 +102,9 @@ public class TeamView : UIViewBase {
 		}
 		startBtn.collider.enabled = canReadyOrStart;
 		
-		if(leaderShipType == 1){
+		if(leaderShipType == (int)enumShipType.SHIPTYPE_SUBMARINE){
 			teamIcon.spriteName = "WS_Sub_icon";
-		} else if(leaderShipType == 0){
+		} else if(leaderShipType == (int)enumShipType.SHIPTYPE_WARSHIP){
 			teamIcon.spriteName = "WS_War_icon";
 		}
 		teamIcon.MakePixelPerfect();
