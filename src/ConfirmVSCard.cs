@@ -173,8 +173,8 @@ public class ConfirmVSCard : MonoBehaviour {
 		foreach(sProt5890Medal medal in _cardInfo._medalList)
 		{
 			GameObject	ui = NGUITools.AddChild(_medalsTable, prefabMedalItem);
-			MedalListItem script = ui.GetComponent<MedalListItem>();
-			script.Init(medal._medalId);
+			MedalListItem medalItem = ui.GetComponent<MedalListItem>();
+			medalItem.Init(medal._medalId);
 			
 			ui.name = medal._givingTime.ToString();
 		}
