@@ -83,7 +83,7 @@ public class DrawLineComponent : OperateComponent
 		Touch t = Input.GetTouch(0);
 		if (t.phase == TouchPhase.Began)
 		{
-			if (frameMgr.keyFrameCount() >= 4)
+			if (frameMgr.keyFrameCount() >= FrameManager.MAX_KEYFRAMES)
 			{
 				return;
 			}
@@ -165,7 +165,7 @@ public class DrawLineComponent : OperateComponent
 		int guard = 0;
 		while (guard++ < 1000)
 		{
-			if (frameMgr.keyFrameCount() >= 4)
+			if (frameMgr.keyFrameCount() >= FrameManager.MAX_KEYFRAMES)
 			{
 				drawing = false;
 				return;
@@ -243,7 +243,7 @@ public class DrawLineComponent : OperateComponent
 	public void AddSurplusMoveKey()
 	{
 		drawing = false;
-		if (frameMgr == null || frameMgr.keyFrameCount() >= 4)
+		if (frameMgr == null || frameMgr.keyFrameCount() >= FrameManager.MAX_KEYFRAMES)
 		{
 			pending.Clear();
 			return;

@@ -427,7 +427,7 @@ public class GameGUI : MonoBehaviour
         {
             exitBtn.SetActiveRecursively(true);
 
-            WSMessageBox.DoModal(WSMessageBoxCallback, 24, Localization.instance.Get("Public_Tip"), Localization.instance.Get("InGame_ReconnectionQuitBattle"), Localization.instance.Get("Public_Exit"), null, false);
+            WSMessageBox.DoModal(WSMessageBoxCallback, (int)WSMessageBoxTag.WSMessageBox_Tag_GameGUI_ExitBattle, Localization.instance.Get("Public_Tip"), Localization.instance.Get("InGame_ReconnectionQuitBattle"), Localization.instance.Get("Public_Exit"), null, false);
         }
         reConnecting = false;
     }
@@ -446,7 +446,7 @@ public class GameGUI : MonoBehaviour
             Cancel();
         }
         drawLineCom.AddSurplusMoveKey();
-        if (frameMgr.keyFrameCount() >= 4)
+        if (frameMgr.keyFrameCount() >= FrameManager.MAX_KEYFRAMES)
         {
             yield break;
         }
@@ -680,7 +680,7 @@ public class GameGUI : MonoBehaviour
         {
             return;
         }
-        int num = 4 - frameMgr.keyFrameCount();
+        int num = FrameManager.MAX_KEYFRAMES - frameMgr.keyFrameCount();
         if (drawLineCom.IsSurplusMoveKey())
         {
             num--;
@@ -1007,7 +1007,7 @@ public class GameGUI : MonoBehaviour
                 SetCDProgressBar(_skillBtns[index]._button, skillID);
             }
         }
-        if (frameMgr.keyFrameCount() >= 4)
+        if (frameMgr.keyFrameCount() >= FrameManager.MAX_KEYFRAMES)
         {
             disableAllSkills();
             SubmitButtonAni(true);
@@ -1061,7 +1061,7 @@ public class GameGUI : MonoBehaviour
             FrameInf fi = frameMgr.getLastKeyFrame();
             if (fi != null)
             {
-                if (fi.keyType == 0)
+                if (fi.keyType == enumKeyType.KeyType_Move)
                 {
                     frameMgr.frameListener = drawLineCom;
                 }
@@ -1132,7 +1132,7 @@ public class GameGUI : MonoBehaviour
         {
             Ok();
         }
-        if (frameMgr.keyFrameCount() < 4)
+        if (frameMgr.keyFrameCount() < FrameManager.MAX_KEYFRAMES)
         {
             drawLineCom.AddSurplusMoveKey();
         }
@@ -1200,7 +1200,7 @@ public class GameGUI : MonoBehaviour
             {
                 singleKey.AddField("curshipState", -1);
             }
-            if (((int)oneframe.keyType != 0 && oneframe.keyType != enumKeyType.KeyType_Stop))
+            if ((oneframe.keyType != enumKeyType.KeyType_Move && oneframe.keyType != enumKeyType.KeyType_Stop))
             {
                 //注释4.3：客户端前四个目标技能添加
                 singleKey.AddField("state", 1);
