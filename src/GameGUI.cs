@@ -265,9 +265,9 @@ public class GameGUI : MonoBehaviour
 
     void notOpen()
     {
-        GameObject _tPrefab = Resources.Load("UI/Tips/TipView") as GameObject;
-        TipView _ttt = NGUITools.AddChild(motherAnchor.gameObject, _tPrefab).GetComponent<TipView>();
-        _ttt.initTipView(TipType.MessageWith1Button, Localization.instance.Get("Public_Tip"), Localization.instance.Get("Public_NotFinished"), Localization.instance.Get("Public_Sure"), string.Empty);
+        GameObject tipPrefab = Resources.Load("UI/Tips/TipView") as GameObject;
+        TipView tView = NGUITools.AddChild(motherAnchor.gameObject, tipPrefab).GetComponent<TipView>();
+        tView.initTipView(TipType.MessageWith1Button, Localization.instance.Get("Public_Tip"), Localization.instance.Get("Public_NotFinished"), Localization.instance.Get("Public_Sure"), string.Empty);
     }
 
     void StartAni(long time)
@@ -822,13 +822,13 @@ public class GameGUI : MonoBehaviour
             }
         }
 
-        int shipLevel = Game.getGame().getShipType(info._shipId);//0 is a ship 1 is submarine
+        int shipType = Game.getGame().getShipType(info._shipId);//0 is a ship 1 is submarine
 
         List<string> usefulSkills = new List<string>(cList.Count);
         usefulSkills.Clear();
         if (Game.getGame().gameState == GameStateType.GAME_STATE_TYPE_OPERATE || isControlling)
         {
-            if (shipLevel == 0)//ship
+            if (shipType == 0)//ship
             {
                 //update rest skill
                 for (int i = 0; i < cList.Count; i++)
@@ -855,7 +855,7 @@ public class GameGUI : MonoBehaviour
                     }
                 }
             }
-            else if (shipLevel == 1)//submarine
+            else if (shipType == 1)//submarine
             {
                 //update rest skill
                 for (int i = 0; i < cList.Count; i++)
@@ -899,13 +899,13 @@ public class GameGUI : MonoBehaviour
         for (int i = 0; i < usefulSkills.Count; i++)
         {
             int skillId = currentShipController.skillList[usefulSkills[i]];
-            sProt5110SkillItem info2 = Game.getGame().getSkillInfo(skillId);
-            if (info2 == null)
+            sProt5110SkillItem skillInfo = Game.getGame().getSkillInfo(skillId);
+            if (skillInfo == null)
             {
                 continue;
             }
-            int imageId = info2._skillImageId;
-            if (info2._skillWay == 12 || info2._skillWay == 0)
+            int imageId = skillInfo._skillImageId;
+            if (skillInfo._skillWay == 12 || skillInfo._skillWay == 0)
             {
                 continue;
             }
@@ -916,7 +916,7 @@ public class GameGUI : MonoBehaviour
             _skillBtns[index]._diamond.alpha = 0;
             string name = "PieMenu_" + imageId;
             _skillBtns[index]._button.setImageName(name, name + "_2");
-            _skillBtns[index]._name.text = info2._skillName;
+            _skillBtns[index]._name.text = skillInfo._skillName;
             UIButtonMessage er = _skillBtns[index]._button.GetComponent<UIButtonMessage>();
             if (er != null)
             {
@@ -927,7 +927,7 @@ public class GameGUI : MonoBehaviour
             }
             foreach (sProt5104ArmList armLi in info._armList)
             {
-                if (armLi._armId == skillId && info2._specialType == 1)
+                if (armLi._armId == skillId && skillInfo._specialType == 1)
                 {
                     LimitSkillUse _tLimitUse = Game.getGame().getTempLimitSkillUse(skillId);
                     if (_tLimitUse == null)
@@ -940,7 +940,7 @@ public class GameGUI : MonoBehaviour
                         //显示钻石
                         _skillBtns[index]._depotCount.text = string.Empty;
                         _skillBtns[index]._diamond.alpha = 1;
-                        sProt6001Item _item = Game.getGame().GetItemStoreItemInfo(info2._toolId, true);
+                        sProt6001Item _item = Game.getGame().GetItemStoreItemInfo(skillInfo._toolId, true);
                         _skillBtns[index]._price.text = _item != null ? _item._price.ToString() : string.Empty;
                         //设置按钮点击事件
                         if (er != null)
@@ -966,13 +966,13 @@ public class GameGUI : MonoBehaviour
         {
             if (!usefulSkills.Contains(_sn))
             {
-                sProt5110SkillItem info3 = Game.getGame().getSkillInfo(currentShipController.skillList[_sn]);
-                if (info3 == null)
+                sProt5110SkillItem skillInfo = Game.getGame().getSkillInfo(currentShipController.skillList[_sn]);
+                if (skillInfo == null)
                 {
                     continue;
                 }
-                int skillID = info3._skillId;
-                if (info3._skillWay == 12 || info3._skillWay == 0)
+                int skillID = skillInfo._skillId;
+                if (skillInfo._skillWay == 12 || skillInfo._skillWay == 0)
                 {
                     continue;
                 }
@@ -981,9 +981,9 @@ public class GameGUI : MonoBehaviour
                 _skillBtns[index]._depotCount.text = string.Empty;
                 _skillBtns[index]._price.text = string.Empty;
                 _skillBtns[index]._diamond.alpha = 0;
-                string n = "PieMenu_" + info3._skillImageId + "_3";
+                string n = "PieMenu_" + skillInfo._skillImageId + "_3";
                 _skillBtns[index]._button.setImageName(n, n);
-                _skillBtns[index]._name.text = info3._skillName;
+                _skillBtns[index]._name.text = skillInfo._skillName;
                 UIButtonMessage er = _skillBtns[index]._button.GetComponent<UIButtonMessage>();
                 if (er != null)
                 {
@@ -992,7 +992,7 @@ public class GameGUI : MonoBehaviour
 
                 foreach (sProt5104ArmList armLi in info._armList)
                 {
-                    if (armLi._armId == skillID && info3._specialType == 1)
+                    if (armLi._armId == skillID && skillInfo._specialType == 1)
                     {
                         LimitSkillUse _tLimitUse = Game.getGame().getTempLimitSkillUse(skillID);
                         if (_tLimitUse == null)
@@ -1751,9 +1751,9 @@ public class GameGUI : MonoBehaviour
 
                 sProt5400 c = chats[t];
 
-                enumChannelId t1 = (enumChannelId)c._channelId;
+                enumChannelId channel = (enumChannelId)c._channelId;
                 string msg = string.Empty;
-                if (t1 == enumChannelId.cPrivate || t1 == enumChannelId.cVoicePrivate)
+                if (channel == enumChannelId.cPrivate || channel == enumChannelId.cVoicePrivate)
                 {
                     if (c._playerId == Game.getGame().playid)
                     {
@@ -1771,7 +1771,7 @@ public class GameGUI : MonoBehaviour
                     }
                     msg += c._message;
                 }
-                else if (t1 == enumChannelId.cTeam || t1 == enumChannelId.cVoiceTeam)
+                else if (channel == enumChannelId.cTeam || channel == enumChannelId.cVoiceTeam)
                 {
                     chatLabels[i].color = UsefulMath.color256(112, 236, 250, 255.0f);//团队
                     msg += "[ " + Localization.instance.Get("Chat_Team") + " ] [" + c._playerNickName + "]" + Localization.instance.Get("Chat_Say") + ": ";
@@ -1781,7 +1781,7 @@ public class GameGUI : MonoBehaviour
                     }
                     msg += c._message;
                 }
-                else if (t1 == enumChannelId.cRoom || t1 == enumChannelId.cVoiceRoom)
+                else if (channel == enumChannelId.cRoom || channel == enumChannelId.cVoiceRoom)
                 {
                     chatLabels[i].color = UsefulMath.color256(255, 216, 0, 255.0f);//房间
                     msg += "[ " + Localization.instance.Get("Chat_Room") + " ] [" + c._playerNickName + "]" + Localization.instance.Get("Chat_Say") + ": ";
@@ -1791,7 +1791,7 @@ public class GameGUI : MonoBehaviour
                     }
                     msg += c._message;
                 }
-                else if (t1 == enumChannelId.cSystem || t1 == enumChannelId.cSystemBoard)
+                else if (channel == enumChannelId.cSystem || channel == enumChannelId.cSystemBoard)
                 {
                     chatLabels[i].supportEncoding = true;
                     chatLabels[i].color = UsefulMath.color256(255, 250, 200, 255.0f);//系统

@@ -282,11 +282,11 @@ public partial class flagController : OperateComponent {
 		}
 	}
 
-	void OnClickFlag(string obj)
+	void OnClickFlag(string flagIdStr)
 	{
 		ResetFlagsButton ();
 
-		int id = int.Parse (obj);
+		int id = int.Parse (flagIdStr);
 
 		sProtFlag flag = QuestFlagItem (Game.getGame ().playid, id);
 		
@@ -560,12 +560,12 @@ public partial class flagController : OperateComponent {
 			g.transform.localPosition=Vector3.zero;
 			g.transform.localScale=new Vector3(1,1,1);
 			
-			UISlider UISL=g.GetComponent<UISlider>();
-			UISL.sliderValue=0;
-			UIFilledSprite uner=UISL.foreground.GetComponent<UIFilledSprite>();
-			if(uner!=null){
-				uner.spriteName="flag_cd";
-				uner.MakePixelPerfect();
+			UISlider slider=g.GetComponent<UISlider>();
+			slider.sliderValue=0;
+			UIFilledSprite cdSprite=slider.foreground.GetComponent<UIFilledSprite>();
+			if(cdSprite!=null){
+				cdSprite.spriteName="flag_cd";
+				cdSprite.MakePixelPerfect();
 			}
 		}
 	}
