@@ -1202,7 +1202,7 @@ public class GameGUI : MonoBehaviour
             }
             if ((oneframe.keyType != enumKeyType.KeyType_Move && oneframe.keyType != enumKeyType.KeyType_Stop))
             {
-                //注释4.3：客户端前四个目标技能添加
+                //目标类技能: 带上目标点
                 singleKey.AddField("state", 1);
                 if (oneframe.addition.ContainsKey("targetPos"))
                 {
