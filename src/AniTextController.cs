@@ -31,11 +31,11 @@ public class AniTextController : MonoBehaviour {
         }
         curTime += t;
 
-		float AniVAlpha=labelUp.color.a-1.0f/timetotal*Time.deltaTime;
-		labelUp.color=new Color(labelUp.color.r,labelUp.color.g,labelUp.color.b,AniVAlpha);
+		float upAlpha=labelUp.color.a-1.0f/timetotal*Time.deltaTime;
+		labelUp.color=new Color(labelUp.color.r,labelUp.color.g,labelUp.color.b,upAlpha);
 	
-		float AniMinAlph=labelDown.color.a+1.0f/timetotal*Time.deltaTime;
-		labelDown.color=new Color(labelDown.color.r,labelDown.color.g,labelDown.color.b,AniMinAlph);
+		float downAlpha=labelDown.color.a+1.0f/timetotal*Time.deltaTime;
+		labelDown.color=new Color(labelDown.color.r,labelDown.color.g,labelDown.color.b,downAlpha);
 
     }
 	
