@@ -758,7 +758,7 @@ public class ShipController : MonoBehaviour
 		case enumKeyType.KeyType_SGun:
 		{
 			
-			float speed = (float)skill._speed;
+			float speed = skill._speed;
 			Vector3 roquetPoint = new Vector3(curKey._roquetX,0,curKey._roquetY);
 			float hitDelayTime = 2.0f;
 			bool  isRoquet = false;

@@ -100,7 +100,6 @@ public class ShipFireComponent : MonoBehaviour
 				_isCameraFeatrue = isCameraFeatrue;
 
 				_cameraFeature = gameCameraSW.cam_FeatureCtrl;
-				float time = delayTime;
 				_cameraFeature.CameraFeatureReady (guns [0].position, 0);
 			}	
 		}

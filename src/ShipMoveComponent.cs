@@ -292,8 +292,7 @@ public class ShipMoveComponent : MonoBehaviour
 				Vector2 ppp = (Vector2)array [i];
 				Vector3 p1 = new Vector3 (ppp.x, 0, ppp.y);
 
-				Vector3 tempP = new Vector3 (0, 0, 0);
-				if (secPoint == tempP) {
+				if (secPoint == Vector3.zero) {
 					secPoint = new Vector3 (p0.x, 0, p0.z - 10);
 				}
 				float ag = CalcArgF (secPoint, p0, p1);

@@ -70,8 +70,7 @@ public class UIWarSettlementItem0 : MonoBehaviour
         Debug.Log("AniS====" + AniS);
         if (AniS > 1)
         {
-            float dp = 1 - begP;
-            AniS -= dp;
+            AniS -= 1 - begP;
 
             AniBegin(begP, 1);
         }
@@ -92,8 +91,7 @@ public class UIWarSettlementItem0 : MonoBehaviour
         Debug.Log("AniS====" + AniS);
         if (AniS > 1)
         {
-            float dp = 1;
-            AniS -= dp;
+            AniS -= 1;
 
             AniBegin(0, 1);
         }

@@ -38,13 +38,13 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         if (Game.getGame().shipType == 0) {
             foreach (sProt5118PlayItem p in warItem._playList) {
                 if (p._playerId != Game.getGame().playid) {
-                    AddOtherItem((byte)0, p, i);
+                    AddOtherItem(0, p, i);
                     i++;
                 }
             }
             foreach (sProt5118PlayItem p in subItem._playList) {
                 if (p._playerId != Game.getGame().playid) {
-                    AddOtherItem((byte)1, p, i);
+                    AddOtherItem(1, p, i);
                     i++;
                 }
             }
@@ -52,13 +52,13 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         else if (Game.getGame().shipType == 1) {
             foreach (sProt5118PlayItem p in subItem._playList) {
                 if (p._playerId != Game.getGame().playid) {
-                    AddOtherItem((byte)1, p, i);
+                    AddOtherItem(1, p, i);
                     i++;
                 }
             }
             foreach (sProt5118PlayItem p in warItem._playList) {
                 if (p._playerId != Game.getGame().playid) {
-                    AddOtherItem((byte)0, p, i);
+                    AddOtherItem(0, p, i);
                     i++;
                 }
             }
