@@ -397,10 +397,10 @@ public class ShipController : MonoBehaviour
 		{
 			piDis.setVisible(visible);
 			
-			WarFogLamp scl = gameObject.GetComponent<WarFogLamp>();
-			if (scl != null)
+			WarFogLamp lamp = gameObject.GetComponent<WarFogLamp>();
+			if (lamp != null)
 			{
-				Destroy(scl);
+				Destroy(lamp);
 			}
 			
 			signPocket.gameObject.SetActiveRecursively(false);
@@ -460,9 +460,9 @@ public class ShipController : MonoBehaviour
 			}
 		}
 		
-		WarFogLamp scl = gameObject.AddComponent<WarFogLamp>();
+		WarFogLamp lamp = gameObject.AddComponent<WarFogLamp>();
 		sProt5109StateList roleStateInfo = (sProt5109StateList)Game.getGame().getShipInfo(shipId)._shipStateList[0];
-		scl.SightRange = roleStateInfo._shipBasalScope;
+		lamp.SightRange = roleStateInfo._shipBasalScope;
 	}
 	
 	private Vector3 CalcMoveAfterHitPos(long roquestPlayerId, int curAniIndex, Vector3 targetPos, float timeDelay)
@@ -947,33 +947,33 @@ public class ShipController : MonoBehaviour
 		}
 		
 		int attackHpSum = 0;
-		foreach(sProt5106Attack att_aa in curKey._attackList)
+		foreach(sProt5106Attack attack in curKey._attackList)
 		{
-			sProt5110SkillItem att_skill2 = Game.getGame().getSkillInfo(att_aa._skillId);
-			if(att_skill2==null)
+			sProt5110SkillItem attackSkill = Game.getGame().getSkillInfo(attack._skillId);
+			if(attackSkill==null)
 			{
 				continue;
 			}
 			
 			//伤害日志
 			HitInfo info = new HitInfo();
-			info._hitSkillId = att_aa._skillId;
-			info._hitPlayerId = att_aa._playerId;
-			if(att_aa._playerId <= 0)//自已
+			info._hitSkillId = attack._skillId;
+			info._hitPlayerId = attack._playerId;
+			if(attack._playerId <= 0)//自已
 			{
 				info._hitPlayerName = Localization.instance.Get("Unknown");
 			}
 			else
 			{
-				info._hitPlayerName = Game.getGame().getPlayerNickname(att_aa._playerId);
+				info._hitPlayerName = Game.getGame().getPlayerNickname(attack._playerId);
 			}
-			info._hitOffHP = att_aa._hp;
+			info._hitOffHP = attack._hp;
 			info._hitOffOP = 0;
 			info._hitTypeInfo = new HitTypeInfo();
-			info._hitTypeInfo._isBaoJi = att_aa._baoJi == 0? false : true;
-			info._hitTypeInfo._isHeJi = att_aa._heJi == 0? false : true;
-			info._hitTypeInfo._value = att_aa._hp;
-			if(att_skill2._skillWay == 14)//隐身
+			info._hitTypeInfo._isBaoJi = attack._baoJi == 0? false : true;
+			info._hitTypeInfo._isHeJi = attack._heJi == 0? false : true;
+			info._hitTypeInfo._value = attack._hp;
+			if(attackSkill._skillWay == 14)//隐身
 			{
 				info._autoDestroyTime = 0.5f;
 			}
@@ -982,13 +982,13 @@ public class ShipController : MonoBehaviour
 				info._autoDestroyTime = 6;
 			}
 			
-			Debug.Log("att_skill._skillWay................" + att_skill2._skillWay + "    " + att_aa._playerId + "  " + att_aa._skillId);
+			Debug.Log("att_skill._skillWay................" + attackSkill._skillWay + "    " + attack._playerId + "  " + attack._skillId);
 			
 			if(shipHealthCom != null)
 			{
 				shipHealthCom.AddHitInit(info);
 			}
-			attackHpSum += att_aa._hp;
+			attackHpSum += attack._hp;
 		}
 		int att_end_hp = shipHealthCom.CurHp - attackHpSum;			//结束血量
 		int hpDiff = att_end_hp - curKey._hp;

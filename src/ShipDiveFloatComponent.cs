@@ -63,16 +63,16 @@ public class ShipDiveFloatComponent : MonoBehaviour
 		gun.material.SetColor ("_SpecColor", Color.white);
 
 		if (animated) {
-			int ns = (int)curShipCtl.shipState;
-			int os = (int)st;
+			int oldState = (int)curShipCtl.shipState;
+			int newState = (int)st;
 
 			if(curShipCtl._playId == Game.getGame().playid)
 			{
 				Game.getGame().gameGUI.shipMgr.curPlayerDis.setWaterState(st);
 			}
-			if (os < ns) {
+			if (newState < oldState) {
 				actionDir = 1;
-			} else if (os > ns) {
+			} else if (newState > oldState) {
 				actionDir = -1;
 			}
 

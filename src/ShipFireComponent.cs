@@ -60,11 +60,11 @@ public class ShipFireComponent : MonoBehaviour
 	}
 
 	public void readyForFiring (int skillId, Vector3 tPoint, float delayT, float moveSpeed, int bKind, 
-	                            bool hh, int effect, bool isCameraFeatrue = false,bool isMissilePath = true)
+	                            bool isHit, int effect, bool isCameraFeatrue = false,bool isMissilePath = true)
 	{
 		_skillId = skillId;
 		_isMissilePath = isMissilePath;
-		hit = hh;
+		hit = isHit;
 		bombKind = bKind;
 		bombEffect = effect;
 		delayTime = delayT;

@@ -78,10 +78,10 @@ public class ShipMoveComponent : MonoBehaviour
 			Vector2 tempP0 = (Vector2)roadPoints [0];
 			Vector2 tempP1 = (Vector2)roadPoints [1];
 
-			float delta = myTransform.position.y; 
+			float height = myTransform.position.y; 
 
-			Vector3 p0 = new Vector3 (tempP0.x, delta, tempP0.y);
-			Vector3 p1 = new Vector3 (tempP1.x, delta, tempP1.y);
+			Vector3 p0 = new Vector3 (tempP0.x, height, tempP0.y);
+			Vector3 p1 = new Vector3 (tempP1.x, height, tempP1.y);
 
 			index = 1;
 			
@@ -133,10 +133,10 @@ public class ShipMoveComponent : MonoBehaviour
 		Vector2 tempP0 = (Vector2)roadPoints [index - 2];
 		Vector2 tempP1 = (Vector2)roadPoints [index - 1];
 		Vector2 tempP2 = (Vector2)roadPoints [index];
-		float delta = myTransform.position.y; 
-		Vector3 p0 = new Vector3 (tempP0.x, delta, tempP0.y);
-		Vector3 p1 = new Vector3 (tempP1.x, delta, tempP1.y);
-		Vector3 p2 = new Vector3 (tempP2.x, delta, tempP2.y);
+		float height = myTransform.position.y; 
+		Vector3 p0 = new Vector3 (tempP0.x, height, tempP0.y);
+		Vector3 p1 = new Vector3 (tempP1.x, height, tempP1.y);
+		Vector3 p2 = new Vector3 (tempP2.x, height, tempP2.y);
 
 		float t = Vector3.Distance (p1, p2) / moveSpeed;
 		float a = CalcArgFF (p0, p1, p2);
@@ -287,10 +287,10 @@ public class ShipMoveComponent : MonoBehaviour
 			if (i == 0) {
 				continue;
 			} else if (i == 1) {
-				Vector2 p = (Vector2)array [i-1];
-				Vector3 p0 = new Vector3 (p.x, 0, p.y);
-				Vector2 ppp = (Vector2)array [i];
-				Vector3 p1 = new Vector3 (ppp.x, 0, ppp.y);
+				Vector2 tempP0 = (Vector2)array [i-1];
+				Vector3 p0 = new Vector3 (tempP0.x, 0, tempP0.y);
+				Vector2 tempP1 = (Vector2)array [i];
+				Vector3 p1 = new Vector3 (tempP1.x, 0, tempP1.y);
 
 				if (secPoint == Vector3.zero) {
 					secPoint = new Vector3 (p0.x, 0, p0.z - 10);
@@ -302,20 +302,20 @@ public class ShipMoveComponent : MonoBehaviour
 
 				needT += Vector3.Distance (p0, p1) / v;
 			} else {
-				Vector2 p = (Vector2)array [i-2];
-				Vector2 p2 = (Vector2)array [i-1];
-				Vector2 p3 = (Vector2)array [i];
+				Vector2 tempP0 = (Vector2)array [i-2];
+				Vector2 tempP1 = (Vector2)array [i-1];
+				Vector2 tempP2 = (Vector2)array [i];
 
-				Vector3 p0 = new Vector3 (p.x, 0, p.y);
-				Vector3 p1 = new Vector3 (p2.x, 0, p2.y);
-				Vector3 p2_ = new Vector3 (p3.x, 0, p3.y);
+				Vector3 p0 = new Vector3 (tempP0.x, 0, tempP0.y);
+				Vector3 p1 = new Vector3 (tempP1.x, 0, tempP1.y);
+				Vector3 p2 = new Vector3 (tempP2.x, 0, tempP2.y);
 
-				float ag = CalcArgF (p0, p1, p2_);
+				float ag = CalcArgF (p0, p1, p2);
 
 				float rt = ag / 180 * rT;
 				needT += rt;
 
-				float t = Vector3.Distance (p1, p2_) / v;
+				float t = Vector3.Distance (p1, p2) / v;
 				needT += t;
 			}
 		}

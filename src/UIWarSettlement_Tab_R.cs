@@ -147,10 +147,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
     void setAward(int type) {
         if (type == 0) {
             _list.Sort(Compare_hurt);
-            WarSettlement_Tab_R_data temp0 = _list[_list.Count - 1];
-            if (temp0._d_label1 > 0) {
+            WarSettlement_Tab_R_data best = _list[_list.Count - 1];
+            if (best._d_label1 > 0) {
                 int iIndex = _list.Count;
-                int iValue = temp0._d_label1;
+                int iValue = best._d_label1;
                 for (int i = iIndex - 1; i >= 0; --i) {
                     if (_list[i]._d_label1 >= iValue) {
                         _list[i]._d_isShowSprite1 = true;
@@ -160,10 +160,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
         }
         else if (type == 1) {
             _list.Sort(Compare_durable);
-            WarSettlement_Tab_R_data temp1 = _list[_list.Count - 1];
-            if (temp1._d_label2 > 0) {
+            WarSettlement_Tab_R_data best = _list[_list.Count - 1];
+            if (best._d_label2 > 0) {
                 int iIndex = _list.Count;
-                int iValue = temp1._d_label2;
+                int iValue = best._d_label2;
                 for (int i = iIndex - 1; i >= 0; --i) {
                     if (_list[i]._d_label2 >= iValue) {
                         _list[i]._d_isShowSprite2 = true;
@@ -173,10 +173,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
         }
         else if (type == 2) {
             _list.Sort(Compare_spy);
-            WarSettlement_Tab_R_data temp2 = _list[_list.Count - 1];
-            if (temp2._d_label3 > 0) {
+            WarSettlement_Tab_R_data best = _list[_list.Count - 1];
+            if (best._d_label3 > 0) {
                 int iIndex = _list.Count;
-                int iValue = temp2._d_label3;
+                int iValue = best._d_label3;
                 for (int i = iIndex - 1; i >= 0; --i) {
                     if (_list[i]._d_label3 >= iValue) {
                         _list[i]._d_isShowSprite3 = true;
@@ -186,10 +186,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
         }
         else if (type == 3) {
             _list.Sort(Compare_attack);
-            WarSettlement_Tab_R_data temp3 = _list[_list.Count - 1];
-            if (temp3._d_label4 > 0) {
+            WarSettlement_Tab_R_data best = _list[_list.Count - 1];
+            if (best._d_label4 > 0) {
                 int iIndex = _list.Count;
-                int iValue = temp3._d_label4;
+                int iValue = best._d_label4;
                 for (int i = iIndex - 1; i >= 0; --i) {
                     if (_list[i]._d_label4 >= iValue) {
                         _list[i]._d_isShowSprite4 = true;

@@ -93,7 +93,7 @@ public class WarFogVx : WarFogWorker {
         _vs = new Vector3[count];
         _uvs = new Vector2[count];
         _uvsFade = new Vector2[count];
-		int[] v1 = new int[(_resolution-1) * (_resolution-1) * 6];
+		int[] triangles = new int[(_resolution-1) * (_resolution-1) * 6];
 
         int idx = 0;
         for (int ix = 0; ix < _resolution; ++ix) {
@@ -111,12 +111,12 @@ public class WarFogVx : WarFogWorker {
         idx = 0;
         for (int ix = 0; ix < _resolution - 1; ++ix) {
             for (int iz = 0; iz < _resolution - 1; ++iz) {
-				v1[idx    ] = ix * _resolution + iz;
-				v1[idx + 1] = ix * _resolution + iz + 1;
-				v1[idx + 2] = (ix + 1) * _resolution + iz;
-				v1[idx + 3] = v1[idx + 2];
-				v1[idx + 4] = v1[idx + 1];
-				v1[idx + 5] = (ix + 1) * _resolution + iz + 1;
+				triangles[idx    ] = ix * _resolution + iz;
+				triangles[idx + 1] = ix * _resolution + iz + 1;
+				triangles[idx + 2] = (ix + 1) * _resolution + iz;
+				triangles[idx + 3] = triangles[idx + 2];
+				triangles[idx + 4] = triangles[idx + 1];
+				triangles[idx + 5] = (ix + 1) * _resolution + iz + 1;
 
 				idx += 6;
             }
@@ -125,7 +125,7 @@ public class WarFogVx : WarFogWorker {
 		_mesh.Clear();
         _mesh.vertices = _vs;
         _mesh.uv = _uvsFade;
-        _mesh.triangles = v1;
+        _mesh.triangles = triangles;
 		
 	    _mesh.RecalculateNormals();
     }

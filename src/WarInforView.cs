@@ -36,9 +36,9 @@ public class WarInforView : MonoBehaviour {
 	}
 
 	public void initWarInforView () {
-		sProt5408 xx = Game.getGame().info5408;
-		roundLabel.text = Localization.instance.Get("InGame_RoundLeft") + ":" + xx._roundLeft;
-		merchantLeftLabel.text = Localization.instance.Get("InGame_MerchantLeft") +  ":" + xx._merchantmanNumber;
+		sProt5408 info5408 = Game.getGame().info5408;
+		roundLabel.text = Localization.instance.Get("InGame_RoundLeft") + ":" + info5408._roundLeft;
+		merchantLeftLabel.text = Localization.instance.Get("InGame_MerchantLeft") +  ":" + info5408._merchantmanNumber;
 
 		if (Game.getGame().info5402 == null) {
 			Game.getGame().updateSocialList();

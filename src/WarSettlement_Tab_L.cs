@@ -4,7 +4,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
 
     private GameObject _warSettlement_Tab_L_Item_prefab;
     private GameObject _warSettlement_Tab_L_self_prefab;
-    private GameObject _warSettlement_Tab_C_base_prefab;
+    private GameObject _warSettlement_Tab_L_base_prefab;
 
     // Use this for initialization
     void Start () {
@@ -21,11 +21,11 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         if (_warSettlement_Tab_L_self_prefab == null) {
             _warSettlement_Tab_L_self_prefab = (GameObject)Resources.Load("UI/Warsettlement/WarSettlement_Tab_L_self");
         }
-        if (_warSettlement_Tab_C_base_prefab == null) {
-            _warSettlement_Tab_C_base_prefab = (GameObject)Resources.Load("UI/Warsettlement/Warsettlement_Tab_L_base");
+        if (_warSettlement_Tab_L_base_prefab == null) {
+            _warSettlement_Tab_L_base_prefab = (GameObject)Resources.Load("UI/Warsettlement/Warsettlement_Tab_L_base");
         }
 
-        GameObject tmpObj = NGUITools.AddChild(this.gameObject, _warSettlement_Tab_C_base_prefab);
+        GameObject tmpObj = NGUITools.AddChild(this.gameObject, _warSettlement_Tab_L_base_prefab);
         tmpObj.transform.localPosition += new Vector3(0f, 82f, 0f);
 
         sProt5118Item warItem = Get5118Item(prot5118, 0);
