@@ -155,7 +155,7 @@ public class ShipController : MonoBehaviour
 		}
 		else
 		{
-			if(shipType==2)
+			if(shipType==(int)enumShipType.SHIPTYPE_MERCHANTSHIP)
 			{
 				refer = Resources.Load("mini_map/SignYellow") as GameObject;
 				sign = (GameObject)Instantiate(refer, new Vector3(0,6,0),  Quaternion.identity);	
@@ -182,7 +182,7 @@ public class ShipController : MonoBehaviour
 		AddWarFlogLamp();
 		
 		//初始化血蓝条
-		if(Game.getGame().getShipType(shipId) != 2)
+		if(Game.getGame().getShipType(shipId) != (int)enumShipType.SHIPTYPE_MERCHANTSHIP)
 			piDis.setName(shipName);
 		initDis();
 	}
@@ -197,7 +197,7 @@ public class ShipController : MonoBehaviour
 		int maxHp = Game.getGame().getShipInfo(shipId)._shipMaxHP;
 		int maxOp = Game.getGame().getShipInfo(shipId)._shipMaxOP;
 		piDis.setTarget(myTransform);
-		if(Game.getGame().getShipType(shipId) != 2)
+		if(Game.getGame().getShipType(shipId) != (int)enumShipType.SHIPTYPE_MERCHANTSHIP)
 		{
 			piDis.setName(shipName);
 		}
@@ -205,7 +205,7 @@ public class ShipController : MonoBehaviour
 		piDis.setMyGroup(Game.getGame().isMyGroup(_playId));
 		piDis.setEnergyBar(maxOp,maxOp);
 		piDis.setHealthBar(maxHp,maxHp);
-		if(shipType == 1)
+		if(shipType == (int)enumShipType.SHIPTYPE_SUBMARINE)
 		{
 			piDis.setState(State.onWater);
 		}
@@ -232,7 +232,7 @@ public class ShipController : MonoBehaviour
 	{	
 		Color color = Color.black;
 		
-		if(shipType==2)
+		if(shipType==(int)enumShipType.SHIPTYPE_MERCHANTSHIP)
 		{
 			color = _shipMag.neutralColor;
 		}
@@ -338,7 +338,7 @@ public class ShipController : MonoBehaviour
 			shipDFCom.setState(st, animated);
 		}
 		
-		if(shipType == 1) //潜艇
+		if(shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) //潜艇
 		{
 			piDis.setState(st);
 		}
@@ -445,16 +445,16 @@ public class ShipController : MonoBehaviour
 	
 	private void AddWarFlogLamp()
 	{
-		if(Game.getGame().shipType == 1)
+		if(Game.getGame().shipType == (int)enumShipType.SHIPTYPE_SUBMARINE)
 		{
-			if(shipType != 1)
+			if(shipType != (int)enumShipType.SHIPTYPE_SUBMARINE)
 			{
 				return;
 			}
 		}
 		else
 		{
-			if(shipType == 1)
+			if(shipType == (int)enumShipType.SHIPTYPE_SUBMARINE)
 			{
 				return;
 			}
@@ -480,7 +480,7 @@ public class ShipController : MonoBehaviour
 			if(list5106Key!=null)
 			{
 				sProt5110SkillItem skill = Game.getGame().getSkillInfo(list5106Key._keyType);
-				if(skill != null && skill._skillWay == 0)
+				if(skill != null && skill._skillWay == (int)enumKeyType.KeyType_Move)
 				{
 					//get speed
 					float shipStateMoveSpeed = Game.getGame().getShipStateInfo(s5106._shipId, list5106Key._shipstate)._shipStateMoveSpeed;
@@ -724,9 +724,9 @@ public class ShipController : MonoBehaviour
 		{
 		case enumKeyType.KeyType_Move:
 			{
-				if(shipType==1)
+				if(shipType==(int)enumShipType.SHIPTYPE_SUBMARINE)
 				{
-					if( (int)shipState == 0 )
+					if( shipState == State.onWater )
 					{
 						Game.getGame().playSound(audio, enumSound.submarineMove);
 					}
@@ -735,7 +735,7 @@ public class ShipController : MonoBehaviour
 						Game.getGame().playSound(audio, enumSound.submarineDownMove);
 					}
 				}
-				else if(shipType == 0)
+				else if(shipType == (int)enumShipType.SHIPTYPE_WARSHIP)
 				{
 					Game.getGame().playSound(audio, enumSound.warShipMove);
 				}
@@ -838,15 +838,15 @@ public class ShipController : MonoBehaviour
 		case enumKeyType.KeyType_Dive:		//下潜
 		case enumKeyType.KeyType_UrgencyDive: //紧急下潜
 		{
-			if(skill._skillWay == 3)
+			if(skill._skillWay == (int)enumKeyType.KeyType_Float)
 			{
 				Game.getGame().playSound(audio, enumSound.submarineFloat);
 			}
-			else if(skill._skillWay == 4)
+			else if(skill._skillWay == (int)enumKeyType.KeyType_Dive)
 			{
 				Game.getGame().playSound(audio, enumSound.submarineDive);
 			}
-			else if(skill._skillWay == 6)
+			else if(skill._skillWay == (int)enumKeyType.KeyType_UrgencyDive)
 			{
 				Game.getGame().playSound(audio, enumSound.submarineDive);
 			}

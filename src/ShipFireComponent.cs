@@ -46,7 +46,7 @@ public class ShipFireComponent : MonoBehaviour
 			} else {
 				isStarted = false;
 
-				if (bombKind == 2 || bombKind == 16 || bombKind == 15) {
+				if (bombKind == (int)enumKeyType.KeyType_Torpedo || bombKind == (int)enumKeyType.KeyType_DeepBomb50 || bombKind == (int)enumKeyType.KeyType_DeepBomb100) {
 					fire ();
 				} else {
 					isGunRotating = true;
@@ -84,7 +84,7 @@ public class ShipFireComponent : MonoBehaviour
 			gunRotateDir = -1;
 		}
 
-		if (bombKind == 2 || bombKind == 16 || bombKind == 15) {
+		if (bombKind == (int)enumKeyType.KeyType_Torpedo || bombKind == (int)enumKeyType.KeyType_DeepBomb50 || bombKind == (int)enumKeyType.KeyType_DeepBomb100) {
 			gunRotateTime = 0;
 		}
 
@@ -128,29 +128,29 @@ public class ShipFireComponent : MonoBehaviour
 		GameObject res = null;
 		GameObject bomb = null;
 
-		if (bombKind == 2) {
+		if (bombKind == (int)enumKeyType.KeyType_Torpedo) {
 			sp = new Vector3 (position.x, -0.3f, position.z);
 			string path = "Skills/Torpedo/Torpedo_" + bombEffect;
 			res = Resources.Load (path) as GameObject;
 			bomb = Instantiate (res, sp, Quaternion.identity) as GameObject;
 		}	
 
-		if(bombKind == 21)
+		if(bombKind == (int)enumKeyType.KeyType_Disturb)
 		{
 			sp = new Vector3 (position.x, -0.3f, position.z);
 			string path = "Skills/Disturb/Disturb_"+bombEffect;
 			res = Resources.Load(path)as GameObject;
 			bomb = Instantiate(res, sp, Quaternion.identity) as GameObject;
 		}
-		else if (bombKind == 1) {
+		else if (bombKind == (int)enumKeyType.KeyType_WGun) {
 			string path = "Skills/Bomb/Bomb_" + bombEffect;
 			res = Resources.Load (path) as GameObject;
 			bomb = Instantiate (res, sp, Quaternion.identity) as GameObject;
-		} else if (bombKind == 17) {
+		} else if (bombKind == (int)enumKeyType.KeyType_SGun) {
 			string path = "Skills/Bomb/Bomb_" + bombEffect;
 			res = Resources.Load (path) as GameObject;
 			bomb = Instantiate (res, sp, Quaternion.identity) as GameObject;
-		} else if (bombKind == 16) {
+		} else if (bombKind == (int)enumKeyType.KeyType_DeepBomb50) {
 			Vector3 tempBank = -myTransform.forward.normalized * 20;
 			sp = position + new Vector3 (tempBank.x, sp.y, tempBank.z);
 
@@ -162,7 +162,7 @@ public class ShipFireComponent : MonoBehaviour
 				StartCoroutine("multiFire", sp);
 			}
 
-		} else if (bombKind == 15) {
+		} else if (bombKind == (int)enumKeyType.KeyType_DeepBomb100) {
 			Vector3 tempBank1 = -myTransform.forward.normalized * 20;
 			sp = position + new Vector3 (tempBank1.x, sp.y, tempBank1.z);
 
@@ -208,7 +208,7 @@ public class ShipFireComponent : MonoBehaviour
 		GameObject aMissile = Instantiate(deepBombFake, pos, Quaternion.identity) as GameObject;
 		Physics.IgnoreCollision (aMissile.collider, collider);
 		MissileController mc = aMissile.GetComponent<MissileController> ();
-		mc.lockOn (_skillId, targetPos, moveTime, hit, 22,_isMissilePath);
+		mc.lockOn (_skillId, targetPos, moveTime, hit, (int)enumKeyType.KeyType_DeepBombFake,_isMissilePath);
 		
 		yield return new WaitForSeconds(0.2f);
 		randX = UnityEngine.Random.Range(-5f, 0f);
@@ -217,7 +217,7 @@ public class ShipFireComponent : MonoBehaviour
 		aMissile = Instantiate(deepBombFake, pos, Quaternion.identity) as GameObject;
 		Physics.IgnoreCollision (aMissile.collider, collider);
 		mc = aMissile.GetComponent<MissileController> ();
-		mc.lockOn (_skillId, targetPos, moveTime, hit, 22,_isMissilePath);
+		mc.lockOn (_skillId, targetPos, moveTime, hit, (int)enumKeyType.KeyType_DeepBombFake,_isMissilePath);
 		
 		yield return new WaitForSeconds(0.2f);
 		randX = UnityEngine.Random.Range(5f, 0f);
@@ -226,6 +226,6 @@ public class ShipFireComponent : MonoBehaviour
 		aMissile = Instantiate(deepBombFake, pos, Quaternion.identity) as GameObject;
 		Physics.IgnoreCollision (aMissile.collider, collider);
 		mc = aMissile.GetComponent<MissileController> ();
-		mc.lockOn (_skillId, targetPos, moveTime, hit, 22,_isMissilePath);
+		mc.lockOn (_skillId, targetPos, moveTime, hit, (int)enumKeyType.KeyType_DeepBombFake,_isMissilePath);
 	}
 }

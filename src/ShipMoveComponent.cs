@@ -159,7 +159,7 @@ public class ShipMoveComponent : MonoBehaviour
 				///只有技能为主动施放的情况下才打开我
 				if(skillInfo!=null)
 				{
-					if(skillInfo._skillWay!=0)
+					if(skillInfo._skillWay!=(int)enumKeyType.KeyType_Move)
 					{
 						staySign2.GetComponent<Visibility> ().setVisible (true, 2);
 					}

@@ -68,10 +68,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
                 infoItem._d_lv = playitem._level;
                 string shipSprite = string.Empty;
                 sProt5109List shipInfo = Game.getGame().getShipInfo(playitem._armId);
-                if (shipInfo._shipType == 1) {
+                if (shipInfo._shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) {
                     shipSprite = "Submarine_" + shipInfo._shipModelId;
                 }
-                else if (shipInfo._shipType == 0) {
+                else if (shipInfo._shipType == (int)enumShipType.SHIPTYPE_WARSHIP) {
                     shipSprite = "WarShip_" + shipInfo._shipModelId;
                 }
 

@@ -63,7 +63,7 @@ public class WarInforView : MonoBehaviour {
 			bool isGroup = Game.getGame().isMyGroup(shipInfItem._playerId);
 			int sType = Game.getGame().getShipInfo(shipInfItem._shipId)._shipType;
 			
-			if (sType == 0) {
+			if (sType == (int)enumShipType.SHIPTYPE_WARSHIP) {
 				//战舰
 				WarInforCell warInf = NGUITools.AddChild(friendGroup, warInforCell).GetComponent<WarInforCell>();
 				warInf.transform.localPosition = new Vector3(0, -44 * friendIndex, 0);

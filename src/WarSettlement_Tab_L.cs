@@ -35,7 +35,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
 
         int i = 0;
 
-        if (Game.getGame().shipType == 0) {
+        if (Game.getGame().shipType == (int)enumShipType.SHIPTYPE_WARSHIP) {
             foreach (sProt5118PlayItem p in warItem._playList) {
                 if (p._playerId != Game.getGame().playid) {
                     AddOtherItem(0, p, i);
@@ -49,7 +49,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
                 }
             }
         }
-        else if (Game.getGame().shipType == 1) {
+        else if (Game.getGame().shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) {
             foreach (sProt5118PlayItem p in subItem._playList) {
                 if (p._playerId != Game.getGame().playid) {
                     AddOtherItem(1, p, i);
@@ -83,7 +83,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         sProt5118PlayItem selfPlayItem;
         selfPlayItem = new sProt5118PlayItem();
 
-        if (Game.getGame().shipType == 0) {
+        if (Game.getGame().shipType == (int)enumShipType.SHIPTYPE_WARSHIP) {
             foreach (sProt5118PlayItem p in warItem._playList) {
                 if (p._playerId == Game.getGame().playid) {
                     selfPlayItem = p;
@@ -91,7 +91,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
                 }
             }
         }
-        else if (Game.getGame().shipType == 1) {
+        else if (Game.getGame().shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) {
             foreach (sProt5118PlayItem p in subItem._playList) {
                 if (p._playerId == Game.getGame().playid) {
                     selfPlayItem = p;
@@ -127,10 +127,10 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         string shipSprite = string.Empty;
 
         sProt5109List shipInfo = Game.getGame().getShipInfo(playItem._armId);
-        if (shipInfo._shipType == 1) {
+        if (shipInfo._shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) {
             shipSprite = "Submarine_" + shipInfo._shipModelId;
         }
-        else if (shipInfo._shipType == 0) {
+        else if (shipInfo._shipType == (int)enumShipType.SHIPTYPE_WARSHIP) {
             shipSprite = "WarShip_" + shipInfo._shipModelId;
         }
 
