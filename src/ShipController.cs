@@ -858,9 +858,9 @@ public class ShipController : MonoBehaviour
 			//声纳效果显示,只显示效果，船还在继续移动
 
 			string path = "Skills/Sonar/effects_sonar_" + skill._effectId;
-			GameObject son = (GameObject)Resources.Load(path);
+			GameObject sonarPrefab = (GameObject)Resources.Load(path);
 			
-			Instantiate(son, new Vector3(curKey._keyPointX,0.1f,curKey._keyPointY),Quaternion.identity);
+			Instantiate(sonarPrefab, new Vector3(curKey._keyPointX,0.1f,curKey._keyPointY),Quaternion.identity);
 			Game.getGame().playSound(audio, enumSound.sonarSpread);
 		}
 		break;
@@ -868,7 +868,7 @@ public class ShipController : MonoBehaviour
 		{
 			//重创模块
 			string path = "Skills/Cover/Cover_" + skill._effectId;
-			GameObject tmpSkill = (GameObject)Resources.Load(path);
+			GameObject coverPrefab = (GameObject)Resources.Load(path);
 			
 			sProt5110SkillItem cover = Game.getGame().getSkillInfo( skill._skillId );
 			if(skill != null)
@@ -876,7 +876,7 @@ public class ShipController : MonoBehaviour
 				float cover_radius = cover._skillAtkRadius;	
 				float scaleRatio = 0.0665f*cover_radius;
 				
-				GameObject ob = (GameObject)Instantiate(tmpSkill, new Vector3(curKey._keyPointX,0.1f,curKey._keyPointY), Quaternion.identity);
+				GameObject ob = (GameObject)Instantiate(coverPrefab, new Vector3(curKey._keyPointX,0.1f,curKey._keyPointY), Quaternion.identity);
 				ob.transform.localScale = Vector3.one*scaleRatio;
 				Game.getGame().playSound(audio, enumSound.coverSet);
 			}

@@ -74,8 +74,8 @@ public class ShipFireComponent : MonoBehaviour
 		float distance = Vector3.Distance (targetPoint, curPoint);
 		moveTime = distance / moveSpeed;
 	
-		Vector3 tempV = targetPoint - new Vector3 (guns [0].position.x, 0, guns [0].position.z);
-		float angle = UsefulMath.angleAroundAxis (guns [0].forward, tempV, Vector3.up);
+		Vector3 toTarget = targetPoint - new Vector3 (guns [0].position.x, 0, guns [0].position.z);
+		float angle = UsefulMath.angleAroundAxis (guns [0].forward, toTarget, Vector3.up);
 
 		gunRotateTime = Mathf.Abs (angle / 360);
 		if (angle > 0) {
@@ -151,8 +151,8 @@ public class ShipFireComponent : MonoBehaviour
 			res = Resources.Load (path) as GameObject;
 			bomb = Instantiate (res, sp, Quaternion.identity) as GameObject;
 		} else if (bombKind == (int)enumKeyType.KeyType_DeepBomb50) {
-			Vector3 tempBank = -myTransform.forward.normalized * 20;
-			sp = position + new Vector3 (tempBank.x, sp.y, tempBank.z);
+			Vector3 backOffset = -myTransform.forward.normalized * 20;
+			sp = position + new Vector3 (backOffset.x, sp.y, backOffset.z);
 
 			string path = "Skills/DeepBomb/Deepbomb_75_" + bombEffect;
 			res = Resources.Load(path) as GameObject;
@@ -163,8 +163,8 @@ public class ShipFireComponent : MonoBehaviour
 			}
 
 		} else if (bombKind == (int)enumKeyType.KeyType_DeepBomb100) {
-			Vector3 tempBank1 = -myTransform.forward.normalized * 20;
-			sp = position + new Vector3 (tempBank1.x, sp.y, tempBank1.z);
+			Vector3 backOffset = -myTransform.forward.normalized * 20;
+			sp = position + new Vector3 (backOffset.x, sp.y, backOffset.z);
 
 			string path = "Skills/DeepBomb/Deepbomb_150_" + bombEffect;
 			res = Resources.Load(path) as GameObject;

@@ -28,10 +28,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
             _warSettlement_Tab_R_base_prefab = (GameObject)Resources.Load("UI/Warsettlement/Warsettlement_Tab_R_base");
         }
 
-        GameObject tmpObj = NGUITools.AddChild(this.gameObject, _warSettlement_Tab_R_base_prefab);
-        if (tmpObj != null) {
-            tmpObj.transform.localPosition += new Vector3(0f, 142.7f, 0f);
-            Warsettlement_Tab_R_base script = tmpObj.GetComponent<Warsettlement_Tab_R_base>();
+        GameObject baseObj = NGUITools.AddChild(this.gameObject, _warSettlement_Tab_R_base_prefab);
+        if (baseObj != null) {
+            baseObj.transform.localPosition += new Vector3(0f, 142.7f, 0f);
+            Warsettlement_Tab_R_base script = baseObj.GetComponent<Warsettlement_Tab_R_base>();
             if (script != null) {
                 script.target = this.gameObject;
                 script.funName = "SortButton";

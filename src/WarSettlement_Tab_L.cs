@@ -25,8 +25,8 @@ public class WarSettlement_Tab_L : MonoBehaviour {
             _warSettlement_Tab_L_base_prefab = (GameObject)Resources.Load("UI/Warsettlement/Warsettlement_Tab_L_base");
         }
 
-        GameObject tmpObj = NGUITools.AddChild(this.gameObject, _warSettlement_Tab_L_base_prefab);
-        tmpObj.transform.localPosition += new Vector3(0f, 82f, 0f);
+        GameObject baseObj = NGUITools.AddChild(this.gameObject, _warSettlement_Tab_L_base_prefab);
+        baseObj.transform.localPosition += new Vector3(0f, 82f, 0f);
 
         sProt5118Item warItem = Get5118Item(prot5118, 0);
         sProt5118Item subItem = Get5118Item(prot5118, 1);
@@ -101,7 +101,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         }
 
         sProt5109List shipInfo = Game.getGame().getShipInfo(selfPlayItem._armId);
-        string tmpName = "ship_thumb_" + shipInfo._shipModelId;
+        string shipImgName = "ship_thumb_" + shipInfo._shipModelId;
 
         bool expx2 = false;
         bool moneyx2 = false;
@@ -115,7 +115,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         if (script != null) {
             script.Init(
             (byte)Game.getGame().shipType, selfPlayItem._nickName,
-            selfPlayItem._level, shipInfo._shipName, tmpName,
+            selfPlayItem._level, shipInfo._shipName, shipImgName,
             selfPlayItem._exp, selfPlayItem._coin, expx2, moneyx2);
         }
     }
