@@ -603,19 +603,19 @@ public class ShipController : MonoBehaviour
 				findBySonar3.SetActiveRecursively(false);
 				findBySonar4.SetActiveRecursively(false);
 				
-				if(curKey._shipstate==0)
+				if(curKey._shipstate==(int)State.onWater)
 				{
 					findBySonar1.SetActiveRecursively(true);
 				}
-				else if(curKey._shipstate==1)
+				else if(curKey._shipstate==(int)State.underWater)
 				{
 					findBySonar2.SetActiveRecursively(true);
 				}
-				else if(curKey._shipstate==2)
+				else if(curKey._shipstate==(int)State.shallowDive)
 				{
 					findBySonar3.SetActiveRecursively(true);
 				}
-				else if(curKey._shipstate==3)
+				else if(curKey._shipstate==(int)State.deepDive)
 				{
 					findBySonar4.SetActiveRecursively(true);
 				}
@@ -713,7 +713,7 @@ public class ShipController : MonoBehaviour
 		{
 			if(curKey._findType == 2)
 			{
-				if(skill._skillWay != 0 && skill._skillWay != 2 && skill._skillWay != 21 && skill._skillWay != 1 && skill._skillWay != 17 && skill._skillWay != 15 && skill._skillWay != 16)
+				if(skill._skillWay != (int)enumKeyType.KeyType_Move && skill._skillWay != (int)enumKeyType.KeyType_Torpedo && skill._skillWay != (int)enumKeyType.KeyType_Disturb && skill._skillWay != (int)enumKeyType.KeyType_WGun && skill._skillWay != (int)enumKeyType.KeyType_SGun && skill._skillWay != (int)enumKeyType.KeyType_DeepBomb100 && skill._skillWay != (int)enumKeyType.KeyType_DeepBomb50)
 				{
 					return;
 				}
@@ -1104,19 +1104,19 @@ public class ShipController : MonoBehaviour
 				findBySonar3.SetActiveRecursively(false);
 				findBySonar4.SetActiveRecursively(false);
 				
-				if(list._shipstate==0)
+				if(list._shipstate==(int)State.onWater)
 				{
 					findBySonar1.SetActiveRecursively(true);
 				}
-				else if(list._shipstate==1)
+				else if(list._shipstate==(int)State.underWater)
 				{
 					findBySonar2.SetActiveRecursively(true);
 				}
-				else if(list._shipstate==2)
+				else if(list._shipstate==(int)State.shallowDive)
 				{
 					findBySonar3.SetActiveRecursively(true);
 				}
-				else if(list._shipstate==3)
+				else if(list._shipstate==(int)State.deepDive)
 				{
 					findBySonar4.SetActiveRecursively(true);
 				}
@@ -1185,7 +1185,7 @@ public class ShipController : MonoBehaviour
 		{
 			if(list._findType == 2)
 			{
-				if(skill._skillWay != 0 && skill._skillWay != 2 && skill._skillWay != 21 && skill._skillWay != 1 && skill._skillWay != 17 && skill._skillWay != 15 && skill._skillWay != 16)
+				if(skill._skillWay != (int)enumKeyType.KeyType_Move && skill._skillWay != (int)enumKeyType.KeyType_Torpedo && skill._skillWay != (int)enumKeyType.KeyType_Disturb && skill._skillWay != (int)enumKeyType.KeyType_WGun && skill._skillWay != (int)enumKeyType.KeyType_SGun && skill._skillWay != (int)enumKeyType.KeyType_DeepBomb100 && skill._skillWay != (int)enumKeyType.KeyType_DeepBomb50)
 				{
 					return;
 				}
