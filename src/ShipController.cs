@@ -155,7 +155,7 @@ public class ShipController : MonoBehaviour
 		}
 		else
 		{
-			if(shipType==2)
+			if(shipType==(int)enumShipType.SHIPTYPE_MERCHANTSHIP)
 			{
 				refer = Resources.Load("mini_map/SignYellow") as GameObject;
 				sign = (GameObject)Instantiate(refer, new Vector3(0,6,0),  Quaternion.identity);	
@@ -182,7 +182,7 @@ public class ShipController : MonoBehaviour
 		AddWarFlogLamp();
 		
 		//初始化血蓝条
-		if(Game.getGame().getShipType(shipId) != 2)
+		if(Game.getGame().getShipType(shipId) != (int)enumShipType.SHIPTYPE_MERCHANTSHIP)
 			piDis.setName(shipName);
 		initDis();
 	}
@@ -197,7 +197,7 @@ public class ShipController : MonoBehaviour
 		int maxHp = Game.getGame().getShipInfo(shipId)._shipMaxHP;
 		int maxOp = Game.getGame().getShipInfo(shipId)._shipMaxOP;
 		piDis.setTarget(myTransform);
-		if(Game.getGame().getShipType(shipId) != 2)
+		if(Game.getGame().getShipType(shipId) != (int)enumShipType.SHIPTYPE_MERCHANTSHIP)
 		{
 			piDis.setName(shipName);
 		}
@@ -205,7 +205,7 @@ public class ShipController : MonoBehaviour
 		piDis.setMyGroup(Game.getGame().isMyGroup(_playId));
 		piDis.setEnergyBar(maxOp,maxOp);
 		piDis.setHealthBar(maxHp,maxHp);
-		if(shipType == 1)
+		if(shipType == (int)enumShipType.SHIPTYPE_SUBMARINE)
 		{
 			piDis.setState(State.onWater);
 		}
@@ -232,7 +232,7 @@ public class ShipController : MonoBehaviour
 	{	
 		Color color = Color.black;
 		
-		if(shipType==2)
+		if(shipType==(int)enumShipType.SHIPTYPE_MERCHANTSHIP)
 		{
 			color = _shipMag.neutralColor;
 		}
@@ -338,7 +338,7 @@ public class ShipController : MonoBehaviour
 			shipDFCom.setState(st, animated);
 		}
 		
-		if(shipType == 1) //潜艇
+		if(shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) //潜艇
 		{
 			piDis.setState(st);
 		}
@@ -397,10 +397,10 @@ public class ShipController : MonoBehaviour
 		{
 			piDis.setVisible(visible);
 			
-			WarFogLamp scl = gameObject.GetComponent<WarFogLamp>();
-			if (scl != null)
+			WarFogLamp lamp = gameObject.GetComponent<WarFogLamp>();
+			if (lamp != null)
 			{
-				Destroy(scl);
+				Destroy(lamp);
 			}
 			
 			signPocket.gameObject.SetActiveRecursively(false);
@@ -445,24 +445,24 @@ public class ShipController : MonoBehaviour
 	
 	private void AddWarFlogLamp()
 	{
-		if(Game.getGame().shipType == 1)
+		if(Game.getGame().shipType == (int)enumShipType.SHIPTYPE_SUBMARINE)
 		{
-			if(shipType != 1)
+			if(shipType != (int)enumShipType.SHIPTYPE_SUBMARINE)
 			{
 				return;
 			}
 		}
 		else
 		{
-			if(shipType == 1)
+			if(shipType == (int)enumShipType.SHIPTYPE_SUBMARINE)
 			{
 				return;
 			}
 		}
 		
-		WarFogLamp scl = gameObject.AddComponent<WarFogLamp>();
+		WarFogLamp lamp = gameObject.AddComponent<WarFogLamp>();
 		sProt5109StateList roleStateInfo = (sProt5109StateList)Game.getGame().getShipInfo(shipId)._shipStateList[0];
-		scl.SightRange = roleStateInfo._shipBasalScope;
+		lamp.SightRange = roleStateInfo._shipBasalScope;
 	}
 	
 	private Vector3 CalcMoveAfterHitPos(long roquestPlayerId, int curAniIndex, Vector3 targetPos, float timeDelay)
@@ -480,7 +480,7 @@ public class ShipController : MonoBehaviour
 			if(list5106Key!=null)
 			{
 				sProt5110SkillItem skill = Game.getGame().getSkillInfo(list5106Key._keyType);
-				if(skill != null && skill._skillWay == 0)
+				if(skill != null && skill._skillWay == (int)enumKeyType.KeyType_Move)
 				{
 					//get speed
 					float shipStateMoveSpeed = Game.getGame().getShipStateInfo(s5106._shipId, list5106Key._shipstate)._shipStateMoveSpeed;
@@ -603,19 +603,19 @@ public class ShipController : MonoBehaviour
 				findBySonar3.SetActiveRecursively(false);
 				findBySonar4.SetActiveRecursively(false);
 				
-				if(curKey._shipstate==0)
+				if(curKey._shipstate==(int)State.onWater)
 				{
 					findBySonar1.SetActiveRecursively(true);
 				}
-				else if(curKey._shipstate==1)
+				else if(curKey._shipstate==(int)State.underWater)
 				{
 					findBySonar2.SetActiveRecursively(true);
 				}
-				else if(curKey._shipstate==2)
+				else if(curKey._shipstate==(int)State.shallowDive)
 				{
 					findBySonar3.SetActiveRecursively(true);
 				}
-				else if(curKey._shipstate==3)
+				else if(curKey._shipstate==(int)State.deepDive)
 				{
 					findBySonar4.SetActiveRecursively(true);
 				}
@@ -713,7 +713,7 @@ public class ShipController : MonoBehaviour
 		{
 			if(curKey._findType == 2)
 			{
-				if(skill._skillWay != 0 && skill._skillWay != 2 && skill._skillWay != 21 && skill._skillWay != 1 && skill._skillWay != 17 && skill._skillWay != 15 && skill._skillWay != 16)
+				if(skill._skillWay != (int)enumKeyType.KeyType_Move && skill._skillWay != (int)enumKeyType.KeyType_Torpedo && skill._skillWay != (int)enumKeyType.KeyType_Disturb && skill._skillWay != (int)enumKeyType.KeyType_WGun && skill._skillWay != (int)enumKeyType.KeyType_SGun && skill._skillWay != (int)enumKeyType.KeyType_DeepBomb100 && skill._skillWay != (int)enumKeyType.KeyType_DeepBomb50)
 				{
 					return;
 				}
@@ -724,9 +724,9 @@ public class ShipController : MonoBehaviour
 		{
 		case enumKeyType.KeyType_Move:
 			{
-				if(shipType==1)
+				if(shipType==(int)enumShipType.SHIPTYPE_SUBMARINE)
 				{
-					if( (int)shipState == 0 )
+					if( shipState == State.onWater )
 					{
 						Game.getGame().playSound(audio, enumSound.submarineMove);
 					}
@@ -735,7 +735,7 @@ public class ShipController : MonoBehaviour
 						Game.getGame().playSound(audio, enumSound.submarineDownMove);
 					}
 				}
-				else if(shipType == 0)
+				else if(shipType == (int)enumShipType.SHIPTYPE_WARSHIP)
 				{
 					Game.getGame().playSound(audio, enumSound.warShipMove);
 				}
@@ -758,7 +758,7 @@ public class ShipController : MonoBehaviour
 		case enumKeyType.KeyType_SGun:
 		{
 			
-			float speed = (float)skill._speed;
+			float speed = skill._speed;
 			Vector3 roquetPoint = new Vector3(curKey._roquetX,0,curKey._roquetY);
 			float hitDelayTime = 2.0f;
 			bool  isRoquet = false;
@@ -838,15 +838,15 @@ public class ShipController : MonoBehaviour
 		case enumKeyType.KeyType_Dive:		//下潜
 		case enumKeyType.KeyType_UrgencyDive: //紧急下潜
 		{
-			if(skill._skillWay == 3)
+			if(skill._skillWay == (int)enumKeyType.KeyType_Float)
 			{
 				Game.getGame().playSound(audio, enumSound.submarineFloat);
 			}
-			else if(skill._skillWay == 4)
+			else if(skill._skillWay == (int)enumKeyType.KeyType_Dive)
 			{
 				Game.getGame().playSound(audio, enumSound.submarineDive);
 			}
-			else if(skill._skillWay == 6)
+			else if(skill._skillWay == (int)enumKeyType.KeyType_UrgencyDive)
 			{
 				Game.getGame().playSound(audio, enumSound.submarineDive);
 			}
@@ -858,9 +858,9 @@ public class ShipController : MonoBehaviour
 			//声纳效果显示,只显示效果，船还在继续移动
 
 			string path = "Skills/Sonar/effects_sonar_" + skill._effectId;
-			GameObject son = (GameObject)Resources.Load(path);
+			GameObject sonarPrefab = (GameObject)Resources.Load(path);
 			
-			Instantiate(son, new Vector3(curKey._keyPointX,0.1f,curKey._keyPointY),Quaternion.identity);
+			Instantiate(sonarPrefab, new Vector3(curKey._keyPointX,0.1f,curKey._keyPointY),Quaternion.identity);
 			Game.getGame().playSound(audio, enumSound.sonarSpread);
 		}
 		break;
@@ -868,7 +868,7 @@ public class ShipController : MonoBehaviour
 		{
 			//重创模块
 			string path = "Skills/Cover/Cover_" + skill._effectId;
-			GameObject tmpSkill = (GameObject)Resources.Load(path);
+			GameObject coverPrefab = (GameObject)Resources.Load(path);
 			
 			sProt5110SkillItem cover = Game.getGame().getSkillInfo( skill._skillId );
 			if(skill != null)
@@ -876,7 +876,7 @@ public class ShipController : MonoBehaviour
 				float cover_radius = cover._skillAtkRadius;	
 				float scaleRatio = 0.0665f*cover_radius;
 				
-				GameObject ob = (GameObject)Instantiate(tmpSkill, new Vector3(curKey._keyPointX,0.1f,curKey._keyPointY), Quaternion.identity);
+				GameObject ob = (GameObject)Instantiate(coverPrefab, new Vector3(curKey._keyPointX,0.1f,curKey._keyPointY), Quaternion.identity);
 				ob.transform.localScale = Vector3.one*scaleRatio;
 				Game.getGame().playSound(audio, enumSound.coverSet);
 			}
@@ -947,33 +947,33 @@ public class ShipController : MonoBehaviour
 		}
 		
 		int attackHpSum = 0;
-		foreach(sProt5106Attack att_aa in curKey._attackList)
+		foreach(sProt5106Attack attack in curKey._attackList)
 		{
-			sProt5110SkillItem att_skill2 = Game.getGame().getSkillInfo(att_aa._skillId);
-			if(att_skill2==null)
+			sProt5110SkillItem attackSkill = Game.getGame().getSkillInfo(attack._skillId);
+			if(attackSkill==null)
 			{
 				continue;
 			}
 			
 			//伤害日志
 			HitInfo info = new HitInfo();
-			info._hitSkillId = att_aa._skillId;
-			info._hitPlayerId = att_aa._playerId;
-			if(att_aa._playerId <= 0)//自已
+			info._hitSkillId = attack._skillId;
+			info._hitPlayerId = attack._playerId;
+			if(attack._playerId <= 0)//自已
 			{
 				info._hitPlayerName = Localization.instance.Get("Unknown");
 			}
 			else
 			{
-				info._hitPlayerName = Game.getGame().getPlayerNickname(att_aa._playerId);
+				info._hitPlayerName = Game.getGame().getPlayerNickname(attack._playerId);
 			}
-			info._hitOffHP = att_aa._hp;
+			info._hitOffHP = attack._hp;
 			info._hitOffOP = 0;
 			info._hitTypeInfo = new HitTypeInfo();
-			info._hitTypeInfo._isBaoJi = att_aa._baoJi == 0? false : true;
-			info._hitTypeInfo._isHeJi = att_aa._heJi == 0? false : true;
-			info._hitTypeInfo._value = att_aa._hp;
-			if(att_skill2._skillWay == 14)//隐身
+			info._hitTypeInfo._isBaoJi = attack._baoJi == 0? false : true;
+			info._hitTypeInfo._isHeJi = attack._heJi == 0? false : true;
+			info._hitTypeInfo._value = attack._hp;
+			if(attackSkill._skillWay == 14)//隐身
 			{
 				info._autoDestroyTime = 0.5f;
 			}
@@ -982,13 +982,13 @@ public class ShipController : MonoBehaviour
 				info._autoDestroyTime = 6;
 			}
 			
-			Debug.Log("att_skill._skillWay................" + att_skill2._skillWay + "    " + att_aa._playerId + "  " + att_aa._skillId);
+			Debug.Log("att_skill._skillWay................" + attackSkill._skillWay + "    " + attack._playerId + "  " + attack._skillId);
 			
 			if(shipHealthCom != null)
 			{
 				shipHealthCom.AddHitInit(info);
 			}
-			attackHpSum += att_aa._hp;
+			attackHpSum += attack._hp;
 		}
 		int att_end_hp = shipHealthCom.CurHp - attackHpSum;			//结束血量
 		int hpDiff = att_end_hp - curKey._hp;
@@ -1104,19 +1104,19 @@ public class ShipController : MonoBehaviour
 				findBySonar3.SetActiveRecursively(false);
 				findBySonar4.SetActiveRecursively(false);
 				
-				if(list._shipstate==0)
+				if(list._shipstate==(int)State.onWater)
 				{
 					findBySonar1.SetActiveRecursively(true);
 				}
-				else if(list._shipstate==1)
+				else if(list._shipstate==(int)State.underWater)
 				{
 					findBySonar2.SetActiveRecursively(true);
 				}
-				else if(list._shipstate==2)
+				else if(list._shipstate==(int)State.shallowDive)
 				{
 					findBySonar3.SetActiveRecursively(true);
 				}
-				else if(list._shipstate==3)
+				else if(list._shipstate==(int)State.deepDive)
 				{
 					findBySonar4.SetActiveRecursively(true);
 				}
@@ -1185,7 +1185,7 @@ public class ShipController : MonoBehaviour
 		{
 			if(list._findType == 2)
 			{
-				if(skill._skillWay != 0 && skill._skillWay != 2 && skill._skillWay != 21 && skill._skillWay != 1 && skill._skillWay != 17 && skill._skillWay != 15 && skill._skillWay != 16)
+				if(skill._skillWay != (int)enumKeyType.KeyType_Move && skill._skillWay != (int)enumKeyType.KeyType_Torpedo && skill._skillWay != (int)enumKeyType.KeyType_Disturb && skill._skillWay != (int)enumKeyType.KeyType_WGun && skill._skillWay != (int)enumKeyType.KeyType_SGun && skill._skillWay != (int)enumKeyType.KeyType_DeepBomb100 && skill._skillWay != (int)enumKeyType.KeyType_DeepBomb50)
 				{
 					return;
 				}

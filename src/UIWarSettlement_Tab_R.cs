@@ -28,10 +28,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
             _warSettlement_Tab_R_base_prefab = (GameObject)Resources.Load("UI/Warsettlement/Warsettlement_Tab_R_base");
         }
 
-        GameObject tmpObj = NGUITools.AddChild(this.gameObject, _warSettlement_Tab_R_base_prefab);
-        if (tmpObj != null) {
-            tmpObj.transform.localPosition += new Vector3(0f, 142.7f, 0f);
-            Warsettlement_Tab_R_base script = tmpObj.GetComponent<Warsettlement_Tab_R_base>();
+        GameObject baseObj = NGUITools.AddChild(this.gameObject, _warSettlement_Tab_R_base_prefab);
+        if (baseObj != null) {
+            baseObj.transform.localPosition += new Vector3(0f, 142.7f, 0f);
+            Warsettlement_Tab_R_base script = baseObj.GetComponent<Warsettlement_Tab_R_base>();
             if (script != null) {
                 script.target = this.gameObject;
                 script.funName = "SortButton";
@@ -68,10 +68,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
                 infoItem._d_lv = playitem._level;
                 string shipSprite = string.Empty;
                 sProt5109List shipInfo = Game.getGame().getShipInfo(playitem._armId);
-                if (shipInfo._shipType == 1) {
+                if (shipInfo._shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) {
                     shipSprite = "Submarine_" + shipInfo._shipModelId;
                 }
-                else if (shipInfo._shipType == 0) {
+                else if (shipInfo._shipType == (int)enumShipType.SHIPTYPE_WARSHIP) {
                     shipSprite = "WarShip_" + shipInfo._shipModelId;
                 }
 
@@ -147,10 +147,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
     void setAward(int type) {
         if (type == 0) {
             _list.Sort(Compare_hurt);
-            WarSettlement_Tab_R_data temp0 = _list[_list.Count - 1];
-            if (temp0._d_label1 > 0) {
+            WarSettlement_Tab_R_data best = _list[_list.Count - 1];
+            if (best._d_label1 > 0) {
                 int iIndex = _list.Count;
-                int iValue = temp0._d_label1;
+                int iValue = best._d_label1;
                 for (int i = iIndex - 1; i >= 0; --i) {
                     if (_list[i]._d_label1 >= iValue) {
                         _list[i]._d_isShowSprite1 = true;
@@ -160,10 +160,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
         }
         else if (type == 1) {
             _list.Sort(Compare_durable);
-            WarSettlement_Tab_R_data temp1 = _list[_list.Count - 1];
-            if (temp1._d_label2 > 0) {
+            WarSettlement_Tab_R_data best = _list[_list.Count - 1];
+            if (best._d_label2 > 0) {
                 int iIndex = _list.Count;
-                int iValue = temp1._d_label2;
+                int iValue = best._d_label2;
                 for (int i = iIndex - 1; i >= 0; --i) {
                     if (_list[i]._d_label2 >= iValue) {
                         _list[i]._d_isShowSprite2 = true;
@@ -173,10 +173,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
         }
         else if (type == 2) {
             _list.Sort(Compare_spy);
-            WarSettlement_Tab_R_data temp2 = _list[_list.Count - 1];
-            if (temp2._d_label3 > 0) {
+            WarSettlement_Tab_R_data best = _list[_list.Count - 1];
+            if (best._d_label3 > 0) {
                 int iIndex = _list.Count;
-                int iValue = temp2._d_label3;
+                int iValue = best._d_label3;
                 for (int i = iIndex - 1; i >= 0; --i) {
                     if (_list[i]._d_label3 >= iValue) {
                         _list[i]._d_isShowSprite3 = true;
@@ -186,10 +186,10 @@ public class WarSettlement_Tab_R : MonoBehaviour {
         }
         else if (type == 3) {
             _list.Sort(Compare_attack);
-            WarSettlement_Tab_R_data temp3 = _list[_list.Count - 1];
-            if (temp3._d_label4 > 0) {
+            WarSettlement_Tab_R_data best = _list[_list.Count - 1];
+            if (best._d_label4 > 0) {
                 int iIndex = _list.Count;
-                int iValue = temp3._d_label4;
+                int iValue = best._d_label4;
                 for (int i = iIndex - 1; i >= 0; --i) {
                     if (_list[i]._d_label4 >= iValue) {
                         _list[i]._d_isShowSprite4 = true;

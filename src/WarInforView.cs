@@ -36,9 +36,9 @@ public class WarInforView : MonoBehaviour {
 	}
 
 	public void initWarInforView () {
-		sProt5408 xx = Game.getGame().info5408;
-		roundLabel.text = Localization.instance.Get("InGame_RoundLeft") + ":" + xx._roundLeft;
-		merchantLeftLabel.text = Localization.instance.Get("InGame_MerchantLeft") +  ":" + xx._merchantmanNumber;
+		sProt5408 info5408 = Game.getGame().info5408;
+		roundLabel.text = Localization.instance.Get("InGame_RoundLeft") + ":" + info5408._roundLeft;
+		merchantLeftLabel.text = Localization.instance.Get("InGame_MerchantLeft") +  ":" + info5408._merchantmanNumber;
 
 		if (Game.getGame().info5402 == null) {
 			Game.getGame().updateSocialList();
@@ -63,7 +63,7 @@ public class WarInforView : MonoBehaviour {
 			bool isGroup = Game.getGame().isMyGroup(shipInfItem._playerId);
 			int sType = Game.getGame().getShipInfo(shipInfItem._shipId)._shipType;
 			
-			if (sType == 0) {
+			if (sType == (int)enumShipType.SHIPTYPE_WARSHIP) {
 				//战舰
 				WarInforCell warInf = NGUITools.AddChild(friendGroup, warInforCell).GetComponent<WarInforCell>();
 				warInf.transform.localPosition = new Vector3(0, -44 * friendIndex, 0);

@@ -4,7 +4,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
 
     private GameObject _warSettlement_Tab_L_Item_prefab;
     private GameObject _warSettlement_Tab_L_self_prefab;
-    private GameObject _warSettlement_Tab_C_base_prefab;
+    private GameObject _warSettlement_Tab_L_base_prefab;
 
     // Use this for initialization
     void Start () {
@@ -21,12 +21,12 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         if (_warSettlement_Tab_L_self_prefab == null) {
             _warSettlement_Tab_L_self_prefab = (GameObject)Resources.Load("UI/Warsettlement/WarSettlement_Tab_L_self");
         }
-        if (_warSettlement_Tab_C_base_prefab == null) {
-            _warSettlement_Tab_C_base_prefab = (GameObject)Resources.Load("UI/Warsettlement/Warsettlement_Tab_L_base");
+        if (_warSettlement_Tab_L_base_prefab == null) {
+            _warSettlement_Tab_L_base_prefab = (GameObject)Resources.Load("UI/Warsettlement/Warsettlement_Tab_L_base");
         }
 
-        GameObject tmpObj = NGUITools.AddChild(this.gameObject, _warSettlement_Tab_C_base_prefab);
-        tmpObj.transform.localPosition += new Vector3(0f, 82f, 0f);
+        GameObject baseObj = NGUITools.AddChild(this.gameObject, _warSettlement_Tab_L_base_prefab);
+        baseObj.transform.localPosition += new Vector3(0f, 82f, 0f);
 
         sProt5118Item warItem = Get5118Item(prot5118, 0);
         sProt5118Item subItem = Get5118Item(prot5118, 1);
@@ -35,30 +35,30 @@ public class WarSettlement_Tab_L : MonoBehaviour {
 
         int i = 0;
 
-        if (Game.getGame().shipType == 0) {
+        if (Game.getGame().shipType == (int)enumShipType.SHIPTYPE_WARSHIP) {
             foreach (sProt5118PlayItem p in warItem._playList) {
                 if (p._playerId != Game.getGame().playid) {
-                    AddOtherItem((byte)0, p, i);
+                    AddOtherItem(0, p, i);
                     i++;
                 }
             }
             foreach (sProt5118PlayItem p in subItem._playList) {
                 if (p._playerId != Game.getGame().playid) {
-                    AddOtherItem((byte)1, p, i);
+                    AddOtherItem(1, p, i);
                     i++;
                 }
             }
         }
-        else if (Game.getGame().shipType == 1) {
+        else if (Game.getGame().shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) {
             foreach (sProt5118PlayItem p in subItem._playList) {
                 if (p._playerId != Game.getGame().playid) {
-                    AddOtherItem((byte)1, p, i);
+                    AddOtherItem(1, p, i);
                     i++;
                 }
             }
             foreach (sProt5118PlayItem p in warItem._playList) {
                 if (p._playerId != Game.getGame().playid) {
-                    AddOtherItem((byte)0, p, i);
+                    AddOtherItem(0, p, i);
                     i++;
                 }
             }
@@ -83,7 +83,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         sProt5118PlayItem selfPlayItem;
         selfPlayItem = new sProt5118PlayItem();
 
-        if (Game.getGame().shipType == 0) {
+        if (Game.getGame().shipType == (int)enumShipType.SHIPTYPE_WARSHIP) {
             foreach (sProt5118PlayItem p in warItem._playList) {
                 if (p._playerId == Game.getGame().playid) {
                     selfPlayItem = p;
@@ -91,7 +91,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
                 }
             }
         }
-        else if (Game.getGame().shipType == 1) {
+        else if (Game.getGame().shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) {
             foreach (sProt5118PlayItem p in subItem._playList) {
                 if (p._playerId == Game.getGame().playid) {
                     selfPlayItem = p;
@@ -101,7 +101,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         }
 
         sProt5109List shipInfo = Game.getGame().getShipInfo(selfPlayItem._armId);
-        string tmpName = "ship_thumb_" + shipInfo._shipModelId;
+        string shipImgName = "ship_thumb_" + shipInfo._shipModelId;
 
         bool expx2 = false;
         bool moneyx2 = false;
@@ -115,7 +115,7 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         if (script != null) {
             script.Init(
             (byte)Game.getGame().shipType, selfPlayItem._nickName,
-            selfPlayItem._level, shipInfo._shipName, tmpName,
+            selfPlayItem._level, shipInfo._shipName, shipImgName,
             selfPlayItem._exp, selfPlayItem._coin, expx2, moneyx2);
         }
     }
@@ -127,10 +127,10 @@ public class WarSettlement_Tab_L : MonoBehaviour {
         string shipSprite = string.Empty;
 
         sProt5109List shipInfo = Game.getGame().getShipInfo(playItem._armId);
-        if (shipInfo._shipType == 1) {
+        if (shipInfo._shipType == (int)enumShipType.SHIPTYPE_SUBMARINE) {
             shipSprite = "Submarine_" + shipInfo._shipModelId;
         }
-        else if (shipInfo._shipType == 0) {
+        else if (shipInfo._shipType == (int)enumShipType.SHIPTYPE_WARSHIP) {
             shipSprite = "WarShip_" + shipInfo._shipModelId;
         }
 
