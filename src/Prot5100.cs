@@ -16,8 +16,8 @@ public class Prot5100
         sProt5100 info;
         info = new sProt5100();
 
-        info._currentPage = (int)json.GetField("page", JSONObject.Type.NULL).n;
-        info._allPage = (int)json.GetField("allPage", JSONObject.Type.NULL).n;
+        info._currentPage = json.GetField("page", JSONObject.Type.NULL).n;
+        info._allPage = json.GetField("allPage", JSONObject.Type.NULL).n;
 
         JSONObject obj = json.GetField("rooms", JSONObject.Type.NULL);
         info._roomNum = obj.list.Count;
@@ -26,7 +26,7 @@ public class Prot5100
         {
             sProt5100List info2;
             info2 = new sProt5100List();
-            JSONObject child = (JSONObject)obj.list[i];
+            JSONObject child = obj.list[i];
             info2._roomID = child.GetField("roomId", JSONObject.Type.LONG).ln;
             info2._hasPassword = (byte)child.GetField("hasPassword", JSONObject.Type.NULL).n;
             info2._num = child.GetField("playerSize", JSONObject.Type.NULL).n;

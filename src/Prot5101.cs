@@ -28,7 +28,7 @@ public class Prot5101
         {
             sProt5101List info2;
             info2 = new sProt5101List();
-            JSONObject child = (JSONObject)obj.list[i];
+            JSONObject child = obj.list[i];
             info2._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
             info2._order = child.GetField("order", JSONObject.Type.NULL).n;
             info._playList.Add(info2);

@@ -30,7 +30,7 @@ public class Prot5102
         {
             sProt5102List info2;
             info2 = new sProt5102List();
-            JSONObject child = (JSONObject)obj.list[i];
+            JSONObject child = obj.list[i];
             info2._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
             info2._prepareState = (byte)child.GetField("prepareState", JSONObject.Type.NULL).n;
             info2._order = child.GetField("order", JSONObject.Type.NULL).n;

@@ -49,7 +49,7 @@ public class Prot5104 : MonoBehaviour
         {
             sProt5104List info2;
             info2 = new sProt5104List();
-            JSONObject child = (JSONObject)obj.list[i];
+            JSONObject child = obj.list[i];
             info2._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
             info2._shipId = child.GetField("shipId", JSONObject.Type.NULL).n;
             info2._campId = child.GetField("camp", JSONObject.Type.NULL).n;
@@ -60,7 +60,7 @@ public class Prot5104 : MonoBehaviour
             y = child.GetField("y", JSONObject.Type.NULL).n;
             info2._x = Game.IntToFloat(x);
             info2._y = Game.IntToFloat(y);
-            info2._shipHP = (int)child.GetField("shipHp", JSONObject.Type.NULL).n;
+            info2._shipHP = child.GetField("shipHp", JSONObject.Type.NULL).n;
             JSONObject obj2 = child.GetField("arms", JSONObject.Type.NULL);
             
             info2._armList = new System.Collections.ArrayList(obj2.list.Count);
@@ -68,14 +68,14 @@ public class Prot5104 : MonoBehaviour
             {
                 sProt5104ArmList info3;
                 info3 = new sProt5104ArmList();
-                info3._armId = (int)JSON_child.GetField("skillId", JSONObject.Type.NULL).n;
-                info3._order = (int)JSON_child.GetField("order", JSONObject.Type.NULL).n;
+                info3._armId = JSON_child.GetField("skillId", JSONObject.Type.NULL).n;
+                info3._order = JSON_child.GetField("order", JSONObject.Type.NULL).n;
                 if (info2._playId == Game.getGame().playid) //自己
                 {
-                    info3._specialType = (int)JSON_child.GetField("payType", JSONObject.Type.NULL).n;
+                    info3._specialType = JSON_child.GetField("payType", JSONObject.Type.NULL).n;
                     if (info3._specialType == 1) //限量
                     {
-                        info3._count = (int)JSON_child.GetField("count", JSONObject.Type.NULL).n;
+                        info3._count = JSON_child.GetField("count", JSONObject.Type.NULL).n;
                     }
                 }                
                 

@@ -11,6 +11,6 @@ public class Prot5105
     //报告关键帧播放完毕
     static public long doProtocol5105(JSONObject json, int code)
     {
-        return (long)json.GetField("time", JSONObject.Type.NULL).n;
+        return json.GetField("time", JSONObject.Type.NULL).n;
     }
 }

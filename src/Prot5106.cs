@@ -112,10 +112,10 @@ public class Prot5106 : MonoBehaviour
     static public sProt5106 doProtocol5106(JSONObject json, int code)
     {
         sProt5106 info = new sProt5106();
-        info._playerCount = (int)json.GetField("playerCount", JSONObject.Type.NULL).n;
+        info._playerCount = json.GetField("playerCount", JSONObject.Type.NULL).n;
         info._time = json.GetField("aniTime", JSONObject.Type.LONG).ln;
-        info._gamewinner = (int)json.GetField("winner", JSONObject.Type.NULL).n;
-        info._overFrame = (int)json.GetField("overFrame", JSONObject.Type.NULL).n;
+        info._gamewinner = json.GetField("winner", JSONObject.Type.NULL).n;
+        info._overFrame = json.GetField("overFrame", JSONObject.Type.NULL).n;
 
         JSONObject temp = json.GetField("units", JSONObject.Type.NULL);
 	    int playerCount = temp.list.Count;        
@@ -124,7 +124,7 @@ public class Prot5106 : MonoBehaviour
 	    {
             sProt5106List list = new sProt5106List();
 		    list._playId = obj.GetField("playerId",JSONObject.Type.LONG).ln;
-            list._shipId = (int)obj.GetField("shipId",JSONObject.Type.NULL).n;
+            list._shipId = obj.GetField("shipId",JSONObject.Type.NULL).n;
 		    list._shipType = (byte)obj.GetField("shipType",JSONObject.Type.NULL).n;
 
             JSONObject objl = obj.GetField("results", JSONObject.Type.NULL);
@@ -136,7 +136,7 @@ public class Prot5106 : MonoBehaviour
                 klist._killSelfList = new ArrayList();
                 klist._killOtherPlayerList = new ArrayList();
                 klist._gameWinnerInfo = new sProt5106GameWinnerInfo();
-                klist._keyType = (int)objl_tmp.GetField("skillId", JSONObject.Type.NULL).n;
+                klist._keyType = objl_tmp.GetField("skillId", JSONObject.Type.NULL).n;
                 klist._isDie = (byte)objl_tmp.GetField("isDie", JSONObject.Type.NULL).n;
 		        
 				// 持续技能
@@ -147,11 +147,11 @@ public class Prot5106 : MonoBehaviour
                 {
 
 					sProt5106ContinueSkill cslist = new sProt5106ContinueSkill();
-					cslist._flagId = (int)csl.GetField("flagId",JSONObject.Type.NULL).n;
-					cslist._skillId = (int)csl.GetField("skillId",JSONObject.Type.NULL).n;
+					cslist._flagId = csl.GetField("flagId",JSONObject.Type.NULL).n;
+					cslist._skillId = csl.GetField("skillId",JSONObject.Type.NULL).n;
 					cslist._state = (byte)csl.GetField("state", JSONObject.Type.NULL).n;
-					cslist._timeCount = (int)csl.GetField("lastTime", JSONObject.Type.NULL).n;
-                    cslist._timeLeft = (int)csl.GetField("duration", JSONObject.Type.NULL).n;
+					cslist._timeCount = csl.GetField("lastTime", JSONObject.Type.NULL).n;
+                    cslist._timeLeft = csl.GetField("duration", JSONObject.Type.NULL).n;
                     if (cslist._state == 2)
                     {
                         cslist._playId = csl.GetField("playerId", JSONObject.Type.LONG).ln;
@@ -166,10 +166,10 @@ public class Prot5106 : MonoBehaviour
 				}
                 if (klist._keyType != -1)
                 {
-                    klist._hp = (int)objl_tmp.GetField("hp", JSONObject.Type.NULL).n;
-                    klist._op = (int)objl_tmp.GetField("op", JSONObject.Type.NULL).n;
-                    klist._oldHp = (int)objl_tmp.GetField("oldHp", JSONObject.Type.NULL).n;
-                    klist._oldOp = (int)objl_tmp.GetField("oldOp", JSONObject.Type.NULL).n;
+                    klist._hp = objl_tmp.GetField("hp", JSONObject.Type.NULL).n;
+                    klist._op = objl_tmp.GetField("op", JSONObject.Type.NULL).n;
+                    klist._oldHp = objl_tmp.GetField("oldHp", JSONObject.Type.NULL).n;
+                    klist._oldOp = objl_tmp.GetField("oldOp", JSONObject.Type.NULL).n;
                     JSONObject temp2 = objl_tmp.GetField("wasHit", JSONObject.Type.NULL);
                     klist._attackNum = temp2.list.Count;
                     klist._attackList = new ArrayList(klist._attackNum);
@@ -177,16 +177,16 @@ public class Prot5106 : MonoBehaviour
                     {
                         sProt5106Attack tlist = new sProt5106Attack();
                         tlist._playerId = obj2.GetField("playerId", JSONObject.Type.LONG).ln;
-                        tlist._distance = (int)obj2.GetField("distance", JSONObject.Type.NULL).n;
-                        tlist._skillId = (int)obj2.GetField("skillId", JSONObject.Type.NULL).n;
-                        tlist._hp = (int)obj2.GetField("hp", JSONObject.Type.NULL).n;
-                        tlist._op = (int)obj2.GetField("oxygen", JSONObject.Type.NULL).n;
-                        tlist._otherHp = (int)obj2.GetField("otherHp", JSONObject.Type.NULL).n;
+                        tlist._distance = obj2.GetField("distance", JSONObject.Type.NULL).n;
+                        tlist._skillId = obj2.GetField("skillId", JSONObject.Type.NULL).n;
+                        tlist._hp = obj2.GetField("hp", JSONObject.Type.NULL).n;
+                        tlist._op = obj2.GetField("oxygen", JSONObject.Type.NULL).n;
+                        tlist._otherHp = obj2.GetField("otherHp", JSONObject.Type.NULL).n;
                         tlist._baoJi = (byte)obj2.GetField("baoJi", JSONObject.Type.NULL).n;
                         tlist._heJi = (byte)obj2.GetField("heJi", JSONObject.Type.NULL).n;
                         klist._attackList.Add(tlist);
                     }
-                    klist._findType = (int)objl_tmp.GetField("findType", JSONObject.Type.NULL).n;
+                    klist._findType = objl_tmp.GetField("findType", JSONObject.Type.NULL).n;
                     klist._shipstate = (byte)objl_tmp.GetField("curshipState", JSONObject.Type.NULL).n;
                     int tempX;
                     int tempY;
@@ -205,8 +205,8 @@ public class Prot5106 : MonoBehaviour
                         klist._pathPointNumList = new ArrayList(klist._pathPointNum);
                         foreach (JSONObject pointjson in moveJOSN.list)
                         {
-                            int x2 = (int)pointjson.GetField("x", JSONObject.Type.NULL).n;
-                            int y2 = (int)pointjson.GetField("y", JSONObject.Type.NULL).n;
+                            int x2 = pointjson.GetField("x", JSONObject.Type.NULL).n;
+                            int y2 = pointjson.GetField("y", JSONObject.Type.NULL).n;
                             Vector2 tempPoint;
                             tempPoint.x = Game.IntToFloat100(x2);
                             tempPoint.y = Game.IntToFloat100(y2);
@@ -217,10 +217,10 @@ public class Prot5106 : MonoBehaviour
                     {
                         // 火箭炮/鱼雷
                         {
-                            klist._skillState = (int)objl_tmp.GetField("state", JSONObject.Type.NULL).n;
+                            klist._skillState = objl_tmp.GetField("state", JSONObject.Type.NULL).n;
                             if (klist._skillState == 1)
                             {
-                                klist._isRoquet = (int)objl_tmp.GetField("isHit", JSONObject.Type.NULL).n;
+                                klist._isRoquet = objl_tmp.GetField("isHit", JSONObject.Type.NULL).n;
                                 if (klist._isRoquet == 1)
                                 {
                                     klist._roquetPlayerID = objl_tmp.GetField("playerId", JSONObject.Type.LONG).ln;

@@ -19,10 +19,10 @@ public class Prot5107
     static public sProt5107 doProtocol5107(JSONObject json, int code)
     {
         sProt5107 info = new sProt5107();
-        info._state = (int)json.GetField("state", JSONObject.Type.NULL).n;
+        info._state = json.GetField("state", JSONObject.Type.NULL).n;
         if (info._state == 1)
         {
-            info._ring = (int)json.GetField("ring", JSONObject.Type.NULL).n;
+            info._ring = json.GetField("ring", JSONObject.Type.NULL).n;
             info._time = json.GetField("time", JSONObject.Type.LONG).ln;
         }
         return info;

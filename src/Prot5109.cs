@@ -17,7 +17,7 @@ public class Prot5109
 		
 		for(int i=0 ; i<prot._shipNum ; i++){
 			sProt5109List item = new sProt5109List() ;
-			JSONObject temJson = (JSONObject)array.list[i];
+			JSONObject temJson = array.list[i];
 			item._shipID 		= temJson.GetField("shipId",JSONObject.Type.NULL).n;
 			item._shipName  	= temJson.GetField("shipName",JSONObject.Type.NULL).str;
 			
@@ -55,7 +55,7 @@ public class Prot5109
 			item._shipStateList = new ArrayList(item._shipStateNum);		
 			
 			for(int j=0 ; j< item._shipStateNum ; j++){
-				JSONObject temStateJson = (JSONObject)arrayState.list[j];
+				JSONObject temStateJson = arrayState.list[j];
 				
 				sProt5109StateList node ;
 				node = new sProt5109StateList();
@@ -76,7 +76,7 @@ public class Prot5109
 				JSONObject arms = temStateJson.GetField("arms",JSONObject.Type.NULL);
 				node._shipStateArms = new ArrayList(arms.list.Count);
 				for(int k = 0; k < arms.list.Count ; k++){
-					node._shipStateArms.Add(((JSONObject)arms.list[k]).n);
+					node._shipStateArms.Add(arms.list[k].n);
 				}
 				item._shipStateList.Add(node);
 			}

@@ -78,7 +78,7 @@ public class Prot5110
 
 		for(int i = 0; i < prot._skillNum; i++){
 			sProt5110SkillItem item = new sProt5110SkillItem();
-			JSONObject temJson = (JSONObject)array.list[i];
+			JSONObject temJson = array.list[i];
 			item._skillId = temJson.GetField("skillId",JSONObject.Type.NULL).n;
             item._skillRelation = temJson.GetField("skillRelation", JSONObject.Type.NULL).n;
 			JSONObject arrayState = temJson.GetField("stateArray",JSONObject.Type.NULL);

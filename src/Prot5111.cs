@@ -28,7 +28,7 @@ public class Prot5111
 		prot._mapList = new ArrayList(array.list.Count);
 		for(int i=0 ; i<array.list.Count ; i++)
 		{
-			JSONObject temJson = (JSONObject)array.list[i];
+			JSONObject temJson = array.list[i];
 			sProt5111Map node = new sProt5111Map();
 			node._mapId = temJson.GetField("mapId",JSONObject.Type.NULL).n;
 			node._imgId = temJson.GetField("img",JSONObject.Type.NULL).n;
@@ -40,7 +40,7 @@ public class Prot5111
 			
 			for(int j = 0; j < array2.list.Count ; j++){
 				
-				JSONObject temJson2 = (JSONObject)array2.list[j];
+				JSONObject temJson2 = array2.list[j];
 				sProt5111Barrier item;
 				item = new sProt5111Barrier();
 				item._barrierId = temJson2.GetField("barrierId",JSONObject.Type.NULL).n;

@@ -34,7 +34,7 @@ public class Prot5113
 		prot._tools = new ArrayList(array.list.Count);
 
 		for(int i=0 ; i<array.list.Count ; i++){
-			JSONObject temJson = (JSONObject)array.list[i];
+			JSONObject temJson = array.list[i];
 			sProt5113Item item = new sProt5113Item();
 			item._toolId = temJson.GetField("id",JSONObject.Type.NULL).n;
 			item._toolName = temJson.GetField("name",JSONObject.Type.NULL).str;

@@ -23,7 +23,7 @@ public class Prot5119 : MonoBehaviour
 		{
 			sProt5119Item item ;
 			item = new sProt5119Item() ;
-			JSONObject temJson = (JSONObject)array.list[i];
+			JSONObject temJson = array.list[i];
 			item._level = temJson.GetField("level",JSONObject.Type.NULL).n;
 			item._exp = temJson.GetField("exp",JSONObject.Type.NULL).n;
 			

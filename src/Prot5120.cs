@@ -20,7 +20,7 @@ public class Prot5120
 		
 		for(int i=0 ; i<arr.list.Count ; i++)
 		{
-			JSONObject temJson = (JSONObject)arr.list[i];
+			JSONObject temJson = arr.list[i];
             sProt5120Item item;
             item = new sProt5120Item();
             item._flagId = temJson.GetField("flagId", JSONObject.Type.NULL).n;

@@ -31,7 +31,7 @@ public class Prot5133
         prot._medalList = new List<MedalItemBase>(prot._count);
         for (int i = 0; i < propList.list.Count; i++)
         {
-            JSONObject item = (JSONObject)propList.list[i];
+            JSONObject item = propList.list[i];
             MedalItemBase temNode = new MedalItemBase();
             temNode._medalId = item.GetField("medalId", JSONObject.Type.NULL).n;
             temNode._medalType = item.GetField("medalType", JSONObject.Type.NULL).n;

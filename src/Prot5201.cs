@@ -23,7 +23,7 @@ public class Prot5201 {
 		prot._tools = new ArrayList(array.list.Count);
 		
 		for(int i=0 ; i<array.list.Count ; i++){
-			JSONObject temJson = (JSONObject)array.list[i];
+			JSONObject temJson = array.list[i];
 			sProt5201Item item = new sProt5201Item();
 			item._toolId = temJson.GetField("id",JSONObject.Type.NULL).n;
 			item._toolNum = temJson.GetField("count",JSONObject.Type.NULL).n;

@@ -17,7 +17,7 @@ public class Prot5202{
 		prot._equipnentList = new ArrayList(array.list.Count);
 
 		for(int i=0 ; i<array.list.Count ; i++){
-			JSONObject temJson = (JSONObject)array.list[i];
+			JSONObject temJson = array.list[i];
 			sProt5202List item;
 			item = new sProt5202List();
 			item._equipnentId = temJson.GetField("equipnentId",JSONObject.Type.NULL).n;

@@ -15,7 +15,7 @@ public class Prot5203 {
 		prot._equipnentList = new ArrayList(array.list.Count);
 
 		for(int i=0 ; i<array.list.Count ; i++){
-			JSONObject temJson = (JSONObject)array.list[i];
+			JSONObject temJson = array.list[i];
 			sProt5203List item;
 			item = new sProt5203List();
 			item._equipnentId = temJson.GetField("equipnentId",JSONObject.Type.NULL).n;

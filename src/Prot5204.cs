@@ -31,7 +31,7 @@ public class Prot5204 {
 		prot._docks = new ArrayList(array.list.Count);
 		
 		for(int i=0 ; i<array.list.Count ; i++){
-			JSONObject temJson = (JSONObject)array.list[i];
+			JSONObject temJson = array.list[i];
 			sProt5204Item item = new sProt5204Item();
             item._playerId = temJson.GetField("playerId", JSONObject.Type.LONG).ln;
 			item._shipId = temJson.GetField("armId",JSONObject.Type.NULL).n;
@@ -41,7 +41,7 @@ public class Prot5204 {
             item._medalList = new List<ShipMedalItem>(array2.list.Count);
             for (int j = 0; j < array2.list.Count; j++)
             {
-                JSONObject temJson2 = (JSONObject)array2.list[j];
+                JSONObject temJson2 = array2.list[j];
                 ShipMedalItem temNode = new ShipMedalItem();
                 temNode._medalId = temJson2.GetField("medalId", JSONObject.Type.NULL).n;
                 temNode._time = temJson2.GetField("time", JSONObject.Type.LONG).ln;

@@ -39,7 +39,7 @@ public class Prot5402
 		for(int i=0 ; i < arr.list.Count ; i++)
 		{
 			sProt5402Item node = new sProt5402Item();
-			JSONObject temJson = (JSONObject)arr.list[i];
+			JSONObject temJson = arr.list[i];
 			node._Id = temJson.GetField("targetId",JSONObject.Type.LONG).ln;
 			node._nickName = temJson.GetField("targetNickName",JSONObject.Type.NULL).str;
 			node._headImageId = temJson.GetField("gravatar",JSONObject.Type.NULL).n;
@@ -53,7 +53,7 @@ public class Prot5402
 		for(int i=0 ; i < arr2.list.Count ; i++)
 		{
 			sProt5402Item node = new sProt5402Item();
-			JSONObject temJson = (JSONObject)arr2.list[i];
+			JSONObject temJson = arr2.list[i];
 			node._Id = temJson.GetField("targetId",JSONObject.Type.LONG).ln;
 			node._nickName = temJson.GetField("targetNickName",JSONObject.Type.NULL).str;
 			prot._blacks.Add(node);

@@ -56,7 +56,7 @@ public class Prot5408
 
 
 
-			JSONObject itemJson = (JSONObject)list.list [i];
+			JSONObject itemJson = list.list [i];
 
 
 

@@ -99,7 +99,7 @@ public class Prot5410
 
 		
 
-					JSONObject itemJson = (JSONObject)array .list [i];
+					JSONObject itemJson = array .list [i];
 
 
 
@@ -153,7 +153,7 @@ public class Prot5410
 
 
 
-					JSONObject itemJson = (JSONObject)array.list [i];
+					JSONObject itemJson = array.list [i];
 
 
 
@@ -207,7 +207,7 @@ public class Prot5410
 
 
 
-					JSONObject itemJson = (JSONObject)array.list [i];
+					JSONObject itemJson = array.list [i];
 
 
 

@@ -80,7 +80,7 @@ public class Prot5420
 
 
 
-			JSONObject itemJson = (JSONObject)array .list [i];
+			JSONObject itemJson = array .list [i];
 
 
 
@@ -169,7 +169,7 @@ public class Prot5421
 
 
 
-			JSONObject itemJson = (JSONObject)array .list [i];
+			JSONObject itemJson = array .list [i];
 
 
 
@@ -260,7 +260,7 @@ public class Prot5422
 
 
 
-			JSONObject itemJson = (JSONObject)array .list [i];
+			JSONObject itemJson = array .list [i];
 
 
 
@@ -350,7 +350,7 @@ public class Prot5423
 
 
 
-			JSONObject itemJson = (JSONObject)array .list [i];
+			JSONObject itemJson = array .list [i];
 
 
 

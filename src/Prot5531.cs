@@ -48,7 +48,7 @@ public class Prot5531 : MonoBehaviour
 			sProt5531CdSkillItem item;
 			item = new sProt5531CdSkillItem ();
 
-			JSONObject itemJson = (JSONObject)cdSkillArray.list [i];
+			JSONObject itemJson = cdSkillArray.list [i];
 
 			item._skillId = itemJson .GetField ("skillId", JSONObject.Type.NULL).n;
 			item._cdSurplusKey = itemJson .GetField ("surT", JSONObject.Type.NULL).n;
@@ -63,7 +63,7 @@ public class Prot5531 : MonoBehaviour
 			sProt5531PaySkillItem item;
 			item = new sProt5531PaySkillItem ();
 
-			JSONObject itemJson = (JSONObject)paySkillArray.list [i];
+			JSONObject itemJson = paySkillArray.list [i];
 
 			item._skillId = itemJson .GetField ("skillId", JSONObject.Type.NULL).n;
 			item._userNum = itemJson .GetField ("surC", JSONObject.Type.NULL).n;
@@ -76,7 +76,7 @@ public class Prot5531 : MonoBehaviour
 			sProt5401 item;
 			item = new sProt5401 ();
 
-			JSONObject itemJson = (JSONObject)flagsArray .list [i];
+			JSONObject itemJson = flagsArray .list [i];
 
 			item._flagId = itemJson .GetField ("flagId", JSONObject.Type.NULL).n;
 			item._playerId = itemJson .GetField ("playerId", JSONObject.Type.LONG).ln;
@@ -101,7 +101,7 @@ public class Prot5531 : MonoBehaviour
 		{
 			sProt5531PlayerInfo item = new sProt5531PlayerInfo();
 
-			JSONObject itemJson = (JSONObject)playerArray.list [i];
+			JSONObject itemJson = playerArray.list [i];
 
 			item._playerId = itemJson .GetField ("playerId", JSONObject.Type.LONG).ln;
 			item._isDie = itemJson .GetField ("die", JSONObject.Type.NULL).n;

@@ -30,7 +30,7 @@ public class Prot5532
         JSONObject msgs = json.GetField("msgs", JSONObject.Type.NULL);
         for (int i = 0; i < msgs.list.Count; i++)
         {
-            JSONObject itemJson = (JSONObject)msgs.list[i];
+            JSONObject itemJson = msgs.list[i];
             sProt5532Item item = new sProt5532Item();
 
             item._order = itemJson.GetField("order", JSONObject.Type.NULL).n;

@@ -34,7 +34,7 @@ public static sProt5804 doProtocol5804(JSONObject json, int code)
 	for (int i = 0; i < playerArray.list.Count; i++) {
 		
 
-			JSONObject itemJson = (JSONObject)playerArray.list [i];
+			JSONObject itemJson = playerArray.list [i];
 
 
 				sProt5804Item item ;

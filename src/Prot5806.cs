@@ -30,7 +30,7 @@ public static sProt5806  doProtocol5806(JSONObject json, int code)
 	
 	for (int i = 0; i < playerArray.list.Count; i++) {
 		
-		JSONObject itemJson = (JSONObject)playerArray.list [i];
+		JSONObject itemJson = playerArray.list [i];
 		
 		
 		sProt5806Item item ;

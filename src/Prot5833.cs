@@ -50,7 +50,7 @@ public static sProt5833 doProtocol5833(JSONObject json, int code)
 	
 	for (int i = 0; i < playerArray.list.Count; i++) {
 		
-		JSONObject itemJson = (JSONObject)playerArray.list [i];
+		JSONObject itemJson = playerArray.list [i];
 		
 		
 		sProt5833Item item ;

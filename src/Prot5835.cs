@@ -10,7 +10,7 @@ public class Prot5835 : MonoBehaviour
         JSONObject field = json.GetField("playerList");
         sProt5835._playerList = new List<sProt5835Item>(field.list.Count);
         for (int i = 0; i < field.list.Count; i++) {
-            JSONObject jsonobj = (JSONObject)field.list[i];
+            JSONObject jsonobj = field.list[i];
             sProt5835Item sProt5835Item;
             sProt5835Item = new sProt5835Item();
             sProt5835Item._playId = jsonobj.GetField("playerId", JSONObject.Type.LONG).ln;

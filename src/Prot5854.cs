@@ -17,7 +17,7 @@ public class Prot5854 : MonoBehaviour
         JSONObject field = json.GetField("playerList");
         sProt5854._playerList = new List<sProt5854Item>(field.list.Count);
         for (int i = 0; i < field.list.Count; i++) {
-            JSONObject jsonobj = (JSONObject)field.list[i];
+            JSONObject jsonobj = field.list[i];
             sProt5854Item sProt5854Item;
             sProt5854Item = new sProt5854Item();
             sProt5854Item._playId = jsonobj.GetField("playerId", JSONObject.Type.LONG).ln;

@@ -15,7 +15,7 @@ public class Prot5856 : MonoBehaviour
         JSONObject field = json.GetField("playerList");
         sProt5856._playerList = new List<sProt5856Item>(field.list.Count);
         for (int i = 0; i < field.list.Count; i++) {
-            JSONObject jsonobj = (JSONObject)field.list[i];
+            JSONObject jsonobj = field.list[i];
             sProt5856Item sProt5856Item;
             sProt5856Item = new sProt5856Item();
             sProt5856Item._playId = jsonobj.GetField("playerId", JSONObject.Type.LONG).ln;

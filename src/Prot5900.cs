@@ -19,7 +19,7 @@ public class Prot5900
         msg._warShipList = new ArrayList(shipList.list.Count);
         for (int i = 0; i < shipList.list.Count; i++) {
             var item = new sProt5900ShipItem();
-            var jsonItem = (JSONObject)shipList.list[i];
+            var jsonItem = shipList.list[i];
             item._playerId = jsonItem.GetField("playerId", JSONObject.Type.LONG).ln;
             item._shipId = jsonItem.GetField("armId").n;
             item._nickName = jsonItem.GetField("nickName").str;
@@ -33,7 +33,7 @@ public class Prot5900
         msg._submarineList = new ArrayList(subList.list.Count);
         for (int i = 0; i < subList.list.Count; i++) {
             var item = new sProt5900ShipItem();
-            var jsonItem = (JSONObject)subList.list[i];
+            var jsonItem = subList.list[i];
             item._playerId = jsonItem.GetField("playerId", JSONObject.Type.LONG).ln;
             item._shipId = jsonItem.GetField("armId").n;
             item._nickName = jsonItem.GetField("nickName").str;

@@ -18,7 +18,7 @@ public class Prot6000
         if (msg._type == 3) {
             var treasureList = json.GetField("treasure");
             for (int i = 0; i < treasureList.list.Count; i++) {
-                var item = (JSONObject)treasureList.list[i];
+                var item = treasureList.list[i];
                 sProt6000Item toolInfo = new sProt6000Item();
                 toolInfo._toolId = item.GetField("propId").n;
                 toolInfo._toolNum = item.GetField("count").n;

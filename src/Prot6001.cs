@@ -35,7 +35,7 @@ public class Prot6001
         var goodsGet = json.GetField("shop");
         msg._goods = new ArrayList(goodsGet.list.Count);
         for (int i = 0; i < goodsGet.list.Count; i++) {
-            var goodsJson = (JSONObject)goodsGet.list[i];
+            var goodsJson = goodsGet.list[i];
             var goods = new sProt6001Item();
             goods._goodsId = goodsJson.GetField("id").n;
 

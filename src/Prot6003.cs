@@ -32,7 +32,7 @@ public class Prot6003
         var goodsGet = json.GetField("shipShop");
         msg._goods = new ArrayList(goodsGet.list.Count);
         for (int i = 0; i < goodsGet.list.Count; i++) {
-            var goodsJson = (JSONObject)goodsGet.list[i];
+            var goodsJson = goodsGet.list[i];
             var goods = new sProt6003Item();
             goods._goodsId = goodsJson.GetField("goodsId").n;
             goods._shipId = goodsJson.GetField("shipId").n;
