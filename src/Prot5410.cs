@@ -83,7 +83,7 @@ public class Prot5410
 
 		//单船排行榜
 
-		if (protItem._rankType == 0 || protItem._rankType == 1) {
+		if (protItem._rankType == (int)RankType.rtWar || protItem._rankType == (int)RankType.rtSub) {
 
 
 
@@ -133,7 +133,7 @@ public class Prot5410
 
 
 
-		} else if (protItem._rankType == 110) {
+		} else if (protItem._rankType == (int)RankType.rtTeam) {
 
 
 
@@ -187,7 +187,7 @@ public class Prot5410
 
 
 
-		} else if (protItem._rankType == 119) {
+		} else if (protItem._rankType == (int)RankType.rtPersonal) {
 
 
 
