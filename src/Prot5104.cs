@@ -54,12 +54,8 @@ public class Prot5104 : MonoBehaviour
             info2._shipId = child.GetField("shipId", JSONObject.Type.NULL).n;
             info2._campId = child.GetField("camp", JSONObject.Type.NULL).n;
 
-            int x;
-            int y;
-            x = child.GetField("x", JSONObject.Type.NULL).n;
-            y = child.GetField("y", JSONObject.Type.NULL).n;
-            info2._x = Game.IntToFloat(x);
-            info2._y = Game.IntToFloat(y);
+            info2._x = Game.IntToFloat(child.GetField("x", JSONObject.Type.NULL).n);
+            info2._y = Game.IntToFloat(child.GetField("y", JSONObject.Type.NULL).n);
             info2._shipHP = child.GetField("shipHp", JSONObject.Type.NULL).n;
             JSONObject obj2 = child.GetField("arms", JSONObject.Type.NULL);
             

@@ -118,8 +118,7 @@ public class Prot5106 : MonoBehaviour
         info._overFrame = json.GetField("overFrame", JSONObject.Type.NULL).n;
 
         JSONObject temp = json.GetField("units", JSONObject.Type.NULL);
-	    int playerCount = temp.list.Count;        
-        info._playerList = new ArrayList(playerCount);
+        info._playerList = new ArrayList(temp.list.Count);
 	    foreach (JSONObject obj in temp.list)
 	    {
             sProt5106List list = new sProt5106List();
@@ -156,12 +155,8 @@ public class Prot5106 : MonoBehaviour
                     {
                         cslist._playId = csl.GetField("playerId", JSONObject.Type.LONG).ln;
                     }
-                    int x;
-                    int y;
-                    x = csl.GetField("x", JSONObject.Type.NULL).n;
-                    y = csl.GetField("y", JSONObject.Type.NULL).n;
-                    cslist._x = Game.IntToFloat(x);
-                    cslist._y = Game.IntToFloat(y);
+                    cslist._x = Game.IntToFloat(csl.GetField("x", JSONObject.Type.NULL).n);
+                    cslist._y = Game.IntToFloat(csl.GetField("y", JSONObject.Type.NULL).n);
 					klist._continueSkillList.Add(cslist);
 				}
                 if (klist._keyType != -1)
@@ -188,12 +183,8 @@ public class Prot5106 : MonoBehaviour
                     }
                     klist._findType = objl_tmp.GetField("findType", JSONObject.Type.NULL).n;
                     klist._shipstate = (byte)objl_tmp.GetField("curshipState", JSONObject.Type.NULL).n;
-                    int tempX;
-                    int tempY;
-                    tempX = objl_tmp.GetField("pointX", JSONObject.Type.NULL).n;
-                    tempY = objl_tmp.GetField("pointY", JSONObject.Type.NULL).n;
-                    klist._keyPointX = Game.IntToFloat(tempX);
-                    klist._keyPointY = Game.IntToFloat(tempY);
+                    klist._keyPointX = Game.IntToFloat(objl_tmp.GetField("pointX", JSONObject.Type.NULL).n);
+                    klist._keyPointY = Game.IntToFloat(objl_tmp.GetField("pointY", JSONObject.Type.NULL).n);
                     klist._directionX = Game.IntToFloat(objl_tmp.GetField("directionX", JSONObject.Type.NULL).n);
                     klist._directionY = Game.IntToFloat(objl_tmp.GetField("directionY", JSONObject.Type.NULL).n);
                     sProt5110SkillItem skCfg = Game.getGame().getSkillInfo(klist._keyType);
@@ -205,12 +196,10 @@ public class Prot5106 : MonoBehaviour
                         klist._pathPointNumList = new ArrayList(klist._pathPointNum);
                         foreach (JSONObject pointjson in moveJOSN.list)
                         {
-                            int x2 = pointjson.GetField("x", JSONObject.Type.NULL).n;
-                            int y2 = pointjson.GetField("y", JSONObject.Type.NULL).n;
-                            Vector2 tempPoint;
-                            tempPoint.x = Game.IntToFloat100(x2);
-                            tempPoint.y = Game.IntToFloat100(y2);
-                            klist._pathPointNumList.Add(tempPoint);
+                            Vector2 point;
+                            point.x = Game.IntToFloat100(pointjson.GetField("x", JSONObject.Type.NULL).n);
+                            point.y = Game.IntToFloat100(pointjson.GetField("y", JSONObject.Type.NULL).n);
+                            klist._pathPointNumList.Add(point);
                         }
                     }
                     else if(klist._keyType!=-1)

@@ -32,8 +32,7 @@ public class Prot5202{
 			JSONObject rely = temJson.GetField("rely",JSONObject.Type.NULL);
 			item._relyList = new ArrayList(rely.list.Count);
 			foreach(JSONObject js in rely.list){
-				int par = js.n;
-				item._relyList.Add(par);
+				item._relyList.Add(js.n);
 			}
 			prot._equipnentList.Add(item);
 			
