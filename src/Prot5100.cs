@@ -24,14 +24,14 @@ public class Prot5100
         info._roomList = new System.Collections.ArrayList(info._roomNum);
         for (int i = 0; i < info._roomNum; ++i)
         {
-            sProt5100List info2;
-            info2 = new sProt5100List();
+            sProt5100List room;
+            room = new sProt5100List();
             JSONObject child = obj.list[i];
-            info2._roomID = child.GetField("roomId", JSONObject.Type.LONG).ln;
-            info2._hasPassword = (byte)child.GetField("hasPassword", JSONObject.Type.NULL).n;
-            info2._num = child.GetField("playerSize", JSONObject.Type.NULL).n;
-            info2._maxNum = child.GetField("admitSize", JSONObject.Type.NULL).n;
-            info._roomList.Add(info2);
+            room._roomID = child.GetField("roomId", JSONObject.Type.LONG).ln;
+            room._hasPassword = (byte)child.GetField("hasPassword", JSONObject.Type.NULL).n;
+            room._num = child.GetField("playerSize", JSONObject.Type.NULL).n;
+            room._maxNum = child.GetField("admitSize", JSONObject.Type.NULL).n;
+            info._roomList.Add(room);
         }
         return info;
     }

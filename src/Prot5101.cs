@@ -26,12 +26,12 @@ public class Prot5101
         info._playList = new System.Collections.ArrayList(PlayNum);
         for (int i = 0; i < PlayNum; ++i)
         {
-            sProt5101List info2;
-            info2 = new sProt5101List();
+            sProt5101List player;
+            player = new sProt5101List();
             JSONObject child = obj.list[i];
-            info2._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
-            info2._order = child.GetField("order", JSONObject.Type.NULL).n;
-            info._playList.Add(info2);
+            player._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
+            player._order = child.GetField("order", JSONObject.Type.NULL).n;
+            info._playList.Add(player);
         }
 
 

@@ -28,13 +28,13 @@ public class Prot5102
         info._playList = new System.Collections.ArrayList(PlayNum);
         for (int i = 0; i < PlayNum; ++i)
         {
-            sProt5102List info2;
-            info2 = new sProt5102List();
+            sProt5102List player;
+            player = new sProt5102List();
             JSONObject child = obj.list[i];
-            info2._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
-            info2._prepareState = (byte)child.GetField("prepareState", JSONObject.Type.NULL).n;
-            info2._order = child.GetField("order", JSONObject.Type.NULL).n;
-            info._playList.Add(info2);
+            player._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
+            player._prepareState = (byte)child.GetField("prepareState", JSONObject.Type.NULL).n;
+            player._order = child.GetField("order", JSONObject.Type.NULL).n;
+            info._playList.Add(player);
         }
 
 

@@ -26,12 +26,12 @@ public class Prot5103
         info._playList = new System.Collections.ArrayList(PlayNum);
         for (int i = 0; i < PlayNum; ++i)
         {
-            sProt5103List info2;
-            info2 = new sProt5103List();
+            sProt5103List player;
+            player = new sProt5103List();
             JSONObject child = obj.list[i];
-            info2._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
-            info2._order = child.GetField("order", JSONObject.Type.NULL).n;
-            info._playList.Add(info2);
+            player._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
+            player._order = child.GetField("order", JSONObject.Type.NULL).n;
+            info._playList.Add(player);
         }
 
 

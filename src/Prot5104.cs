@@ -47,37 +47,37 @@ public class Prot5104 : MonoBehaviour
         info._playList = new System.Collections.ArrayList(PlayNum);
         for (int i = 0; i < PlayNum; ++i)
         {
-            sProt5104List info2;
-            info2 = new sProt5104List();
+            sProt5104List player;
+            player = new sProt5104List();
             JSONObject child = obj.list[i];
-            info2._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
-            info2._shipId = child.GetField("shipId", JSONObject.Type.NULL).n;
-            info2._campId = child.GetField("camp", JSONObject.Type.NULL).n;
+            player._playId = child.GetField("playerId", JSONObject.Type.LONG).ln;
+            player._shipId = child.GetField("shipId", JSONObject.Type.NULL).n;
+            player._campId = child.GetField("camp", JSONObject.Type.NULL).n;
 
-            info2._x = Game.IntToFloat(child.GetField("x", JSONObject.Type.NULL).n);
-            info2._y = Game.IntToFloat(child.GetField("y", JSONObject.Type.NULL).n);
-            info2._shipHP = child.GetField("shipHp", JSONObject.Type.NULL).n;
-            JSONObject obj2 = child.GetField("arms", JSONObject.Type.NULL);
+            player._x = Game.IntToFloat(child.GetField("x", JSONObject.Type.NULL).n);
+            player._y = Game.IntToFloat(child.GetField("y", JSONObject.Type.NULL).n);
+            player._shipHP = child.GetField("shipHp", JSONObject.Type.NULL).n;
+            JSONObject arms = child.GetField("arms", JSONObject.Type.NULL);
             
-            info2._armList = new System.Collections.ArrayList(obj2.list.Count);
-            foreach (JSONObject JSON_child in obj2.list)
+            player._armList = new System.Collections.ArrayList(arms.list.Count);
+            foreach (JSONObject armJson in arms.list)
             {
-                sProt5104ArmList info3;
-                info3 = new sProt5104ArmList();
-                info3._armId = JSON_child.GetField("skillId", JSONObject.Type.NULL).n;
-                info3._order = JSON_child.GetField("order", JSONObject.Type.NULL).n;
-                if (info2._playId == Game.getGame().playid) //自己
+                sProt5104ArmList arm;
+                arm = new sProt5104ArmList();
+                arm._armId = armJson.GetField("skillId", JSONObject.Type.NULL).n;
+                arm._order = armJson.GetField("order", JSONObject.Type.NULL).n;
+                if (player._playId == Game.getGame().playid) //自己
                 {
-                    info3._specialType = JSON_child.GetField("payType", JSONObject.Type.NULL).n;
-                    if (info3._specialType == 1) //限量
+                    arm._specialType = armJson.GetField("payType", JSONObject.Type.NULL).n;
+                    if (arm._specialType == 1) //限量
                     {
-                        info3._count = JSON_child.GetField("count", JSONObject.Type.NULL).n;
+                        arm._count = armJson.GetField("count", JSONObject.Type.NULL).n;
                     }
                 }                
                 
-                info2._armList.Add(info3);
+                player._armList.Add(arm);
             }            
-            info._playList.Add(info2);
+            info._playList.Add(player);
         }
         Debug.Log("5104 end");
         return info;

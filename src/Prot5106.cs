@@ -117,29 +117,29 @@ public class Prot5106 : MonoBehaviour
         info._gamewinner = json.GetField("winner", JSONObject.Type.NULL).n;
         info._overFrame = json.GetField("overFrame", JSONObject.Type.NULL).n;
 
-        JSONObject temp = json.GetField("units", JSONObject.Type.NULL);
-        info._playerList = new ArrayList(temp.list.Count);
-	    foreach (JSONObject obj in temp.list)
+        JSONObject units = json.GetField("units", JSONObject.Type.NULL);
+        info._playerList = new ArrayList(units.list.Count);
+	    foreach (JSONObject playerJson in units.list)
 	    {
-            sProt5106List list = new sProt5106List();
-		    list._playId = obj.GetField("playerId",JSONObject.Type.LONG).ln;
-            list._shipId = obj.GetField("shipId",JSONObject.Type.NULL).n;
-		    list._shipType = (byte)obj.GetField("shipType",JSONObject.Type.NULL).n;
+            sProt5106List player = new sProt5106List();
+		    player._playId = playerJson.GetField("playerId",JSONObject.Type.LONG).ln;
+            player._shipId = playerJson.GetField("shipId",JSONObject.Type.NULL).n;
+		    player._shipType = (byte)playerJson.GetField("shipType",JSONObject.Type.NULL).n;
 
-            JSONObject objl = obj.GetField("results", JSONObject.Type.NULL);
-		    list._keyNum = objl.list.Count;
-            list._keyList = new ArrayList(list._keyNum);
-            foreach (JSONObject objl_tmp in objl.list)
+            JSONObject results = playerJson.GetField("results", JSONObject.Type.NULL);
+		    player._keyNum = results.list.Count;
+            player._keyList = new ArrayList(player._keyNum);
+            foreach (JSONObject resultJson in results.list)
             {
 			    sProt5106KeyList klist = new sProt5106KeyList();
                 klist._killSelfList = new ArrayList();
                 klist._killOtherPlayerList = new ArrayList();
                 klist._gameWinnerInfo = new sProt5106GameWinnerInfo();
-                klist._keyType = objl_tmp.GetField("skillId", JSONObject.Type.NULL).n;
-                klist._isDie = (byte)objl_tmp.GetField("isDie", JSONObject.Type.NULL).n;
+                klist._keyType = resultJson.GetField("skillId", JSONObject.Type.NULL).n;
+                klist._isDie = (byte)resultJson.GetField("isDie", JSONObject.Type.NULL).n;
 		        
 				// 持续技能
-				JSONObject continueSkill = objl_tmp.GetField("buoys", JSONObject.Type.NULL);
+				JSONObject continueSkill = resultJson.GetField("buoys", JSONObject.Type.NULL);
 				klist._continueSkillNum = continueSkill.list.Count;
 				klist._continueSkillList = new ArrayList(klist._continueSkillNum);
                 foreach (JSONObject csl in continueSkill.list)
@@ -161,37 +161,37 @@ public class Prot5106 : MonoBehaviour
 				}
                 if (klist._keyType != -1)
                 {
-                    klist._hp = objl_tmp.GetField("hp", JSONObject.Type.NULL).n;
-                    klist._op = objl_tmp.GetField("op", JSONObject.Type.NULL).n;
-                    klist._oldHp = objl_tmp.GetField("oldHp", JSONObject.Type.NULL).n;
-                    klist._oldOp = objl_tmp.GetField("oldOp", JSONObject.Type.NULL).n;
-                    JSONObject temp2 = objl_tmp.GetField("wasHit", JSONObject.Type.NULL);
-                    klist._attackNum = temp2.list.Count;
+                    klist._hp = resultJson.GetField("hp", JSONObject.Type.NULL).n;
+                    klist._op = resultJson.GetField("op", JSONObject.Type.NULL).n;
+                    klist._oldHp = resultJson.GetField("oldHp", JSONObject.Type.NULL).n;
+                    klist._oldOp = resultJson.GetField("oldOp", JSONObject.Type.NULL).n;
+                    JSONObject hits = resultJson.GetField("wasHit", JSONObject.Type.NULL);
+                    klist._attackNum = hits.list.Count;
                     klist._attackList = new ArrayList(klist._attackNum);
-                    foreach (JSONObject obj2 in temp2.list)
+                    foreach (JSONObject hitJson in hits.list)
                     {
-                        sProt5106Attack tlist = new sProt5106Attack();
-                        tlist._playerId = obj2.GetField("playerId", JSONObject.Type.LONG).ln;
-                        tlist._distance = obj2.GetField("distance", JSONObject.Type.NULL).n;
-                        tlist._skillId = obj2.GetField("skillId", JSONObject.Type.NULL).n;
-                        tlist._hp = obj2.GetField("hp", JSONObject.Type.NULL).n;
-                        tlist._op = obj2.GetField("oxygen", JSONObject.Type.NULL).n;
-                        tlist._otherHp = obj2.GetField("otherHp", JSONObject.Type.NULL).n;
-                        tlist._baoJi = (byte)obj2.GetField("baoJi", JSONObject.Type.NULL).n;
-                        tlist._heJi = (byte)obj2.GetField("heJi", JSONObject.Type.NULL).n;
-                        klist._attackList.Add(tlist);
+                        sProt5106Attack attack = new sProt5106Attack();
+                        attack._playerId = hitJson.GetField("playerId", JSONObject.Type.LONG).ln;
+                        attack._distance = hitJson.GetField("distance", JSONObject.Type.NULL).n;
+                        attack._skillId = hitJson.GetField("skillId", JSONObject.Type.NULL).n;
+                        attack._hp = hitJson.GetField("hp", JSONObject.Type.NULL).n;
+                        attack._op = hitJson.GetField("oxygen", JSONObject.Type.NULL).n;
+                        attack._otherHp = hitJson.GetField("otherHp", JSONObject.Type.NULL).n;
+                        attack._baoJi = (byte)hitJson.GetField("baoJi", JSONObject.Type.NULL).n;
+                        attack._heJi = (byte)hitJson.GetField("heJi", JSONObject.Type.NULL).n;
+                        klist._attackList.Add(attack);
                     }
-                    klist._findType = objl_tmp.GetField("findType", JSONObject.Type.NULL).n;
-                    klist._shipstate = (byte)objl_tmp.GetField("curshipState", JSONObject.Type.NULL).n;
-                    klist._keyPointX = Game.IntToFloat(objl_tmp.GetField("pointX", JSONObject.Type.NULL).n);
-                    klist._keyPointY = Game.IntToFloat(objl_tmp.GetField("pointY", JSONObject.Type.NULL).n);
-                    klist._directionX = Game.IntToFloat(objl_tmp.GetField("directionX", JSONObject.Type.NULL).n);
-                    klist._directionY = Game.IntToFloat(objl_tmp.GetField("directionY", JSONObject.Type.NULL).n);
+                    klist._findType = resultJson.GetField("findType", JSONObject.Type.NULL).n;
+                    klist._shipstate = (byte)resultJson.GetField("curshipState", JSONObject.Type.NULL).n;
+                    klist._keyPointX = Game.IntToFloat(resultJson.GetField("pointX", JSONObject.Type.NULL).n);
+                    klist._keyPointY = Game.IntToFloat(resultJson.GetField("pointY", JSONObject.Type.NULL).n);
+                    klist._directionX = Game.IntToFloat(resultJson.GetField("directionX", JSONObject.Type.NULL).n);
+                    klist._directionY = Game.IntToFloat(resultJson.GetField("directionY", JSONObject.Type.NULL).n);
                     sProt5110SkillItem skCfg = Game.getGame().getSkillInfo(klist._keyType);
                     if (skCfg._skillWay == 0 || skCfg._skillWay == 12)//水炸弹，机雷
                     {
-                        klist._buffMoveV = Game.IntToFloat(objl_tmp.GetField("speed", JSONObject.Type.NULL).n);
-                        JSONObject moveJOSN = objl_tmp.GetField("moveArray", JSONObject.Type.NULL);
+                        klist._buffMoveV = Game.IntToFloat(resultJson.GetField("speed", JSONObject.Type.NULL).n);
+                        JSONObject moveJOSN = resultJson.GetField("moveArray", JSONObject.Type.NULL);
                         klist._pathPointNum = moveJOSN.list.Count;
                         klist._pathPointNumList = new ArrayList(klist._pathPointNum);
                         foreach (JSONObject pointjson in moveJOSN.list)
@@ -206,25 +206,25 @@ public class Prot5106 : MonoBehaviour
                     {
                         // 火箭炮/鱼雷
                         {
-                            klist._skillState = objl_tmp.GetField("state", JSONObject.Type.NULL).n;
+                            klist._skillState = resultJson.GetField("state", JSONObject.Type.NULL).n;
                             if (klist._skillState == 1)
                             {
-                                klist._isRoquet = objl_tmp.GetField("isHit", JSONObject.Type.NULL).n;
+                                klist._isRoquet = resultJson.GetField("isHit", JSONObject.Type.NULL).n;
                                 if (klist._isRoquet == 1)
                                 {
-                                    klist._roquetPlayerID = objl_tmp.GetField("playerId", JSONObject.Type.LONG).ln;
+                                    klist._roquetPlayerID = resultJson.GetField("playerId", JSONObject.Type.LONG).ln;
                                 }
-                                klist._roquetX = Game.IntToFloat(objl_tmp.GetField("x", JSONObject.Type.NULL).n);
-                                klist._roquetY = Game.IntToFloat(objl_tmp.GetField("y", JSONObject.Type.NULL).n);
+                                klist._roquetX = Game.IntToFloat(resultJson.GetField("x", JSONObject.Type.NULL).n);
+                                klist._roquetY = Game.IntToFloat(resultJson.GetField("y", JSONObject.Type.NULL).n);
                             }
                             
                         }
                     }
                 }
 
-                list._keyList.Add(klist);
+                player._keyList.Add(klist);
 		    }
-		    info._playerList.Add(list);
+		    info._playerList.Add(player);
 	    }
         print("doProtocol5106 finish!");
         return info;

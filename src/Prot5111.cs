@@ -35,20 +35,20 @@ public class Prot5111
 			node._name = temJson.GetField("name",JSONObject.Type.NULL).str;
 			node._weather = temJson.GetField("weather",JSONObject.Type.NULL).str;
 			node._description = temJson.GetField("des",JSONObject.Type.NULL).str;
-			JSONObject array2 = temJson.GetField("islands",JSONObject.Type.NULL);
-			node._barrierList = new ArrayList(array2.list.Count);
+			JSONObject islands = temJson.GetField("islands",JSONObject.Type.NULL);
+			node._barrierList = new ArrayList(islands.list.Count);
 			
-			for(int j = 0; j < array2.list.Count ; j++){
+			for(int j = 0; j < islands.list.Count ; j++){
 				
-				JSONObject temJson2 = array2.list[j];
+				JSONObject islandJson = islands.list[j];
 				sProt5111Barrier item;
 				item = new sProt5111Barrier();
-				item._barrierId = temJson2.GetField("barrierId",JSONObject.Type.NULL).n;
+				item._barrierId = islandJson.GetField("barrierId",JSONObject.Type.NULL).n;
 				
-				item._barrierX      = Game.IntToFloat(temJson2.GetField("barrierX",    JSONObject.Type.NULL).n);
-				item._barrierY      = Game.IntToFloat(temJson2.GetField("barrierY",    JSONObject.Type.NULL).n);
-				item._barrierAngle  =                 temJson2.GetField("barrierAngle",JSONObject.Type.NULL).n;
-				item._barrierScale  = Game.IntToFloat100(temJson2.GetField("barrierScale",JSONObject.Type.NULL).n);
+				item._barrierX      = Game.IntToFloat(islandJson.GetField("barrierX",    JSONObject.Type.NULL).n);
+				item._barrierY      = Game.IntToFloat(islandJson.GetField("barrierY",    JSONObject.Type.NULL).n);
+				item._barrierAngle  =                 islandJson.GetField("barrierAngle",JSONObject.Type.NULL).n;
+				item._barrierScale  = Game.IntToFloat100(islandJson.GetField("barrierScale",JSONObject.Type.NULL).n);
 						
 				node._barrierList.Add(item);
 			}

@@ -37,14 +37,14 @@ public class Prot5204 {
 			item._shipId = temJson.GetField("armId",JSONObject.Type.NULL).n;
 			item._shipState = temJson.GetField("expeditions",JSONObject.Type.NULL).n;
             item._curMedalId = temJson.GetField("curMedalId", JSONObject.Type.NULL).n;
-            JSONObject array2 = temJson.GetField("medalList", JSONObject.Type.NULL);
-            item._medalList = new List<ShipMedalItem>(array2.list.Count);
-            for (int j = 0; j < array2.list.Count; j++)
+            JSONObject medalArray = temJson.GetField("medalList", JSONObject.Type.NULL);
+            item._medalList = new List<ShipMedalItem>(medalArray.list.Count);
+            for (int j = 0; j < medalArray.list.Count; j++)
             {
-                JSONObject temJson2 = array2.list[j];
+                JSONObject medalJson = medalArray.list[j];
                 ShipMedalItem temNode = new ShipMedalItem();
-                temNode._medalId = temJson2.GetField("medalId", JSONObject.Type.NULL).n;
-                temNode._time = temJson2.GetField("time", JSONObject.Type.LONG).ln;
+                temNode._medalId = medalJson.GetField("medalId", JSONObject.Type.NULL).n;
+                temNode._time = medalJson.GetField("time", JSONObject.Type.LONG).ln;
                 item._medalList.Add(temNode);
             }
 			prot._docks.Add(item);

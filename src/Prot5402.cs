@@ -34,12 +34,12 @@ public class Prot5402
 		prot = new sProt5402();
 		
 		prot._friendsMax = json.GetField("buddyMaxSize",JSONObject.Type.NULL).n;
-		JSONObject arr = json.GetField("buddyList",JSONObject.Type.NULL);
-		prot._friends = new ArrayList(arr.list.Count);
-		for(int i=0 ; i < arr.list.Count ; i++)
+		JSONObject buddyArr = json.GetField("buddyList",JSONObject.Type.NULL);
+		prot._friends = new ArrayList(buddyArr.list.Count);
+		for(int i=0 ; i < buddyArr.list.Count ; i++)
 		{
 			sProt5402Item node = new sProt5402Item();
-			JSONObject temJson = arr.list[i];
+			JSONObject temJson = buddyArr.list[i];
 			node._Id = temJson.GetField("targetId",JSONObject.Type.LONG).ln;
 			node._nickName = temJson.GetField("targetNickName",JSONObject.Type.NULL).str;
 			node._headImageId = temJson.GetField("gravatar",JSONObject.Type.NULL).n;
@@ -48,12 +48,12 @@ public class Prot5402
 		}
 		prot._blacksMax = json.GetField("blackMaxSize",JSONObject.Type.NULL).n;
 		
-		JSONObject arr2 = json.GetField("blackList",JSONObject.Type.NULL);
-		prot._blacks = new ArrayList(arr2.list.Count);
-		for(int i=0 ; i < arr2.list.Count ; i++)
+		JSONObject blackArr = json.GetField("blackList",JSONObject.Type.NULL);
+		prot._blacks = new ArrayList(blackArr.list.Count);
+		for(int i=0 ; i < blackArr.list.Count ; i++)
 		{
 			sProt5402Item node = new sProt5402Item();
-			JSONObject temJson = arr2.list[i];
+			JSONObject temJson = blackArr.list[i];
 			node._Id = temJson.GetField("targetId",JSONObject.Type.LONG).ln;
 			node._nickName = temJson.GetField("targetNickName",JSONObject.Type.NULL).str;
 			prot._blacks.Add(node);
