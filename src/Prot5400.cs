@@ -50,9 +50,9 @@ public class Prot5400
 		prot._playerNickName = json.GetField("nickName",JSONObject.Type.NULL).str;
 		prot._message = json.GetField("message",JSONObject.Type.NULL).str;
 		prot._messageType = json.GetField("messageType",JSONObject.Type.NULL).n;
-		if(prot._channelId == 1 || prot._channelId == 11){
+		if(prot._channelId == (int)enumChannelId.cPrivate || prot._channelId == (int)enumChannelId.cVoicePrivate){
 		prot._targetPlayerId = json.GetField("targetId",JSONObject.Type.LONG).ln;
-		}else if(prot._channelId == 2){
+		}else if(prot._channelId == (int)enumChannelId.cTeam){
 		}
         Debug.Log("5400 finish!!!!!!");
 		return prot;
