@@ -15,7 +15,7 @@ public class Prot6000
         msg._message = json.GetField("msg").str;
         msg._treasure = new ArrayList();
 
-        if (msg._type == 3) {
+        if (msg._type == (int)enumToolType.treasure) {
             var treasureList = json.GetField("treasure");
             for (int i = 0; i < treasureList.list.Count; i++) {
                 var item = treasureList.list[i];
