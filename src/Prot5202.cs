@@ -17,7 +17,7 @@ public class Prot5202{
 		prot._equipnentList = new ArrayList(array.list.Count);
 
 		for(int i=0 ; i<array.list.Count ; i++){
-			JSONObject temJson = (JSONObject)array.list[i];
+			JSONObject temJson = array.list[i];
 			sProt5202List item;
 			item = new sProt5202List();
 			item._equipnentId = temJson.GetField("equipnentId",JSONObject.Type.NULL).n;
@@ -32,8 +32,7 @@ public class Prot5202{
 			JSONObject rely = temJson.GetField("rely",JSONObject.Type.NULL);
 			item._relyList = new ArrayList(rely.list.Count);
 			foreach(JSONObject js in rely.list){
-				int par = js.n;
-				item._relyList.Add(par);
+				item._relyList.Add(js.n);
 			}
 			prot._equipnentList.Add(item);
 			

@@ -83,7 +83,7 @@ public class Prot5410
 
 		//单船排行榜
 
-		if (protItem._rankType == 0 || protItem._rankType == 1) {
+		if (protItem._rankType == (int)RankType.rtWar || protItem._rankType == (int)RankType.rtSub) {
 
 
 
@@ -99,7 +99,7 @@ public class Prot5410
 
 		
 
-					JSONObject itemJson = (JSONObject)array .list [i];
+					JSONObject itemJson = array .list [i];
 
 
 
@@ -133,7 +133,7 @@ public class Prot5410
 
 
 
-		} else if (protItem._rankType == 110) {
+		} else if (protItem._rankType == (int)RankType.rtTeam) {
 
 
 
@@ -153,7 +153,7 @@ public class Prot5410
 
 
 
-					JSONObject itemJson = (JSONObject)array.list [i];
+					JSONObject itemJson = array.list [i];
 
 
 
@@ -187,7 +187,7 @@ public class Prot5410
 
 
 
-		} else if (protItem._rankType == 119) {
+		} else if (protItem._rankType == (int)RankType.rtPersonal) {
 
 
 
@@ -207,7 +207,7 @@ public class Prot5410
 
 
 
-					JSONObject itemJson = (JSONObject)array.list [i];
+					JSONObject itemJson = array.list [i];
 
 
 

@@ -15,10 +15,10 @@ public class Prot6000
         msg._message = json.GetField("msg").str;
         msg._treasure = new ArrayList();
 
-        if (msg._type == 3) {
+        if (msg._type == (int)enumToolType.treasure) {
             var treasureList = json.GetField("treasure");
             for (int i = 0; i < treasureList.list.Count; i++) {
-                var item = (JSONObject)treasureList.list[i];
+                var item = treasureList.list[i];
                 sProt6000Item toolInfo = new sProt6000Item();
                 toolInfo._toolId = item.GetField("propId").n;
                 toolInfo._toolNum = item.GetField("count").n;
